@@ -1,0 +1,14 @@
+using System;
+
+using AlsaRa.Server.API;
+
+namespace AlsaRa.Server
+{
+    /// <summary>
+    /// Item type for potions.
+    /// </summary>
+    [Serializable]
+    public class PotionItem : Item
+    {
+    }
+}

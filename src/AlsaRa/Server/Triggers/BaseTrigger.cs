@@ -1,0 +1,9 @@
+namespace AlsaRa.Server.Triggers
+{
+    /// <summary>
+    /// Common base for zone triggers.
+    /// </summary>
+    public abstract class BaseTrigger : WorldServerObject
+    {
+    }
+}

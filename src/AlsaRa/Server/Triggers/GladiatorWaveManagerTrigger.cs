@@ -1,0 +1,733 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace AlsaRa.Server.Triggers
+{
+public class GladiatorWaveManagerTrigger : BaseTrigger
+{
+    public GladiatorWaveEntranceTrigger[] WaveEntrances;
+    List<GladiatorWaveManagerTrigger.GladiatorPoolData> GladiatorPool = new List<GladiatorWaveManagerTrigger.GladiatorPoolData>();
+    List<GladiatorWaveEntranceTrigger> NextWaveEntranceTriggers = new List<GladiatorWaveEntranceTrigger>();
+    public FactionData AlliesFaction;
+    public FactionData FactionRef;
+    public GameObject[] GladiatorPrefabs;
+    public int GladiatorsDied;
+    public int Wave;
+    private int GladiatorsSpawnedThisWave;
+    private int TotalGladiatorsToFightForThisWave;
+    private int MaxGladiatorsToBeSpawnedThisWave;
+    private float NextSpawnTime;
+    public float StartSpawnTime;
+    private int NextEntranceToUseIndex;
+    public GameObject GoldOnGladiatorDeathPrefab;
+    private float? WavePauseTimer;
+    private float MaxWavePauseTime = 3f;
+    public int Stats_GladiatorsKilled;
+    public int TotalGladiatorsToFight;
+    public const float MinimumWaitTimeForNextGladiatorSpawn = 0.6f;
+    public const float MaximumWaitTimeForNextGladiatorSpawn = 1.1f;
+    public float MinimumWaitTimeForNextGladiatorSpawnValue;
+    public float MaximumWaitTimeForNextGladiatorSpawnValue;
+    public int ExtraGoldEarnedDuringArena;
+    protected override void Start()
+    {
+        base.Start();
+    }
+    private void SetWaveTimerSpawn()
+    {
+        this.MinimumWaitTimeForNextGladiatorSpawnValue = 0.6f;
+        this.MaximumWaitTimeForNextGladiatorSpawnValue = 1.1f;
+        if (SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.CustomMaximumWaitTimeForNextGladiatorSpawn != 0f && SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.CustomMinimumWaitTimeForNextGladiatorSpawn != 0f)
+        {
+            this.MinimumWaitTimeForNextGladiatorSpawnValue = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.CustomMinimumWaitTimeForNextGladiatorSpawn;
+            this.MaximumWaitTimeForNextGladiatorSpawnValue = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.CustomMaximumWaitTimeForNextGladiatorSpawn;
+        }
+        if (SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[this.Wave].CustomMinimumWaitTimeForNextGladiatorSpawn != 0f && SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[this.Wave].CustomMaximumWaitTimeForNextGladiatorSpawn != 0f)
+        {
+            this.MinimumWaitTimeForNextGladiatorSpawnValue = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[this.Wave].CustomMinimumWaitTimeForNextGladiatorSpawn;
+            this.MaximumWaitTimeForNextGladiatorSpawnValue = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[this.Wave].CustomMaximumWaitTimeForNextGladiatorSpawn;
+        }
+    }
+    public int TotalGoldEearned(bool wasVictorious)
+    {
+        if (wasVictorious)
+        {
+            // The victory payout adds the match reward to the gold picked up during the arena. The
+            // amulet bonus is a percentage of that sum. For example, a reward of 200 plus 40 extra
+            // gives 240, and a 10% amulet raises it to 264.
+            var originalGold = (SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.DenariiReward + ExtraGoldEarnedDuringArena);
+            var ret = originalGold;
+            if (SingletonMonoBehaviour<PlayerProfile>.Instance.ActiveCampaign.IsAmuletActive(ArtifactAmuletOfEgyptId.ExtraGoldAmulet))
+            {
+                ret += originalGold.Percent(AmuletStoreBuilding.GetExtraGoldForAmulet());
+            }
+            return ret; //On Victory, you get 100% of gold promised
+        }
+        else
+        {
+            // On a loss the promised gold is scaled by the share of enemies killed across the
+            // whole match, not just this wave. For example, (200 + 40) × (6 / 12) = 120 before the
+            // 50% cut.
+            var percentEarned = (SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.DenariiReward + ExtraGoldEarnedDuringArena) * ((float)this.Stats_GladiatorsKilled / (float)this.TotalGladiatorsToFight);
+            // Halving comes after the kill-share scaling. In the example above, 120 becomes 60.
+            var ret = percentEarned.Percent(50); //On loss, you get 50% of gold promised
+            if (SingletonMonoBehaviour<PlayerProfile>.Instance.ActiveCampaign.IsAmuletActive(ArtifactAmuletOfEgyptId.ExtraGoldAmulet))
+            {
+                // On a loss the amulet bonus is taken from the already halved amount. So 60 with a
+                // 10% amulet becomes 66, and the cast to int then drops any fraction.
+                ret += ret.Percent(AmuletStoreBuilding.GetExtraGoldForAmulet());
+            }
+
+            return (int)ret;
+        }
+    }
+    public int TotalExperienceEarned(bool wasVictorious)
+    {
+        if (wasVictorious)
+        {
+            return SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.ExperienceReward; //On Victory, you get 100% of exp promised
+        }
+        else
+        {
+            // Experience uses the same kill share as gold, counted over all waves. For example,
+            // 300 × (6 / 12) = 150, and 50% of that gives 75. No amulet bonus applies to
+            // experience.
+            var percentEarned = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.ExperienceReward * ((float)this.Stats_GladiatorsKilled / (float)this.TotalGladiatorsToFight);
+            return (int)percentEarned.Percent(50); //On loss, you get 50% of exp promised
+        }
+    }
+
+    public bool IsOnLast2GladiatorsInGame()
+    {
+        // This is true only on the final wave, and only when at most two counted enemies of that
+        // wave are left alive.
+        if (this.TotalGladiatorsToFightForThisWave - this.GladiatorsDied <= 2 && this.Wave >= SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves.Count - 1)
+        {
+            return true;
+        }
+        return false;
+    }
+    private bool AreAllGladiatorsDead()
+    {
+        // GladiatorsDied is reset at the start of each wave, so this compares against the current
+        // wave's total only.
+        if (this.GladiatorsDied >= this.TotalGladiatorsToFightForThisWave)
+        {
+            return true;
+        }
+        return false;
+    }
+    public bool IsGameFinished()
+    {
+        // Wave runs past the last index once the final wave is cleared, or when ManuallyEndBattle
+        // sets it to the wave count.
+        if (this.Wave >= SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves.Count)
+        {
+            return true;
+        }
+        return false;
+    }
+    public void ManuallyEndBattle()
+    {
+        // Setting Wave to the wave count makes IsGameFinished report true.
+        this.Wave = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves.Count;
+        // The death counter is set to the whole-match total, which is at least any single wave's
+        // total. This makes AreAllGladiatorsDead hold as well.
+        this.GladiatorsDied = this.TotalGladiatorsToFight;
+    }
+    protected override void OnEventTriggered(GameServerObjectEventId eventId, GameObjectEventArgs eventArgs)
+    {
+        base.OnEventTriggered(eventId, eventArgs);
+        if (eventId == GameServerObjectEventId.OnActorForSceneInitialized)
+        {
+            // Every fighter of every wave is created here, once, when the scene actor is
+            // initialized. Later waves only activate what this builds, so a fighter not created
+            // here can never appear.
+            for (int k = 0; k < SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves.Count; k++)
+            {
+                this.GladiatorPool.Add(new GladiatorWaveManagerTrigger.GladiatorPoolData());
+                ArenaBattleGenerator.MatchGenerationData.WaveData waveData = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[k];
+                for (int l = 0; l < waveData.GladiatorsToAppearThisWave.Count; l++)
+                {
+                    ArenaBattleGenerator.MatchGenerationData.GladiatorDataPerWave gladiatorDataPerWave = waveData.GladiatorsToAppearThisWave[l];
+                    for (int m = 0; m < gladiatorDataPerWave.MaxGladiatorsToSpawnThisWave; m++)
+                    {
+                        // The template id must name an asset under Resources/Gladiators. The id
+                        // itself is also searched for "NeutralGladiator" to pick the faction.
+                        GladiatorTemplateData gladiatorTemplateData = Resources.Load<GladiatorTemplateData>("Gladiators/" + gladiatorDataPerWave.GladiatorTemplateId);
+
+	                    // Faction precedence is: the per-entry override first, then allies for
+	                    // neutral templates, then the enemy faction.
+	                    var myFactionToUse = this.FactionRef;
+	                    if (gladiatorDataPerWave.GladiatorTemplateId.Contains("NeutralGladiator"))
+	                    {
+		                    myFactionToUse = AlliesFaction;
+	                    }
+	                    if (gladiatorDataPerWave.OvverideFaction != null)
+	                    {
+		                    myFactionToUse = gladiatorDataPerWave.OvverideFaction;
+	                    }
+	                    // Fighters are spawned far off the arena and then deactivated. This way
+	                    // they cost nothing until an entrance places them.
+	                    GameObject gameObject = SpawnGladiatorTrigger.Spawn(gladiatorTemplateData, new Vector3(-10000f, 0f, 0f), gladiatorTemplateData.Tactics, myFactionToUse);
+                        this.GladiatorPool[k].Wave.Add(gameObject);
+                        // Each exit is appended in the same order as its fighter.
+                        // SpawnGladiatorFromPool looks up a fighter's exit by the same index into
+                        // Wave.
+                        this.GladiatorPool[k].ExitPerGladiator.Add(gladiatorDataPerWave.PreferExit);
+                        gameObject.SetActive(false);
+                        // The name gets the wave, group and copy index appended, e.g. " = 2,0, 3".
+                        gameObject.name = gameObject.name + " = " + k.ToString() + "," + l.ToString() + ", " + m.ToString();
+                        // Only non-allied fighters count toward the match total used for rewards
+                        // and the remaining-enemies display.
+                        if (myFactionToUse != this.AlliesFaction)
+                        {
+                            this.TotalGladiatorsToFight++;
+                        }
+                    }
+                }
+                // Group-team fighters go into the same Wave list as the regular entries. They are
+                // spawned one at a time by Update, not as a group.
+                for (int n = 0; n < waveData.GroupTeams.Count; n++)
+                {
+                    ArenaBattleGenerator.MatchGenerationData.GladiatorDataPerWave gladiatorDataPerWave2 = waveData.GroupTeams[n];
+                    for (int num = 0; num < gladiatorDataPerWave2.MaxGladiatorsToSpawnThisWave; num++)
+                    {
+                        GladiatorTemplateData gladiatorTemplateData2 = Resources.Load<GladiatorTemplateData>("Gladiators/" + gladiatorDataPerWave2.GladiatorTemplateId);
+
+	                    var myFactionToUse = this.FactionRef;
+	                    if (gladiatorDataPerWave2.GladiatorTemplateId.Contains("NeutralGladiator"))
+	                    {
+		                    myFactionToUse = AlliesFaction;
+	                    }
+	                    if (gladiatorDataPerWave2.OvverideFaction != null)
+	                    {
+		                    myFactionToUse = gladiatorDataPerWave2.OvverideFaction;
+	                    }
+	                    GameObject gameObject = SpawnGladiatorTrigger.Spawn(gladiatorTemplateData2, new Vector3(-10000f, 0f, 0f), gladiatorTemplateData2.Tactics, myFactionToUse);
+                        this.GladiatorPool[k].Wave.Add(gameObject);
+                        this.GladiatorPool[k].ExitPerGladiator.Add(gladiatorDataPerWave2.PreferExit);
+                        gameObject.SetActive(false);
+                        gameObject.name = gameObject.name + " = " + k.ToString() + "," + n.ToString() + ", " + num.ToString();
+                        if (myFactionToUse != this.AlliesFaction)
+                        {
+                            this.TotalGladiatorsToFight++;
+                        }
+                    }
+                }
+                // Formation fighters go into their own list, but their exits are also appended to
+                // ExitPerGladiator. They come after every Wave entry of this wave, so the Wave
+                // indices still line up with the first exits.
+                for (int num2 = 0; num2 < waveData.Formation.Count; num2++)
+                {
+                    ArenaBattleGenerator.MatchGenerationData.GladiatorDataPerWave gladiatorDataPerWave3 = waveData.Formation[num2];
+                    for (int num3 = 0; num3 < gladiatorDataPerWave3.MaxGladiatorsToSpawnThisWave; num3++)
+                    {
+                        GladiatorTemplateData gladiatorTemplateData3 = Resources.Load<GladiatorTemplateData>("Gladiators/" + gladiatorDataPerWave3.GladiatorTemplateId);
+
+	                    var myFactionToUse = this.FactionRef;
+	                    if (gladiatorDataPerWave3.GladiatorTemplateId.Contains("NeutralGladiator"))
+	                    {
+		                    myFactionToUse = AlliesFaction;
+	                    }
+	                    if (gladiatorDataPerWave3.OvverideFaction != null)
+	                    {
+		                    myFactionToUse = gladiatorDataPerWave3.OvverideFaction;
+	                    }
+	                    GameObject gameObject = SpawnGladiatorTrigger.Spawn(gladiatorTemplateData3, new Vector3(-10000f, 0f, 0f), gladiatorTemplateData3.Tactics, myFactionToUse);
+                        this.GladiatorPool[k].Formation.Add(gameObject);
+                        this.GladiatorPool[k].ExitPerGladiator.Add(gladiatorDataPerWave3.PreferExit);
+                        gameObject.SetActive(false);
+                        // This counts toward the match total only when the resolved faction is not
+                        // the allies faction.
+                        if (myFactionToUse != this.AlliesFaction)
+                        {
+                            this.TotalGladiatorsToFight++;
+                        }
+                    }
+                }
+                // Each manual wave gets its own fighter list and its own exit list, indexed by the
+                // manual wave's position in the wave data.
+                this.GladiatorPool[k].ManualWaves = new List<GameObject>[waveData.ManualWaves.Count];
+                this.GladiatorPool[k].ExitPerGladiatorManualWave = new List<ArenaBattleGenerator.MatchGenerationData.WaveData.PreferedExitID>[waveData.ManualWaves.Count];
+                for (int num4 = 0; num4 < waveData.ManualWaves.Count; num4++)
+                {
+                    ArenaBattleGenerator.MatchGenerationData.ManualWaveData manualWaveData = waveData.ManualWaves[num4];
+                    this.GladiatorPool[k].ManualWaves[num4] = new List<GameObject>();
+                    this.GladiatorPool[k].ExitPerGladiatorManualWave[num4] = new List<ArenaBattleGenerator.MatchGenerationData.WaveData.PreferedExitID>();
+                    for (int num5 = 0; num5 < manualWaveData.GladiatorsToAppearThisWave.Count; num5++)
+                    {
+                        ArenaBattleGenerator.MatchGenerationData.GladiatorDataPerWave gladiatorDataPerWave4 = manualWaveData.GladiatorsToAppearThisWave[num5];
+                        for (int num6 = 0; num6 < gladiatorDataPerWave4.MaxGladiatorsToSpawnThisWave; num6++)
+                        {
+                            GladiatorTemplateData gladiatorTemplateData4 = Resources.Load<GladiatorTemplateData>("Gladiators/" + gladiatorDataPerWave4.GladiatorTemplateId);
+
+	                        var myFactionToUse = this.FactionRef;
+	                        if (gladiatorDataPerWave4.GladiatorTemplateId.Contains("NeutralGladiator"))
+	                        {
+		                        myFactionToUse = AlliesFaction;
+	                        }
+	                        if (gladiatorDataPerWave4.OvverideFaction != null)
+	                        {
+		                        myFactionToUse = gladiatorDataPerWave4.OvverideFaction;
+	                        }
+	                        GameObject gameObject = SpawnGladiatorTrigger.Spawn(gladiatorTemplateData4, new Vector3(-10000f, 0f, 0f), gladiatorTemplateData4.Tactics, myFactionToUse);
+                            this.GladiatorPool[k].ManualWaves[num4].Add(gameObject);
+                            this.GladiatorPool[k].ExitPerGladiatorManualWave[num4].Add(gladiatorDataPerWave4.PreferExit);
+                            gameObject.SetActive(false);
+                            if (myFactionToUse != this.AlliesFaction)
+                            {
+                                this.TotalGladiatorsToFight++;
+                            }
+                        }
+                    }
+                }
+            }
+            // Kills are counted through the world death event, so subscribing only after the pools
+            // exist lets OnAfterDeath find every fighter.
+            SingletonMonoBehaviour<ZoneManager>.Instance.SubscribeToWorldEvent(GameServerObjectEventId.OnAfterDeath, new OnEvenTriggeredDelegate(this.OnAfterDeath));
+            // The displayed wave number is one-based: Wave 0 shows as 1 of N.
+            SingletonMonoBehaviour<UIGame>.Instance.SetWaveInfoOnTopRightPanel(this.Wave + 1, SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves.Count);
+        }
+    }
+    public void BeginCountdownToNextWave()
+    {
+        // Spawn timing is recomputed per wave, because the wave's own override replaces the
+        // match-wide one.
+        this.SetWaveTimerSpawn();
+        // The round-robin entrance search starts at a random entrance each wave.
+        NextEntranceToUseIndex = RandomNumber.Range(0, this.WaveEntrances.Length);
+        this.GladiatorsDied = 0;
+        this.GladiatorsSpawnedThisWave = 0;
+        this.TotalGladiatorsToFightForThisWave = 0;
+        this.MaxGladiatorsToBeSpawnedThisWave = 0;
+        for (int i = 0; i < SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].GladiatorsToAppearThisWave.Count; i++)
+        {
+            var gladiatorData = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].GladiatorsToAppearThisWave[i];
+            this.MaxGladiatorsToBeSpawnedThisWave += gladiatorData.MaxGladiatorsToSpawnThisWave;
+            // This compares the override faction, not the resolved one. Entries whose only allied
+            // marking is a "NeutralGladiator" template id are counted here.
+            if (gladiatorData.OvverideFaction != this.AlliesFaction) //This should be an "ALLIES" faction and should not count towards the wave size
+            {
+                this.TotalGladiatorsToFightForThisWave += gladiatorData.MaxGladiatorsToSpawnThisWave;
+            }
+        }
+
+        // Manual-wave fighters count toward this wave's kill target even though Update never
+        // spawns them. They appear only through ReleaseManualWave.
+        for (int i = 0; i < SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].ManualWaves.Count; i++)
+        {
+            foreach (var gladiatorData in SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].ManualWaves[i].GladiatorsToAppearThisWave)
+            {
+                if (gladiatorData.OvverideFaction != this.AlliesFaction) //This should be an "ALLIES" faction and should not count towards the wave size
+                {
+                    this.TotalGladiatorsToFightForThisWave += gladiatorData.MaxGladiatorsToSpawnThisWave;
+                }
+            }
+        }
+        // Group teams add to both the Update spawn cap and, unless allied, the kill target.
+        for (int k = 0; k < SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].GroupTeams.Count; k++)
+        {
+            this.MaxGladiatorsToBeSpawnedThisWave += SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].GroupTeams[k].MaxGladiatorsToSpawnThisWave;
+            if (SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].GroupTeams[k].OvverideFaction != this.AlliesFaction) //This should be an "ALLIES" faction and should not count towards the wave size
+            {
+                this.TotalGladiatorsToFightForThisWave += SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].GroupTeams[k].MaxGladiatorsToSpawnThisWave;
+            }
+        }
+        // Formation fighters count toward the kill target whatever their faction. They are not
+        // added to the spawn cap, because DelayShowWave releases them all at once.
+        for (int l = 0; l < SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].Formation.Count; l++)
+        {
+            var gladiatorData = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].Formation[l];
+            TotalGladiatorsToFightForThisWave += gladiatorData.MaxGladiatorsToSpawnThisWave;
+        }
+
+        // Update waits out this pause before any regular spawning of the new wave starts.
+        this.WavePauseTimer = new float?(this.MaxWavePauseTime);
+        base.StartCoroutine(this.DelayShowWave());
+    }
+
+    public void ReleaseManualWave(int waveIndex)
+    {
+        StartCoroutine(ReleaseManualWaveRoutine(waveIndex));
+    }
+    private IEnumerator ReleaseManualWaveRoutine(int waveIndex)
+    {
+        SingletonMonoBehaviour<AudioManager>.Instance.PlaySfx(SingletonMonoBehaviour<ArenaAudioManager>.Instance.BossWave);
+
+        int count = 0;
+        // The number released is the sum of the manual wave's configured counts. That matches how
+        // many fighters were pooled for it.
+        for (int k = 0; k < SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].ManualWaves[waveIndex].GladiatorsToAppearThisWave.Count; k++)
+        {
+            ArenaBattleGenerator.MatchGenerationData.GladiatorDataPerWave gladiatorDataPerWave = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].ManualWaves[waveIndex].GladiatorsToAppearThisWave[k];
+            count += gladiatorDataPerWave.MaxGladiatorsToSpawnThisWave;
+        }
+        while (count > 0)
+        {
+            this.SpawnGladiatorFromPool(this.GladiatorPool[Wave].ManualWaves[waveIndex], this.GladiatorPool[Wave].ExitPerGladiatorManualWave[waveIndex]);
+            count--;
+            // Manual releases use the same random gap as regular spawns, between the current
+            // minimum and maximum wait values.
+            yield return new WaitForSeconds(RandomNumber.Range(this.MinimumWaitTimeForNextGladiatorSpawnValue, this.MaximumWaitTimeForNextGladiatorSpawnValue));
+        }
+    }
+    private IEnumerator DelayShowWave()
+    {
+        // The banner and boss UI appear half a second before the pause ends. With a 3 s pause that
+        // is after 2.5 s.
+        yield return new WaitForSeconds(this.MaxWavePauseTime - 0.5f);
+        if (SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].IsBossWave)
+        {
+            SingletonMonoBehaviour<UIGame>.Instance.ShowBoss(this.Wave);
+        }
+        SingletonMonoBehaviour<UIGame>.Instance.SetWaveInfoOnTopRightPanel(this.Wave + 1, SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves.Count);
+        // The remaining count shown is match-wide: total kills against all enemies of the match.
+        SingletonMonoBehaviour<UIGame>.Instance.SetGladiatorsRemaning(this.Stats_GladiatorsKilled, this.TotalGladiatorsToFight);
+        SingletonMonoBehaviour<UIGame>.Instance.ShowWave(this.Wave + 1, SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves.Count, this.MaxWavePauseTime);
+        if (SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].IsFormationWave != BattleFormationId.None)
+        {
+            // A formation wave releases its whole formation pool together at one entrance, while
+            // Update trickles in the rest.
+            this.SpawnPoolWaveWitFormation(this.GladiatorPool[Wave].Formation, SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].IsFormationWave);
+        }
+        yield break;
+    }
+    private void SpawnNextWave()
+    {
+        // Setting the next spawn time to now makes the first fighter of the wave appear on the
+        // very next frame.
+        this.NextSpawnTime = Time.time;
+    }
+    private void Update()
+    {
+        if (SingletonMonoBehaviour<GameServer>.Instance == null)
+        {
+            return;
+        }
+        // Nothing advances, including the wave pause, until at least one player is connected.
+        // Later code reads the first player's avatar.
+        if (SingletonMonoBehaviour<GameServer>.Instance.Players.Count <= 0)
+        {
+            return;
+        }
+        if (this.WavePauseTimer != null)
+        {
+            this.WavePauseTimer -= Time.deltaTime;
+            // Update returns while the pause is still running, so no spawning overlaps the wave
+            // banner.
+            if (this.WavePauseTimer <= 0f)
+            {
+                this.WavePauseTimer = null;
+                this.SpawnNextWave();
+            }
+            else
+            {
+                return;
+            }
+        }
+        var canSpawn = false;
+        // Update spawns at most one fighter per frame, and only while under the cap built from
+        // regular entries and group teams.
+        if (this.GladiatorsSpawnedThisWave < this.MaxGladiatorsToBeSpawnedThisWave)
+        {
+            if (Time.time >= this.NextSpawnTime)
+            {
+                canSpawn = true;
+                // The next spawn is scheduled at a random delay between the wave's minimum and
+                // maximum. The defaults are 0.6 s to 1.1 s.
+                this.NextSpawnTime = Time.time + RandomNumber.Range(this.MinimumWaitTimeForNextGladiatorSpawnValue, this.MaximumWaitTimeForNextGladiatorSpawnValue);
+            }
+            if (canSpawn)
+            {
+                this.GladiatorsSpawnedThisWave++;
+                this.SpawnGladiatorFromPool(this.GladiatorPool[Wave].Wave, this.GladiatorPool[Wave].ExitPerGladiator);
+            }
+        }
+    }
+    private GameObject SpawnGladiatorFromPool(List<GameObject> pool, List<ArenaBattleGenerator.MatchGenerationData.WaveData.PreferedExitID> exitOrder)
+    {
+        // Only inactive fighters are candidates. A fighter already placed in the arena is never
+        // picked twice.
+        List<int> list = new List<int>();
+        for (int i = 0; i < pool.Count; i++)
+        {
+            if (!pool[i].activeSelf)
+            {
+                list.Add(i);
+            }
+        }
+        // The pick is random among the remaining fighters, so spawn order does not follow the
+        // configured entry order.
+        int index = list[RandomNumber.Range(0, list.Count)];
+        GameObject gameObject = pool[index];
+        ArenaBattleGenerator.MatchGenerationData.WaveData.PreferedExitID preferedExitID = exitOrder[index];
+        string name = gameObject.GetComponent<AvatarData>().TemplateData.name;
+        GladiatorWaveEntranceTrigger gladiatorWaveEntranceTrigger = null;
+        // A Left exit maps to entrance slot 1 and a Right exit maps to slot 0. The WaveEntrances
+        // array must be ordered to match.
+        if (preferedExitID == ArenaBattleGenerator.MatchGenerationData.WaveData.PreferedExitID.Left)
+        {
+            gladiatorWaveEntranceTrigger = this.WaveEntrances[1];
+        }
+        else if (preferedExitID == ArenaBattleGenerator.MatchGenerationData.WaveData.PreferedExitID.Right)
+        {
+            gladiatorWaveEntranceTrigger = this.WaveEntrances[0];
+        }
+        else
+        {
+            // Any other exit walks the entrances round-robin. It skips any entrance within 4 units
+            // of the first player's avatar, measured in 2D.
+            float someDist = 4f;
+            do
+            {
+                gladiatorWaveEntranceTrigger = this.WaveEntrances[this.NextEntranceToUseIndex];
+                this.NextEntranceToUseIndex++;
+                if (this.NextEntranceToUseIndex >= this.WaveEntrances.Length)
+                {
+                    this.NextEntranceToUseIndex = 0;
+                }
+
+            } while (Vector2.Distance(gladiatorWaveEntranceTrigger.transform.position, SingletonMonoBehaviour<GameServer>.Instance.Players[0].MyAvatar.transform.position) <= someDist );
+        }
+        gameObject.transform.position = gladiatorWaveEntranceTrigger.transform.position;
+        gameObject.SetActive(true);
+        // The AI manager gets the inner point to walk to, so the fighter moves from the entrance
+        // into the arena.
+        SingletonMonoBehaviour<GameAIManager>.Instance.OnGladiator_Spawned(gameObject, gladiatorWaveEntranceTrigger.PointToWalkToEnterArena.transform.position);
+        // Boss fighters take over the health bar, but only while a campaign is active.
+        if (gameObject.GetComponent<Creature>().Attributes.CreatureTypeId == CreatureType.Boss && SingletonMonoBehaviour<PlayerProfile>.Instance.ActiveCampaign != null) //This is a boss, auto display HP bar
+        {
+            SingletonMonoBehaviour<UIGame>.Instance.CreatureBoundToHealthbar = gameObject;
+        }
+        return gameObject;
+    }
+
+    private void SpawnPoolWaveWitFormation(List<GameObject> pool, BattleFormationId inFormation)
+    {
+        // Only inactive formation fighters are released, so calling this again places only the
+        // ones not yet out.
+        List<Creature> list = new List<Creature>();
+        for (int i = 0; i < pool.Count; i++)
+        {
+            if (!pool[i].activeSelf)
+            {
+                list.Add(pool[i].GetComponent<Creature>());
+            }
+        }
+        GladiatorWaveEntranceTrigger gladiatorWaveEntranceTrigger = null;
+        var someDist = 4f;
+        // The whole formation shares one entrance, chosen with the same round-robin skip near the
+        // player as single spawns.
+        do
+        {
+            gladiatorWaveEntranceTrigger = this.WaveEntrances[this.NextEntranceToUseIndex];
+            this.NextEntranceToUseIndex++;
+            if (this.NextEntranceToUseIndex >= this.WaveEntrances.Length)
+            {
+                this.NextEntranceToUseIndex = 0;
+            }
+        } while (Vector2.Distance(gladiatorWaveEntranceTrigger.transform.position, SingletonMonoBehaviour<GameServer>.Instance.Players[0].MyAvatar.transform.position) <= someDist);
+
+    
+        for (int j = 0; j < list.Count; j++)
+        {
+            list[j].transform.position = gladiatorWaveEntranceTrigger.transform.position;
+            list[j].gameObject.SetActive(true);          
+        }
+        SingletonMonoBehaviour<GameAIManager>.Instance.OnGladiator_SpawnGroup(list, gladiatorWaveEntranceTrigger.PointToWalkToEnterArena.transform.position, inFormation);
+    }
+    private void OnAfterDeath(GameServerObject whoRaisedTheEvent, GameObjectEventArgs eventArgs)
+    {
+        // Deaths of allied fighters never count toward kills or wave progress.
+        if (whoRaisedTheEvent.GetComponent<Avatar>().CreatureDataRef.FactionReference == AlliesFaction)
+        {
+            return;
+        }
+        SingletonMonoBehaviour<GameAIManager>.Instance.OnGladiator_Death(whoRaisedTheEvent.gameObject);
+
+        // The search covers the pools of every wave, not only the current one. A death from any
+        // pooled enemy advances the current wave's counter.
+        bool iAmPartOfCurrentWave = false;
+        for (int poi = 0; poi < this.GladiatorPool.Count; poi++)
+        {
+            for (int i = 0; i < this.GladiatorPool[poi].Wave.Count; i++)
+            {
+                if (this.GladiatorPool[poi].Wave[i] == whoRaisedTheEvent.gameObject)
+                {
+                    iAmPartOfCurrentWave = true;
+                    break;
+                }
+            }
+            for (int i = 0; i < this.GladiatorPool[poi].Formation.Count; i++)
+            {
+                if (this.GladiatorPool[poi].Formation[i] == whoRaisedTheEvent.gameObject)
+                {
+                    iAmPartOfCurrentWave = true;
+                    break;
+                }
+            }
+            for (int poo = 0; poo < this.GladiatorPool[poi].ManualWaves.Length; poo++)
+            {
+                for (int i = 0; i < this.GladiatorPool[poi].ManualWaves[poo].Count; i++)
+                {
+                    if (this.GladiatorPool[poi].ManualWaves[poo][i] == whoRaisedTheEvent.gameObject)
+                    {
+                        iAmPartOfCurrentWave = true;
+                        break;
+                    }
+                }
+            }
+        }
+
+
+        if (iAmPartOfCurrentWave)
+        {
+            this.Stats_GladiatorsKilled++;
+            this.GladiatorsDied++;
+            SingletonMonoBehaviour<UIGame>.Instance.SetGladiatorsRemaning(this.Stats_GladiatorsKilled, this.TotalGladiatorsToFight);
+            // Wave advancement happens only while the server is in the Playing state. Deaths in
+            // any other state still update the counters.
+            if (SingletonMonoBehaviour<GameServer>.Instance.State == GameServer.StateId.Playing && this.AreAllGladiatorsDead())
+            {
+                // Wave is incremented before the checks below. Wave == 5 therefore means five
+                // waves have been cleared.
+                this.Wave++;
+                if (this.Wave >= SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves.Count)
+                {
+                    // Finishing the last wave grants the tournament class achievement only inside
+                    // a tournament. Outside one, nothing else happens here.
+                    if (SingletonMonoBehaviour<ZoneManager>.Instance.GetTrigger<TournamentManagerTrigger>() != null)
+                    {
+                        if (TournamentManagerTrigger.PrimaryHeroClassId == TournamentManagerTrigger.GladiatorClassID.ShortSwordAndShield)
+                        {
+                            SingletonMonoBehaviour<AchievementManager>.Instance.UnlockAchievement(Achievement.TOURNAMENT_MURMILLO_WIN);
+                        }
+                        else if (TournamentManagerTrigger.PrimaryHeroClassId == TournamentManagerTrigger.GladiatorClassID.TridentAndNet)
+                        {
+                            SingletonMonoBehaviour<AchievementManager>.Instance.UnlockAchievement(Achievement.TOURNAMENT_RETIARIUS_WIN);
+                        }
+                        else if (TournamentManagerTrigger.PrimaryHeroClassId == TournamentManagerTrigger.GladiatorClassID.Beastmaster)
+                        {
+                            SingletonMonoBehaviour<AchievementManager>.Instance.UnlockAchievement(Achievement.TOURNAMENT_BESTIARIUS_WIN);
+                        }
+                    }
+                }
+                else if (SingletonMonoBehaviour<ZoneManager>.Instance.GetTrigger<TournamentManagerTrigger>() != null)
+                {
+                    // In a tournament the upgrade screen is shown instead of starting the next
+                    // wave. The countdown is left to whatever that screen triggers.
+                    SingletonMonoBehaviour<UIUpgradeGladiatorForTournament>.Instance.Show();
+                    if (this.Wave == 5)
+                    {
+                        SingletonMonoBehaviour<AchievementManager>.Instance.UnlockAchievement(Achievement.TOURNAMENT_WAVE5);
+                    }
+                    if (this.Wave == 10)
+                    {
+                        SingletonMonoBehaviour<AchievementManager>.Instance.UnlockAchievement(Achievement.TOURNAMENT_WAVE10);
+                    }
+                }
+                else
+                {
+                    // Outside a tournament the next wave starts immediately after the last kill of
+                    // the previous one.
+                    this.BeginCountdownToNextWave();
+                }
+            }
+        }
+    }
+    private void DropGoldBag(GameObject deadGladiator, bool recycleStage)
+    {
+        // The bag always holds 10 gold and drops half a unit above the dead fighter.
+        GameObject gameObject = SingletonMonoBehaviour<ZoneManager>.Instance.CreateFromPrefab(this.GoldOnGladiatorDeathPrefab);
+        gameObject.GetComponent<GoldBagLoot>().Gold = 10;
+        gameObject.GetComponent<GoldBagLoot>().DropAt(deadGladiator.GetComponent<Creature>().Position + new Vector2(0f, 0.5f));
+    }
+
+    /// <summary>
+    /// The i argument is a wave index into the pool. When doGladiatorBodies is true the fighters
+    /// are hidden; when false only their lingering shield and blood effects are cleared.
+    /// </summary>
+    public void RemoveDeadBodies(int i, bool doGladiatorBodies)
+    {
+        for (int k = 0; k < this.GladiatorPool[i].Wave.Count; k++)
+        { 
+            if (doGladiatorBodies)
+            {
+                GladiatorPool[i].Wave[k].SetActive(false);
+            }
+            else
+            {
+                if (GladiatorPool[i].Wave[k].GetComponent<Creature>().ShieldWeaponDropFx != null)
+                {
+                    GladiatorPool[i].Wave[k].GetComponent<Creature>().ShieldWeaponDropFx.SetActive(false);
+                }
+                if (GladiatorPool[i].Wave[k].GetComponent<Creature>().BloodDropFxForever != null)
+                {
+                    VisualEffectsManagement.Instance.Recycle(GladiatorPool[i].Wave[k].GetComponent<Creature>().BloodDropFxForever);
+                }
+            }
+                
+        }
+        for (int k = 0; k < this.GladiatorPool[i].Formation.Count; k++)
+        {          
+            if (doGladiatorBodies)
+            {
+                GladiatorPool[i].Formation[k].SetActive(false);
+            }
+            else
+            {
+                if (GladiatorPool[i].Formation[k].GetComponent<Creature>().ShieldWeaponDropFx != null)
+                {
+                    GladiatorPool[i].Formation[k].GetComponent<Creature>().ShieldWeaponDropFx.SetActive(false);
+                }
+                if (GladiatorPool[i].Formation[k].GetComponent<Creature>().BloodDropFxForever != null)
+                {
+                    VisualEffectsManagement.Instance.Recycle(GladiatorPool[i].Formation[k].GetComponent<Creature>().BloodDropFxForever);
+                }
+            }
+        }
+        for (int p = 0; p < this.GladiatorPool[i].ManualWaves.Length; p++)
+        {
+            for (int k = 0; k < this.GladiatorPool[i].ManualWaves[p].Count; k++)
+            {
+                if (doGladiatorBodies)
+                {
+                    if (GladiatorPool[i].ManualWaves[p][k] != null)
+                    {
+                        GladiatorPool[i].ManualWaves[p][k].SetActive(false);
+                    }
+                   
+                }
+                else
+                {
+                    if (GladiatorPool[i].ManualWaves[p][k].GetComponent<Creature>().ShieldWeaponDropFx != null)
+                    {
+                        GladiatorPool[i].ManualWaves[p][k].GetComponent<Creature>().ShieldWeaponDropFx.SetActive(false);
+                    }
+                    if (GladiatorPool[i].ManualWaves[p][k].GetComponent<Creature>().BloodDropFxForever != null)
+                    {
+                        VisualEffectsManagement.Instance.Recycle(GladiatorPool[i].ManualWaves[p][k].GetComponent<Creature>().BloodDropFxForever);
+                    }
+                }
+            }
+        }
+    }
+#region Nested type: GladiatorPoolData
+/// <summary>
+/// This holds the prebuilt fighters of one wave. Wave and ExitPerGladiator share indices for the
+/// Wave entries, and each manual wave pairs its fighter list with the exit list at the same array
+/// slot.
+/// </summary>
+public class GladiatorPoolData
+    {
+        public List<GameObject>[] ManualWaves;
+        public List<ArenaBattleGenerator.MatchGenerationData.WaveData.PreferedExitID>[] ExitPerGladiatorManualWave;
+        public List<GameObject> Wave = new List<GameObject>();
+        public List<GameObject> Formation = new List<GameObject>();
+        public List<ArenaBattleGenerator.MatchGenerationData.WaveData.PreferedExitID> ExitPerGladiator = new List<ArenaBattleGenerator.MatchGenerationData.WaveData.PreferedExitID>();
+    }
+    #endregion
+    }
+}

@@ -1,0 +1,67 @@
+using AlsaRa.Server;
+using UnityEngine;
+
+/// <summary>
+/// Raises damage by a percent and/or a raw amount for the listed damage types.
+/// </summary>
+public class AmplifyDamageScriptData : BaseScriptData
+{
+    public int AmountInPercent;
+
+    public int AmountInRawDamage;
+
+    public DamageType[] DamageType;
+
+    /// <summary>
+    /// A null or empty type list matches every damage type.
+    /// </summary>
+    public bool IsDamageTypeIncluded(DamageType damageType)
+    {
+        if (DamageType == null || DamageType.Length == 0)
+        {
+            return true;
+        }
+        for (int i = 0; i < DamageType.Length; i++)
+        {
+            if (DamageType[i] == damageType)
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    public override string GetTooltipDescription()
+    {
+        string text = string.Empty;
+        // When both amounts are set, the raw amount replaces the percent text, e.g. 10 and 5 give
+        // "+5".
+        if (AmountInPercent != 0)
+        {
+            text = "+" + AmountInPercent + "%";
+        }
+        if (AmountInRawDamage != 0)
+        {
+            text = "+" + AmountInRawDamage;
+        }
+        if (DamageType == null || DamageType.Length == 0)
+        {
+            text += " damage amplification";
+        }
+        else
+        {
+            // Types are appended right after the amount without a space, e.g. "+5Fire, Ice
+            // amplification".
+            for (int i = 0; i < DamageType.Length; i++)
+            {
+                text += DamageType[i];
+                if (i + 1 < DamageType.Length)
+                {
+                    text += ", ";
+                }
+            }
+            text += " amplification";
+        }
+        return text;
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Gives access to the shared prefab database through a singleton.
+/// </summary>
+public class GameDataManager : SingletonMonoBehaviour<GameDataManager>
+{
+    public PrefabDatabase PrefabDatabaseRef;
+}

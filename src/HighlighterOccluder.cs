@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class HighlighterOccluder : HighlighterBase
+{
+    protected override void OnEnable()
+    {
+        base.OnEnable();
+        // Set on every enable, after base applies seeThrough.
+        h.occluder = true;
+    }
+}

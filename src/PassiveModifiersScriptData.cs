@@ -1,0 +1,23 @@
+using UnityEngine;
+using AlsaRa.Server;
+using AlsaRa.ProceduralGeneration;
+
+public class PassiveModifiersScriptData : BaseScriptData
+{
+    [AbstractStorageField]
+    public bool PiercesBlock;
+    [AbstractStorageField]
+    public float StunAfterAttack;
+
+
+    /// <summary>
+    /// The tooltip is always empty for these passive modifiers.
+    /// </summary>
+    public override string GetTooltipDescription()
+    {
+        string description = string.Empty;
+
+        return description;
+    }
+
+}

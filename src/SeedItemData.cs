@@ -1,0 +1,17 @@
+using UnityEngine;
+using System;
+using AlsaRa.Server;
+using AlsaRa.ProceduralGeneration;
+
+/// <summary>
+/// An item type with no fields beyond ItemData.
+/// </summary>
+[Serializable]
+public class SeedItemData : ItemData
+{
+	public SeedItemData()
+    {
+
+	}
+    
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds no fields to WorldObjectData.
+/// </summary>
+public class TerrainBlockData : WorldObjectData
+{
+	public TerrainBlockData()
+    {
+
+	}
+
+}

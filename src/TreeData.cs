@@ -1,0 +1,15 @@
+using UnityEngine;
+using System;
+
+/// <summary>
+/// Adds no fields to ResourceProviderData.
+/// </summary>
+[Serializable]
+public class TreeData : ResourceProviderData
+{
+    public TreeData()
+    {
+
+    }
+
+}
