@@ -1,6 +1,4 @@
-using Photon.Pun;
 using UnityEngine;
-using UnityEngine.Playables;
 using UnityEngine.UI; 
 
 /// <summary>

@@ -11,6 +11,12 @@ public struct RandomChance
 
     private int NextRollIndex;
 
+    // Capacity is how many rolls make one set; exactly one of them is true.
+    public RandomChance(int capacity) : this()
+    {
+        Seed(capacity);
+    }
+
     // Seed the set of random boolean values.
     private void Seed(int capacity)
     {
@@ -20,6 +26,7 @@ public struct RandomChance
         PredeterminedRolls[RandomNumber.Range(0, capacity)] = true;
 
         NextRollIndex = 0;
+        IsSeeded = true;
     }
 
     // Return a random roll that will be true as often as the predetermined capacity.

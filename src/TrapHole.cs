@@ -1,5 +1,4 @@
 using UnityEngine;
-using MonsterLove.StateMachine;
 using AlsaRa.Shared;
 using AlsaRa.Server;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using MonsterLove.StateMachine;
 using System;
 
 namespace AlsaRa.Server

@@ -1,5 +1,3 @@
-using Autohand;
-using PhotonHashtable = ExitGames.Client.Photon.Hashtable;
 using AlsaRa;
 using AlsaRa.Server;
 using UnityEngine;

@@ -1,0 +1,10 @@
+// The scenes the host can load: each builds what the game's scene file would hold.
+namespace Host
+{
+    public static class Scenes
+    {
+        public static void Register()
+        {
+        }
+    }
+}

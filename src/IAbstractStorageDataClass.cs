@@ -1,0 +1,6 @@
+/// <summary>
+/// A class or struct whose [AbstractStorageField] members AbstractStorage writes and reads.
+/// </summary>
+public interface IAbstractStorageDataClass
+{
+}

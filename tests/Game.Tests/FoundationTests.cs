@@ -1,0 +1,112 @@
+using System.Collections.Generic;
+using AlsaRa.Server;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    public class FoundationTests
+    {
+        private class Marker : GameServerObject
+        {
+        }
+
+        public FoundationTests()
+        {
+            Engine.Reset();
+        }
+
+        [Fact]
+        public void X2_ValuesAndPools()
+        {
+            MemoryPool<List<int>> pool = new MemoryPool<List<int>>(1);
+            List<int> first = pool.Get();
+            Assert.NotSame(first, pool.Get());
+            pool.Free(first);
+            Assert.Same(first, pool.Get());
+
+            HashSet<int> seen = new HashSet<int>();
+            MinMaxInt range = new MinMaxInt { Min = 2, Max = 4 };
+            for (int i = 0; i < 300; i++)
+            {
+                seen.Add(range.GetRandom());
+            }
+            Assert.Equal(new HashSet<int> { 2, 3, 4 }, seen);
+            float f = new MinMaxFloat { Min = 1f, Max = 1.5f }.GetRandom();
+            Assert.InRange(f, 1f, 1.5f);
+
+            SmallUniqueId id = new SmallUniqueId(uint.MaxValue);
+            Assert.Equal(new SmallUniqueId(0), id.GetNextId());
+            Assert.True(SmallUniqueId.Nill == new SmallUniqueId(0));
+            Assert.False(id.Equals(null));
+        }
+
+        [Fact]
+        public void X2_RandomChanceRollsTrueOncePerCapacity()
+        {
+            RandomChance chance = new RandomChance(4);
+            for (int block = 0; block < 5; block++)
+            {
+                int trues = 0;
+                for (int i = 0; i < 4; i++)
+                {
+                    trues += chance.Roll() ? 1 : 0;
+                }
+                Assert.Equal(1, trues);
+            }
+        }
+
+        [Fact]
+        public void X2_GameServerObjectEventsReachListenersFromTheFrameLoop()
+        {
+            GameObject go = new GameObject("Marker");
+            Marker marker = go.AddComponent<Marker>();
+            List<string> heard = new List<string>();
+            OnEvenTriggeredDelegate listener = (sender, args) => heard.Add("a");
+            marker.SubscribeEvent(GameServerObjectEventId.Created, listener);
+            marker.SubscribeEvent(GameServerObjectEventId.Created, (sender, args) => heard.Add("b"));
+            marker.SubscribeEvent(GameServerObjectEventId.OnAfterDeath, listener);
+
+            Engine.RunFrame(1f / 60f);
+            Assert.Equal(new[] { "a", "b" }, heard);
+
+            marker.UnsubscribeEvent(GameServerObjectEventId.Created, listener);
+            marker.RaiseEvent(GameServerObjectEventId.Created);
+            marker.RaiseEvent(GameServerObjectEventId.OnAfterDeath);
+            Assert.Equal(new[] { "a", "b", "b", "a" }, heard);
+        }
+
+        [Fact]
+        public void X3_OccluderAddsItsHighlighterAndMarksItOnEnable()
+        {
+            GameObject go = new GameObject("Wall");
+            go.SetActive(false);
+            HighlighterOccluder occluder = go.AddComponent<HighlighterOccluder>();
+            occluder.seeThrough = false;
+            HighlightingSystem.Highlighter highlighter = go.GetComponent<HighlightingSystem.Highlighter>();
+            Assert.NotNull(highlighter);
+
+            go.SetActive(true);
+            Assert.True(highlighter.occluder);
+            Assert.False(highlighter.seeThrough);
+        }
+
+        [Fact]
+        public void R17_ParallaxEffect2FollowsTheCameraByStrength()
+        {
+            GameObject camera = new GameObject("Camera");
+            GameObject layer = new GameObject("Hills");
+            layer.transform.position = new Vector3(10, 2, 0);
+            ParallaxEffect2 parallax = layer.AddComponent<ParallaxEffect2>();
+            parallax.Strength = 0.5f;
+            parallax.AlternativeCamera = camera.transform;
+
+            Engine.RunFrame(1f / 60f);
+            camera.transform.position = new Vector3(-4, 0, 0);
+            Engine.RunFrame(1f / 60f);
+            Assert.Equal(new Vector3(8, 2, 0), layer.transform.position);
+        }
+    }
+}
