@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using AlsaRa.Server;
-using AlsaRa.ProceduralGeneration;
 
 /// <summary>
 /// An item type with no fields beyond ItemData.

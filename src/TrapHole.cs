@@ -1,5 +1,4 @@
 using UnityEngine;
-using AlsaRa.Shared;
 using AlsaRa.Server;
 
 /// <summary>

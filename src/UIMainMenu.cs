@@ -1,4 +1,3 @@
-using AlsaRa.APIs;
 using System.Collections;
 using UnityEngine;
 

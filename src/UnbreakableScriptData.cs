@@ -1,6 +1,5 @@
 using UnityEngine;
 using AlsaRa.Server;
-using AlsaRa.ProceduralGeneration;
 
 public class UnbreakableScriptData : BaseScriptData
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using AlsaRa.ProceduralGeneration;
 
 [Serializable]
 public class WeaponItemData : EquipmentItemData

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Random = UnityEngine.Random;
-using AlsaRa.Server.CreatureBehaviour.State;
 using AlsaRa.Server;
 using AlsaRa.Server.Triggers;
 

@@ -111,6 +111,11 @@ namespace UnityEngine
 
     }
 
+    /// <summary>A data asset.</summary>
+    public class ScriptableObject : Object
+    {
+    }
+
     public struct Scene
     {
         public string name;

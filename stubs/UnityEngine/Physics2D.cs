@@ -29,6 +29,12 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>What a collision message reports: the other collider.</summary>
+    public class Collision2D
+    {
+        public Collider2D collider;
+    }
+
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = Vector2.one;

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using AlsaRa.ProceduralGeneration;
 using System.Collections;
 using UnityEngine.UI;
 using System.Security.Cryptography;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using AlsaRa.Server.API;
 
 namespace AlsaRa.Server
 {

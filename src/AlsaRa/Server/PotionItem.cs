@@ -1,6 +1,5 @@
 using System;
 
-using AlsaRa.Server.API;
 
 namespace AlsaRa.Server
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using AlsaRa.Server.API;
 using AlsaRa.Server.Scripts;
 
 namespace AlsaRa.Server

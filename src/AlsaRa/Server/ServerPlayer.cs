@@ -1,5 +1,4 @@
 using UnityEngine;
-using AlsaRa.ProceduralGeneration;
 
 /// <summary>
 /// A Player in the world, transient information
@@ -127,7 +126,7 @@ namespace AlsaRa.Server
                 memorizedAbility = this.MyAvatar.MemorizedAbilities[slotIndex];
                 if (memorizedAbility != null)
                 {
-                    if (memorizedAbility.DataRef.TriggersAsCombo != CreatureForwardDirectionId.None)
+                    if (memorizedAbility.DataRef.TriggersAsCombo != ComboHotkeyId.None)
                     {
                         isCombo = true;
                     }

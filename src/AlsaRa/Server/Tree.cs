@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 
-using AlsaRa.Server.API;
 
 namespace AlsaRa.Server
 {

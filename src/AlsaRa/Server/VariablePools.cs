@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-using AlsaRa.Server.API;
 
 namespace AlsaRa.Server
 {

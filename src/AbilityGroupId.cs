@@ -1,0 +1,7 @@
+/// <summary>
+/// The group an ability belongs to.
+/// </summary>
+public enum AbilityGroupId
+{
+    Combat
+}

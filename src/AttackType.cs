@@ -1,0 +1,7 @@
+/// <summary>
+/// How a creature attacks.
+/// </summary>
+public enum AttackType
+{
+    Melee
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Hair colours.
+/// </summary>
+public enum AvatarHairColorId
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// How a spawned group lines up.
+/// </summary>
+public enum BattleFormationId
+{
+    None
+}

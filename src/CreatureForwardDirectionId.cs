@@ -1,0 +1,9 @@
+/// <summary>
+/// Which way a creature faces.
+/// </summary>
+public enum CreatureForwardDirectionId
+{
+    None,
+    Left,
+    Right
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// A state that runs beside the main state.
+/// </summary>
+public enum CreatureSubStateId
+{
+    None,
+    Channeling
+}

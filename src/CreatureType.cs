@@ -1,0 +1,8 @@
+/// <summary>
+/// The kind of creature.
+/// </summary>
+public enum CreatureType
+{
+    Normal,
+    Boss
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// The kind of damage.
+/// </summary>
+public enum DamageType
+{
+    Physical,
+    Divine
+}

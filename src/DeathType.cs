@@ -1,0 +1,9 @@
+/// <summary>
+/// How a creature died.
+/// </summary>
+public enum DeathType
+{
+    Killed,
+    FallInsidePit,
+    Surrender
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Where a piece of equipment is worn.
+/// </summary>
+public enum EquipmentSlotId
+{
+}

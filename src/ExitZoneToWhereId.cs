@@ -1,0 +1,6 @@
+/// <summary>
+/// Where an exit from a zone leads.
+/// </summary>
+public enum ExitZoneToWhereId
+{
+}

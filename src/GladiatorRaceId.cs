@@ -1,0 +1,10 @@
+/// <summary>
+/// The races of a gladiator.
+/// </summary>
+public enum GladiatorRaceId
+{
+    Greek,
+    African,
+    Egyptian,
+    Gaul
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The state of a connected player.
+/// </summary>
+public enum PlayerStateId
+{
+}

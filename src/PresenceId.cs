@@ -1,0 +1,7 @@
+/// <summary>
+/// What the rich presence shows.
+/// </summary>
+public enum PresenceId
+{
+    Menu
+}

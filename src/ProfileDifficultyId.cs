@@ -1,0 +1,9 @@
+/// <summary>
+/// The difficulty of a campaign.
+/// </summary>
+public enum ProfileDifficultyId
+{
+    Easy,
+    Normal,
+    Lion
+}

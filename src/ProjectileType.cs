@@ -1,0 +1,8 @@
+/// <summary>
+/// How a projectile flies.
+/// </summary>
+public enum ProjectileType
+{
+    StraightLine,
+    HitTargets
+}

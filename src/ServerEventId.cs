@@ -1,0 +1,42 @@
+/// <summary>
+/// The events the server sends to a client.
+/// </summary>
+public enum ServerEventId
+{
+    ConnectionResult,
+    AccountInformation,
+    CreateMyAvatar,
+    MyAvatarShouldLoadNewZoneToEnter,
+    MyAvatarHasFinishedAllLoadingAndShouldPlayZone,
+    Spawn,
+    DestroyObject,
+    CreatureEnterZone,
+    AvatarExitedZone,
+    AvatarEnterWorldMap,
+    AvatarLeftWorldMap,
+    BeginTravelOnMapToWorldArea,
+    WorldMapEncounter,
+    WorldObjectMovementUpdate,
+    InstantPosition,
+    ChangeState,
+    CompleteAvatarState,
+    UpdateHealth,
+    CreatureSpeak,
+    CreatureBelly,
+    PlayEffect,
+    CreateMemorizedAbility,
+    DestroyMemorizedAbility,
+    UseMemorizedAbility,
+    ItemPickedUpByCreature,
+    ItemDropedGroundByCreature,
+    ItemEquipedUpByCreature,
+    ItemUnequipedUpByCreature,
+    RemoveItemFromInventory,
+    UpdateInventoryItemQuantity,
+    EnterInsideBuilding,
+    ExitInsideOfBuilding,
+    ViewBuildingProgress,
+    UpdateConstructionProgress,
+    CompleteConstruction,
+    ReportToClientMessage
+}

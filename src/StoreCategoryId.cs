@@ -1,0 +1,6 @@
+/// <summary>
+/// The categories of the store.
+/// </summary>
+public enum StoreCategoryId
+{
+}

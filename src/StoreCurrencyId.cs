@@ -1,0 +1,6 @@
+/// <summary>
+/// The currencies of the store.
+/// </summary>
+public enum StoreCurrencyId
+{
+}

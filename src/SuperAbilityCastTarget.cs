@@ -1,0 +1,6 @@
+/// <summary>
+/// What an ability is cast at.
+/// </summary>
+public enum SuperAbilityCastTarget
+{
+}

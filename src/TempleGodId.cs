@@ -1,0 +1,7 @@
+/// <summary>
+/// The gods whose bonus a campaign can hold.
+/// </summary>
+public enum TempleGodId
+{
+    None
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The kinds of terrain tile.
+/// </summary>
+public enum TerrainTileId
+{
+}

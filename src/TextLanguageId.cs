@@ -1,0 +1,6 @@
+/// <summary>
+/// The languages of the texts.
+/// </summary>
+public enum TextLanguageId
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The growth stages of a tree.
+/// </summary>
+public enum TreeStageId
+{
+}

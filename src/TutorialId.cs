@@ -1,0 +1,10 @@
+/// <summary>
+/// The tutorials.
+/// </summary>
+public enum TutorialId
+{
+    Movement,
+    WinFavorOfCrownd,
+    LearnAboutAmulets,
+    LearnAboutCombatTraining
+}
