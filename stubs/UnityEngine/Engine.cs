@@ -112,10 +112,11 @@ namespace UnityEngine
             }
             foreach (GameObject root in Roots.ToArray())
             {
-                DestroyNow(root);
+                if (root.sceneName != "DontDestroyOnLoad")
+                {
+                    DestroyNow(root);
+                }
             }
-            Roots.Clear();
-            Coroutines.Clear();
             ActiveSceneName = name;
             List<Component> outer = pendingAwake;
             pendingAwake = new List<Component>();

@@ -68,6 +68,13 @@ namespace UnityEngine
             return RuntimeHelpers.GetHashCode(this);
         }
 
+        /// <summary>The object's root stays when another scene is loaded.</summary>
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target as GameObject ?? ((Component)target).gameObject;
+            go.transform.root.gameObject.sceneName = "DontDestroyOnLoad";
+        }
+
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Engine.Clone(original, null);
