@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using AlsaRa.Server;
-using AlsaRa.Server.Triggers;
 
 
 public class AchievementManager : SingletonMonoBehaviour<AchievementManager>

@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// A cell of the terrain grid.
+/// </summary>
+[Serializable]
+public struct GridCell
+{
+    public int X;
+    public int Y;
+}
