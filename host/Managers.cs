@@ -57,6 +57,10 @@ namespace Host
 
             GameDataManager data = Kit.Add<GameDataManager>("GameDataManager", root);
             data.PrefabDatabaseRef = Content.Database();
+            Kit.Add<PlayerProfile>("PlayerProfile", root);
+            ArenaBattleGenerator battles = Kit.Add<ArenaBattleGenerator>("ArenaBattleGenerator", root);
+            battles.Chapters = Content.Chapters();
+            battles.ColosseumTournamentMatchData = Content.TournamentMatch();
         }
     }
 }
