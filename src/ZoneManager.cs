@@ -74,7 +74,8 @@ public class ZoneManager : SingletonMonoBehaviour<ZoneManager>
         }
 
 
-        SingletonMonoBehaviour<InputManager>.Instance.GameCompletedTriggerRef = GetTrigger<GameCompletedTrigger>();
+        // Back once GameCompletedTrigger is in the build:
+        // SingletonMonoBehaviour<InputManager>.Instance.GameCompletedTriggerRef = GetTrigger<GameCompletedTrigger>();
     }
 
     /// <summary>

@@ -27,6 +27,16 @@ namespace UnityEngine
         {
             get { return -1f; }
         }
+
+        public bool OverlapPoint(Vector2 point)
+        {
+            if (Radius >= 0f)
+            {
+                return Vector2.Distance(point, Center) <= Radius;
+            }
+            Vector2 d = point - Center;
+            return Mathf.Abs(d.x) <= HalfSize.x && Mathf.Abs(d.y) <= HalfSize.y;
+        }
     }
 
     /// <summary>What a collision message reports: the other collider.</summary>

@@ -1,0 +1,65 @@
+using System;
+using UnityEngine;
+
+namespace AlsaRa.Server
+{
+    /// <summary>
+    /// A gladiator: a creature with hair, an ultimate ability, and a player when it is the hero.
+    /// </summary>
+    [Serializable]
+    public class Avatar : Creature
+    {
+        [NonSerialized] public ServerPlayer PlayerRef;
+
+        public AvatarHairId HairType;
+        public AvatarFaciaHairId FacialHairType;
+
+        /// <summary>
+        /// The slot of the ultimate, outside the memorized abilities; it is cast once a match.
+        /// </summary>
+        [NonSerialized] public MemorizedAbility UltimateAbility = new MemorizedAbility();
+
+        /// <summary>
+        /// Walks the way of the stick while free to move, facing that way. While channeling an
+        /// ability that allows moving, it walks without leaving the cast.
+        /// </summary>
+        public void MoveBasedOnDirection(Vector2 direction)
+        {
+            if (State == global::StateId.UseAbility && SubState == CreatureSubStateId.Channeling && SpellToCast_MemorySlot.DataRef.CanMoveWhileChanneling)
+            {
+                if (LastAbilityCasted != null)
+                {
+                    LastAbilityCasted.OnMoveDuringChanneling();
+                }
+            }
+            else if (State == global::StateId.Stopped || State == global::StateId.Move || State == global::StateId.DirectionalMove)
+            {
+                MovementController.StopMoving();
+                if (State != global::StateId.DirectionalMove)
+                {
+                    ChangeState(global::StateId.DirectionalMove);
+                    GetComponent<CreatureAnimationClientObject>().Walk(IsInModifiedState(global::ModifiedStateId.IsRunning));
+                }
+            }
+            else
+            {
+                return;
+            }
+            DirectionMovement.BeginMove();
+            DirectionMovement.UpdateDirection(direction);
+            FaceDirectionBasedOnPoint(Position + direction);
+        }
+
+        /// <summary>
+        /// Casts the ultimate, once.
+        /// </summary>
+        public void CastUltimateAbility()
+        {
+            if (!UsedUltimate && CastAbility(UltimateAbility, new ServerAbilityCastTargetData() { Caster = this }))
+            {
+                UsedUltimate = true;
+                AudioManager.Instance.PlaySfx(ArenaAudioManager.Instance.CastUltimate);
+            }
+        }
+    }
+}

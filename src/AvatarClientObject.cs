@@ -1,0 +1,6 @@
+/// <summary>
+/// What is seen of a gladiator.
+/// </summary>
+public class AvatarClientObject : CreatureClientObject
+{
+}
