@@ -97,7 +97,7 @@ namespace Host
             return null;
         }
 
-        /// <summary>The scene's name, the log since the last print, and the active texts.</summary>
+        /// <summary>The scene's name, the log since the last print, the active texts and creatures.</summary>
         public string Screen()
         {
             StringBuilder screen = new StringBuilder();
@@ -115,6 +115,10 @@ namespace Host
                 foreach (TMPro.TextMeshProUGUI text in root.GetComponentsInChildren<TMPro.TextMeshProUGUI>())
                 {
                     AddText(screen, text, text.text);
+                }
+                foreach (AlsaRa.Server.Creature creature in root.GetComponentsInChildren<AlsaRa.Server.Creature>())
+                {
+                    screen.AppendLine("  (" + creature.name + ") at " + creature.Position + ", health " + creature.Attributes.Health.ToString("F0", CultureInfo.InvariantCulture) + "/" + creature.Attributes.MaxHealth.ToString("F0", CultureInfo.InvariantCulture) + ", " + creature.State);
                 }
             }
             return screen.ToString();

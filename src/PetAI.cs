@@ -253,8 +253,8 @@ public class PetAI : MonoBehaviour
 
     private void Update()
     {
-        // Skip while inactive or while a game server exists and is not Playing or None.
-        if (!base.gameObject.activeInHierarchy || (bool)SingletonMonoBehaviour<GameServer>.Instance && SingletonMonoBehaviour<GameServer>.Instance.State != GameServer.StateId.Playing && SingletonMonoBehaviour<GameServer>.Instance.State != GameServer.StateId.None)
+        // Skip while inactive or while a game server exists and is not Playing.
+        if (!base.gameObject.activeInHierarchy || (bool)SingletonMonoBehaviour<GameServer>.Instance && SingletonMonoBehaviour<GameServer>.Instance.State != GameServer.StateId.Playing)
         {
             return;
         }
@@ -406,7 +406,7 @@ public class PetAI : MonoBehaviour
         myAi.WhatIAmDoingNow = AIGladiatorWhatIAmDoingNowId.AttackingEnemy;
         if (enemy == null)
         {
-            enemy = SingletonMonoBehaviour<ZoneManager>.Instance.FindNearestEnemyInRangeThatCanBeAttacked(PetMaster.GetComponent<Creature>());
+            enemy = SingletonMonoBehaviour<ZoneManager>.Instance.FindNearestEnemyInRangeThatCanBeAttacked(PetMaster.GetComponent<Creature>(), float.MaxValue);
         }
         if (enemy != null && me.CanAttack(enemy))
         {

@@ -309,7 +309,7 @@ public class UIUpgradeGladiatorForTournament : SingletonMonoBehaviour<UIUpgradeG
         // From wave 3 onward, clears bodies from three waves back. The call runs a second time
         // with the flag one frame later.
         if (wave.Wave > 2) {
-            wave.RemoveDeadBodies(wave.Wave - 3);
+            wave.RemoveDeadBodies(wave.Wave - 3, false);
             yield return null;
             wave.RemoveDeadBodies(wave.Wave - 3, true);
         }
