@@ -10,7 +10,104 @@ namespace Host
         {
             PrefabDatabase database = new PrefabDatabase { name = "PrefabDatabase" };
             database.FactionsData = new FactionRelationshipData();
+            AddVillageContent(database);
             return database;
+        }
+
+        /// <summary>
+        /// Builds a prefab holding T, registers it under its path and lists it in the database.
+        /// </summary>
+        public static T AddPrefab<T>(PrefabDatabase database, string path, long id, string displayName) where T : WorldObjectData
+        {
+            T data = Engine.BuildAsset(() => new GameObject(displayName)).AddComponent<T>();
+            data.DisplayName = displayName;
+            data.UniqueAssetId = new AssetId(id);
+            data.PrefabPath = path;
+            Engine.RegisterResource(path, data.gameObject);
+            database.Prefabs.Add(new PrefabDatabase.WorldPrefabData { AssetPath = path, UniqueAssetId = data.UniqueAssetId, PrefabName = displayName });
+            return data;
+        }
+
+        /// <summary>
+        /// The combat skills the trainer teaches, the store items and the campaign's starting gear
+        /// with the armours that follow it.
+        /// </summary>
+        private static void AddVillageContent(PrefabDatabase database)
+        {
+            AbilityData push = Ability(database, 131826339860827119, "Push", "Shoves the enemy back.", 2, HotkeyId.SecondaryActionButton);
+            Ability(database, 131680390409050537, "Dodge", "Rolls out of harm's way.", 2, HotkeyId.FifthActionButton);
+            Ability(database, 131860358382788768, "Stun", "A blow that leaves the enemy dazed.", 3, HotkeyId.ThirdActionButton, push);
+            Ability(database, 131744273026683109, "Adrenaline", "Fights harder when hurt.", 5, HotkeyId.Undefined);
+
+            StoreItem(database, 132064020524012284, "Apples", "Heals a little when eaten.", 50);
+            StoreItem(database, 132064020524052257, "Throwing Net", "Entangles an enemy.", 120);
+            StoreItem(database, 132064020523922280, "Zeus Statue", "The crowd's favour, in a bag.", 400);
+
+            HeroGladiatorWeaponArmorSkin armour = AddPrefab<HeroGladiatorWeaponArmorSkin>(database, "Items/Armour/Leather", 131874508197317004, "Leather Armour");
+            armour.Textures = new[] { Kit.Tex("LeatherArmour") };
+            armour.AlwaysActiveSkinParts = new HeroGladiatorSubskin { Textures = new[] { Kit.Tex("Sandals") } };
+            armour.Subskins = new[]
+            {
+                new HeroGladiatorGroupSubskin
+                {
+                    GroupId = "Helmet",
+                    SkinParts = new[]
+                    {
+                        new HeroGladiatorSubskin { Textures = new[] { Kit.Tex("NoHelmet") }, IsDefault = true },
+                        new HeroGladiatorSubskin { Textures = new[] { Kit.Tex("LeatherCap") } }
+                    }
+                }
+            };
+            armour.Health = 10;
+            Armour(database, 132213762449855698, "Murmillo Armour", 40, 300, PlayerProfile.MatchId.GreekMatch3);
+            Armour(database, 132213762449955652, "Murmillo Helmet", 60, 500, PlayerProfile.MatchId.GreekMatch6);
+
+            Gear(database, "Items/Shields/Round", 131733356995752264, "Round Shield", "Shield", "RoundShield");
+            Gear(database, "Items/Weapons/Gladius", 131733357027471198, "Gladius", "Weapon", "Gladius");
+        }
+
+        private static AbilityData Ability(PrefabDatabase database, long id, string name, string description, int level, HotkeyId key, params AbilityData[] required)
+        {
+            AbilityData ability = AddPrefab<AbilityData>(database, "Abilities/" + name, id, name);
+            ability.BasicDescription = description;
+            ability.Group = AbilityGroup.Combat;
+            ability.MinimumLevelRequiredToUnlock = level;
+            ability.RequiredAbilities = required;
+            ability.Icon = Kit.Tex(name);
+            ability.TriggersWithHotkey_Keyboard = key;
+            ability.TriggersWithHotkeyHistory_Keyboard = new HotkeyId[0];
+            ability.TriggersWithHotkeyHistory_ControllerForPC = new HotkeyId[0];
+            return ability;
+        }
+
+        /// <summary>
+        /// Store items are bought, never learned: their level lies past the trainer's list.
+        /// </summary>
+        private static void StoreItem(PrefabDatabase database, long id, string name, string description, int cost)
+        {
+            AbilityData item = Ability(database, id, name, description, 100, HotkeyId.EighthActionButton);
+            item.UnlockCost = cost;
+            item.UsesCharges = true;
+            item.Charges = 4;
+        }
+
+        private static void Armour(PrefabDatabase database, long id, string name, int health, int cost, PlayerProfile.MatchId unlocksAfter)
+        {
+            HeroGladiatorWeaponArmorSkin armour = AddPrefab<HeroGladiatorWeaponArmorSkin>(database, "Items/Armour/" + name, id, name);
+            armour.Textures = new[] { Kit.Tex(name) };
+            armour.ThumbnailIcon = Kit.Tex(name + "Icon");
+            armour.Health = health;
+            armour.Cost = cost;
+            armour.UnlocksAfterMatch = unlocksAfter;
+        }
+
+        /// <summary>
+        /// A shield or weapon: one clothing piece drawn over its slot's attachment.
+        /// </summary>
+        private static void Gear(PrefabDatabase database, string path, long id, string name, string slot, string attachment)
+        {
+            EquipmentItemData gear = AddPrefab<EquipmentItemData>(database, path, id, name);
+            gear.ClothingPieces.Add(new EquipmentItemData.ClothingPiece { Slot = slot, AttachmentName = attachment, Texture = Kit.Tex(attachment) });
         }
     }
 }

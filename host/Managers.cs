@@ -33,6 +33,7 @@ namespace Host
             Kit.Add<RichPresenceManager>("RichPresenceManager", root);
             Kit.Add<SteamAchievements>("SteamAchievements", root);
             Kit.Add<AchievementManager>("AchievementManager", root);
+            Kit.Add<PlayerProfile>("PlayerProfile", root);
             Kit.Add<KeyboardInputManager>("KeyboardInputManager", root);
             Kit.Add<SelectorManager>("SelectorManager", root);
             Kit.Add<UIScreenFader>("UIScreenFader", root);

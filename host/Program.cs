@@ -20,13 +20,17 @@ namespace Host
                 {
                     scene = args[i];
                 }
+                else
+                {
+                    Runner.SceneArgument = args[i];
+                }
             }
             Scenes.Register();
             string known = string.Join(", ", UnityEngine.Engine.SceneNames.OrderBy(n => n));
             if (scene == null || !UnityEngine.Engine.SceneNames.Contains(scene))
             {
                 Console.WriteLine((scene == null ? "No scene given." : "Unknown scene '" + scene + "'.") + " Scenes: " + (known.Length == 0 ? "(none yet)" : known));
-                Console.WriteLine("Usage: dotnet run --project host -- SCENE [--data DIR]");
+                Console.WriteLine("Usage: dotnet run --project host -- SCENE [ARGUMENT] [--data DIR]");
                 return 1;
             }
             Runner runner = new Runner(dataDir);

@@ -14,6 +14,9 @@ namespace Host
 
         public bool Quit { get; private set; }
 
+        /// <summary>The word after the scene's name (the building in range for Village).</summary>
+        public static string SceneArgument;
+
         public Runner(string dataDir)
         {
             Directory.CreateDirectory(dataDir);

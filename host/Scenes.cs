@@ -5,6 +5,7 @@ namespace Host
     {
         public static void Register()
         {
+            UnityEngine.Engine.RegisterScene("Village", VillageScene.Build);
         }
     }
 }

@@ -10,13 +10,25 @@ namespace UnityEngine
         public int height;
     }
 
+    public enum TextureFormat
+    {
+        RGBA32
+    }
+
     /// <summary>A blank texture of the given size.</summary>
     public class Texture2D : Texture
     {
+        public TextureFormat format = TextureFormat.RGBA32;
+
         public Texture2D(int width, int height)
         {
             this.width = width;
             this.height = height;
+        }
+
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height)
+        {
+            format = textureFormat;
         }
     }
 
@@ -42,6 +54,7 @@ namespace UnityEngine
     {
         public Shader shader;
         public Texture mainTexture;
+        public Color color = Color.white;
 
         public Material(Shader shader)
         {

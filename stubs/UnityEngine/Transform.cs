@@ -121,6 +121,15 @@ namespace UnityEngine
             }
         }
 
+        public void SetSiblingIndex(int index)
+        {
+            if (parentTransform != null)
+            {
+                parentTransform.children.Remove(this);
+                parentTransform.children.Insert(Mathf.Clamp(index, 0, parentTransform.children.Count), this);
+            }
+        }
+
         public Transform Find(string path)
         {
             Transform current = this;
