@@ -14,6 +14,25 @@ namespace Host
             return database;
         }
 
+        /// <summary>The campaign: one chapter of one match in the arena scene.</summary>
+        public static ArenaBattleGenerator.ChapterData[] Chapters()
+        {
+            ArenaBattleGenerator.ChapterData chapter = new ArenaBattleGenerator.ChapterData();
+            chapter.Matches.Add(new ArenaBattleGenerator.MatchGenerationData
+            {
+                MatchId = PlayerProfile.MatchId.GreekMatch1,
+                ArenaScene = "Arena",
+                DenariiReward = 100,
+                ExperienceReward = 60
+            });
+            return new[] { chapter };
+        }
+
+        public static ArenaBattleGenerator.MatchGenerationData TournamentMatch()
+        {
+            return new ArenaBattleGenerator.MatchGenerationData { ArenaScene = "Arena tournament" };
+        }
+
         /// <summary>
         /// Builds a prefab holding T, registers it under its path and lists it in the database.
         /// </summary>

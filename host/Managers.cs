@@ -33,7 +33,6 @@ namespace Host
             Kit.Add<RichPresenceManager>("RichPresenceManager", root);
             Kit.Add<SteamAchievements>("SteamAchievements", root);
             Kit.Add<AchievementManager>("AchievementManager", root);
-            Kit.Add<PlayerProfile>("PlayerProfile", root);
             Kit.Add<KeyboardInputManager>("KeyboardInputManager", root);
             Kit.Add<SelectorManager>("SelectorManager", root);
             Kit.Add<UIScreenFader>("UIScreenFader", root);
@@ -58,6 +57,10 @@ namespace Host
 
             GameDataManager data = Kit.Add<GameDataManager>("GameDataManager", root);
             data.PrefabDatabaseRef = Content.Database();
+            Kit.Add<PlayerProfile>("PlayerProfile", root);
+            ArenaBattleGenerator battles = Kit.Add<ArenaBattleGenerator>("ArenaBattleGenerator", root);
+            battles.Chapters = Content.Chapters();
+            battles.ColosseumTournamentMatchData = Content.TournamentMatch();
         }
     }
 }
