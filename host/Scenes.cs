@@ -6,6 +6,7 @@ namespace Host
         public static void Register()
         {
             UnityEngine.Engine.RegisterScene("Village", VillageScene.Build);
+            Arena.Register();
         }
     }
 }
