@@ -1,0 +1,151 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class VillageTests
+    {
+        private readonly Host.Runner runner = new Host.Runner(Directory.CreateTempSubdirectory().FullName);
+
+        public VillageTests()
+        {
+            Engine.Reset();
+        }
+
+        /// <summary>
+        /// Loads the village with the building in range, sets up the campaign, opens the building.
+        /// </summary>
+        private PlayerProfile.CampaignData Open(string building, Action<PlayerProfile.CampaignData> setUp)
+        {
+            Host.Runner.SceneArgument = building;
+            runner.Start("Village");
+            PlayerProfile.CampaignData campaign = PlayerProfile.Instance.ActiveCampaign;
+            setUp(campaign);
+            runner.Do("Return wait 0.5");
+            return campaign;
+        }
+
+        private string Text(string name)
+        {
+            return Engine.RootObjects.SelectMany(r => r.GetComponentsInChildren<TMPro.TextMeshProUGUI>()).First(t => t.name == name).text;
+        }
+
+        private static string LastSound()
+        {
+            return AudioManager.Instance.OneOffSource.lastOneShot.name;
+        }
+
+        private static int Level(PlayerProfile.CampaignData campaign, string ability)
+        {
+            return campaign.GetAbilityLevel(GameDataManager.Instance.PrefabDatabaseRef.GetPrefab("Abilities/" + ability).UniqueAssetId);
+        }
+
+        [Fact]
+        public void V2_CombatTrainingLearnsUpgradesAndUnlearns()
+        {
+            PlayerProfile.CampaignData campaign = Open("CombatTraining", c => { c.MyGladiator.Level = 3; c.MyGladiator.StatPoints = 2; });
+            Assert.Equal("Push", Text("TooltipTitle"));
+
+            runner.Do("Return Return");
+            Assert.Equal(2, Level(campaign, "Push"));
+            Assert.Equal("无 技 能 点 可 用 ", Text("TooltipWarning"));
+            runner.Do("Return");
+            Assert.Equal(2, Level(campaign, "Push"));
+            Assert.Equal("UIError", LastSound());
+
+            runner.Do("I");
+            Assert.Equal(1, Level(campaign, "Push"));
+            runner.Do("RightArrow RightArrow Return Escape");
+            Assert.Equal(1, Level(campaign, "Stun"));
+            Assert.Contains("Combat Training", Text("CombatTrainingPrompt"));
+            PlayerProfile.Instance.LoadForUser();
+            Assert.Equal(2, PlayerProfile.Instance.Data.Campaign[0].UpgradedSkills.Count);
+        }
+
+        [Fact]
+        public void V2_LockedAndRequiredSkillsAreRefused()
+        {
+            PlayerProfile.CampaignData campaign = Open("CombatTraining", c => { c.MyGladiator.Level = 3; c.MyGladiator.StatPoints = 5; });
+
+            runner.Do("RightArrow RightArrow Return");
+            Assert.Equal(0, Level(campaign, "Stun"));
+            Assert.Equal("<size=34>Requires the following abilities</size>\nPush", Text("TooltipWarning"));
+
+            runner.Do("RightArrow Return");
+            Assert.Empty(campaign.UpgradedSkills);
+            Assert.Equal("需 要 等 级 5", Text("TooltipWarning"));
+            UIAbilityBrowserSlot locked = SelectorManager.Instance.SelectedButtonForSelector.GetComponent<UIAbilityBrowserSlot>();
+            Assert.Equal("GrayscaleShader", locked.IconRef.material.shader.name);
+            Assert.True(locked.LockedIcon.activeSelf);
+        }
+
+        [Fact]
+        public void V3_GeneralStoreSellsChargesForDinari()
+        {
+            PlayerProfile.CampaignData campaign = Open("GeneralStore", c =>
+            {
+                c.Dinari = 70;
+                c.AttemptedMatches.Add(new PlayerProfile.CompletedMatchData { Id = PlayerProfile.MatchId.GreekMatch1, TimesVictorious = 1 });
+            });
+
+            runner.Do("Return");
+            Assert.Equal(20, campaign.Dinari);
+            Assert.Equal(4, campaign.MyGladiator.GeneralStoreItemCharges);
+            Assert.Equal(132064020524012284, campaign.MyGladiator.GeneralStoreItem.Id);
+            Assert.Equal("Purchase", LastSound());
+            Assert.Equal("Not enough dinari", Text("TooltipWarning"));
+
+            campaign.MyGladiator.GeneralStoreItemCharges = 1;
+            runner.Do("Return");
+            Assert.Equal(1, campaign.MyGladiator.GeneralStoreItemCharges);
+
+            runner.Do("RightArrow Return");
+            Assert.Equal("UIError", LastSound());
+            Assert.Equal("Unlocks after Greek Match2", Text("TooltipWarning"));
+            Assert.Equal(132064020524012284, campaign.MyGladiator.GeneralStoreItem.Id);
+        }
+
+        [Fact]
+        public void V4_ArmourSlotShowsLockAndGrayscale()
+        {
+            PlayerProfile.CampaignData campaign = Open("GeneralStore", c => { });
+            UIHeroArmorSlot[] slots = Engine.RootObjects.SelectMany(r => r.GetComponentsInChildren<UIHeroArmorSlot>()).ToArray();
+            Assert.True(slots[0].IconRef.gameObject.activeSelf);
+            Assert.True(slots[1].LockedIcon.activeSelf);
+
+            campaign.PurchasedEquipment.Add(slots[0].Skin.UniqueAssetId);
+            runner.Do("Escape Return");
+            Assert.False(slots[1].LockedIcon.activeSelf);
+            Assert.True(slots[1].IconRef.gameObject.activeSelf);
+
+            slots[1].EnableGrayscale();
+            Assert.Equal("GrayscaleShader", slots[1].IconRef.material.shader.name);
+            Assert.Same(slots[1].IconRef.texture, slots[1].IconRef.material.mainTexture);
+            Assert.False(slots[1].IconRef.GetComponent<Shadow>().enabled);
+            slots[1].DisableGrayscale();
+            Assert.Null(slots[1].IconRef.material);
+            Assert.True(slots[1].IconRef.GetComponent<Shadow>().enabled);
+        }
+
+        [Fact]
+        public void Village_RefreshMyGladiatorDressesTheGear()
+        {
+            Open("GeneralStore", c => { });
+            AvatarClothesSystem clothes = new GameObject("Gladiator").AddComponent<AvatarClothesSystem>();
+            Spine.Attachment gladius = new Spine.Attachment("Weapon/Gladius");
+            clothes.Slots.Add(new AvatarClothesSystem.SlotWithAttachments { Name = "Weapon", Attachments = { new Spine.Attachment("Weapon/Spear"), gladius }, UVs = { Vector2.zero, new Vector2(0.5f, 0.25f) } });
+            clothes.CreateMaterial_FromDynamic(AvatarClothesSystem.GetPlatformFormatForDynamicTexture(), null);
+
+            VillageActionsManager.RefreshMyGladiator(clothes, 131874508197317004, 131733356995752264, 131733357027471198,
+                new System.Collections.Generic.List<GladiatorDataStruct.GroupSubskins> { new GladiatorDataStruct.GroupSubskins { GroupId = "Helmet", SkinIndex = 1 } }, GladiatorRaceId.Greek);
+
+            Assert.Same(gladius, clothes.GetSlot("Weapon").ShownAttachment);
+            Assert.Equal(new[] { "LeatherArmour", "Sandals", "LeatherCap", "Gladius" }, clothes.AtlasContent.Select(c => c.Key.name));
+            Assert.Equal(new Vector2(0.5f, 0.25f), clothes.AtlasContent.Last().Value);
+        }
+    }
+}
