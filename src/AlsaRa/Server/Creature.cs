@@ -76,6 +76,11 @@ namespace AlsaRa.Server
         [NonSerialized] public bool UsedUltimate;
 
         /// <summary>
+        /// The hero's score for the match before stars, favour and health are counted.
+        /// </summary>
+        [NonSerialized] public int ScoreBonus;
+
+        /// <summary>
         /// The ability object of the last cast and the slot it was cast from.
         /// </summary>
         [NonSerialized] public Ability LastAbilityCasted;
@@ -723,7 +728,7 @@ namespace AlsaRa.Server
         /// <summary>
         /// Learns the ability in the first free slot, adding a slot when all are taken.
         /// </summary>
-        public void CreateAbilityOnFirstAvailableMemorySlot(AbilityData data, int level)
+        public void CreateAbilityOnFirstAvailableMemorySlot(AbilityData data, int level = 0)
         {
             MemorizedAbility slot = MemorizedAbilities.Find(m => m.DataRef == null);
             if (slot == null)
