@@ -438,7 +438,7 @@ public class ArenaCrowndManager : SingletonMonoBehaviour<ArenaCrowndManager>
     public void DropStatue()
     {
 
-        Vector2 RandomWayPoint = ZoneManager.Instance.GetRandomWaypoint(InputManager.Instance.MyActiveCharacter.GetComponent<Creature>(), 0, float.MaxValue);
+        Vector2 RandomWayPoint = ZoneManager.Instance.GetRandomWaypoint(InputManager.Instance.MyActiveCharacter.GetComponent<Creature>(), 0, float.MaxValue).transform.position;
 
         GameObject UssedOriginObject = ZoneManager.Instance.CrowdThrowItemsToArenaFrom[UnityEngine.Random.Range(0, ZoneManager.Instance.CrowdThrowItemsToArenaFrom.Length)];
         // Items from the first throw origin fly to the right and those from any other origin fly
@@ -457,7 +457,7 @@ public class ArenaCrowndManager : SingletonMonoBehaviour<ArenaCrowndManager>
             }
         }
 
-        Vector2 RandomWayPoint = ZoneManager.Instance.GetRandomWaypoint( InputManager.Instance.MyActiveCharacter.GetComponent<Creature>(), 0, float.MaxValue );
+        Vector2 RandomWayPoint = ZoneManager.Instance.GetRandomWaypoint( InputManager.Instance.MyActiveCharacter.GetComponent<Creature>(), 0, float.MaxValue ).transform.position;
 
         GameObject UssedOriginObject = ZoneManager.Instance.CrowdThrowItemsToArenaFrom[ UnityEngine.Random.Range( 0, ZoneManager.Instance.CrowdThrowItemsToArenaFrom.Length )];
         StartCoroutine( ThrowObject( UssedOriginObject, UssedOriginObject == ZoneManager.Instance.CrowdThrowItemsToArenaFrom[ 0 ] ? CreatureForwardDirectionId.Right : CreatureForwardDirectionId.Left, false ) );       

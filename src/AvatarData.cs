@@ -3,4 +3,9 @@
 /// </summary>
 public class AvatarData : CreatureData
 {
+    /// <summary>
+    /// The template the gladiator was made from, when the arena made it from one.
+    /// </summary>
+    [System.NonSerialized]
+    public GladiatorTemplateData TemplateData;
 }

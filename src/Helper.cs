@@ -8,12 +8,12 @@ public static class Helper
     /// <summary>
     /// percent of value in whole numbers, rounded down: 5 percent of 200 is 10.
     /// </summary>
-    public static int Percent(int value, int percent)
+    public static int Percent(this int value, int percent)
     {
         return value * percent / 100;
     }
 
-    public static float Percent(float value, float percent)
+    public static float Percent(this float value, float percent)
     {
         return value * percent / 100f;
     }

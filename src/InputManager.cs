@@ -1,8 +1,12 @@
 using UnityEngine;
+using UnityEngine.UI;
 using AlsaRa.Server;
+using AlsaRa.Server.Triggers;
 
 /// <summary>
-/// The local player's side of the arena: the player and the character it controls.
+/// The local player's side of the arena: the player and the character it controls. Each frame
+/// the settings' hotkeys become the player's commands while the match is played; while the
+/// results screen or the tournament upgrade screen waits, they work its buttons instead.
 /// </summary>
 public class InputManager : SingletonMonoBehaviour<InputManager>
 {
@@ -11,4 +15,166 @@ public class InputManager : SingletonMonoBehaviour<InputManager>
 
     [System.NonSerialized]
     public ServerPlayer PlayerRef;
+
+    [System.NonSerialized]
+    public GameCompletedTrigger GameCompletedTriggerRef;
+
+    bool WasMoving;
+
+    /// <summary>
+    /// Points the camera at the position: at once when instant, else it glides there.
+    /// </summary>
+    public void SetCameraTargetTo(Vector2 position, bool instant)
+    {
+        if (instant)
+        {
+            SingletonMonoBehaviour<CameraTarget>.Instance.ResetTargetPositionTo(position);
+        }
+        else
+        {
+            SingletonMonoBehaviour<CameraTarget>.Instance.TargetToFollow = position;
+        }
+    }
+
+    void Update()
+    {
+        GameServer server = SingletonMonoBehaviour<GameServer>.Instance;
+        if (server == null || PlayerRef == null || PlayerRef.MyAvatar == null)
+        {
+            return;
+        }
+
+        UIUpgradeGladiatorForTournament upgrade = SingletonMonoBehaviour<UIUpgradeGladiatorForTournament>.Instance;
+        if (upgrade != null && upgrade.IsVisible())
+        {
+            UpgradeScreenActions(upgrade);
+        }
+        else if (server.State == GameServer.StateId.CompletedAndReadyToExit)
+        {
+            ResultScreenActions(SingletonMonoBehaviour<UIVictoryDefeatMenu>.Instance);
+        }
+        else if (server.State == GameServer.StateId.Playing && PlayerRef.MyAvatar.State != StateId.Dead)
+        {
+            PlayerCommands(PlayerRef.MyAvatar);
+        }
+    }
+
+    static bool Down(HotkeyId id)
+    {
+        return SingletonMonoBehaviour<KeyboardInputManager>.Instance.IsKeyboardActionDown(id);
+    }
+
+    static bool Held(HotkeyId id)
+    {
+        return SingletonMonoBehaviour<KeyboardInputManager>.Instance.IsKeyboardAction(id);
+    }
+
+    /// <summary>
+    /// The move keys walk the way they point (diagonals too) and stop the walk once all are let
+    /// go; an ability's keys cast it; the main key attacks, turning first when left or right is
+    /// held; the eighth action casts the ultimate.
+    /// </summary>
+    void PlayerCommands(Avatar avatar)
+    {
+        Vector2 direction = Vector2.zero;
+        direction.y += (Held(HotkeyId.MoveUp) ? 1f : 0f) - (Held(HotkeyId.MoveDown) ? 1f : 0f);
+        direction.x += (Held(HotkeyId.MoveRight) ? 1f : 0f) - (Held(HotkeyId.MoveLeft) ? 1f : 0f);
+        if (direction != Vector2.zero)
+        {
+            PlayerRef.MoveTowardsDirection(direction.normalized);
+            WasMoving = true;
+        }
+        else if (WasMoving)
+        {
+            PlayerRef.StopMoving();
+            WasMoving = false;
+        }
+
+        bool mainKeyCastAbility = false;
+        for (int i = 0; i < avatar.MemorizedAbilities.Count; i++)
+        {
+            AbilityData data = avatar.MemorizedAbilities[i].DataRef;
+            if (data == null || data.TriggersWithHotkey_Keyboard == HotkeyId.None)
+            {
+                continue;
+            }
+            HotkeyId hotkey = data.TriggersWithHotkey_Keyboard;
+            bool pressed = data.TriggersByHavingButtonDown ? Held(hotkey) : Down(hotkey);
+            ComboHotkeyId combo = avatar.IsInModifiedState(ModifiedStateId.Blocking) ? ComboHotkeyId.BlockMustBeActive : avatar.IsInModifiedState(ModifiedStateId.IsRunning) ? ComboHotkeyId.RunMustBeActive : ComboHotkeyId.None;
+            bool comboMet = data.TriggersAsCombo == ComboHotkeyId.None || (combo != ComboHotkeyId.None && (combo == data.TriggersAsCombo || combo == data.AlternativeTriggersAsCombo));
+            if (pressed && comboMet && AreAllHeld(data.TriggersWithHotkeyHistory_Keyboard))
+            {
+                PlayerRef.UseAbility(i, new ServerAbilityCastTargetData() { Caster = avatar, TargetLocation = avatar.Position, ActiveCombo = combo });
+                mainKeyCastAbility |= hotkey == HotkeyId.MainActionButton;
+            }
+            if (data.StopChannelingOnKeyUp && avatar.SpellToCast_MemorySlot == avatar.MemorizedAbilities[i] && SingletonMonoBehaviour<KeyboardInputManager>.Instance.IsKeyboardActionUp(hotkey))
+            {
+                PlayerRef.StopChannelingAbility();
+            }
+        }
+
+        if (Down(HotkeyId.MainActionButton) && !mainKeyCastAbility)
+        {
+            CreatureForwardDirectionId? turnTo = null;
+            if (direction.x != 0f)
+            {
+                turnTo = direction.x < 0f ? CreatureForwardDirectionId.Left : CreatureForwardDirectionId.Right;
+            }
+            PlayerRef.MakeForwardAttack(turnTo);
+        }
+        if (Down(HotkeyId.EighthActionButton))
+        {
+            PlayerRef.UseUltimate();
+        }
+    }
+
+    static bool AreAllHeld(HotkeyId[] hotkeys)
+    {
+        for (int i = 0; hotkeys != null && i < hotkeys.Length; i++)
+        {
+            if (hotkeys[i] != HotkeyId.None && !Held(hotkeys[i]))
+            {
+                return false;
+            }
+        }
+        return true;
+    }
+
+    /// <summary>
+    /// Up and down move the selector over the menu's shown buttons; the main key presses the
+    /// selected one.
+    /// </summary>
+    void ResultScreenActions(UIVictoryDefeatMenu menu)
+    {
+        GameObject[] buttons = System.Array.FindAll(menu.MenuButtons, b => b.activeInHierarchy);
+        if (Down(HotkeyId.MoveDown))
+        {
+            SingletonMonoBehaviour<SelectorManager>.Instance.SetSelectToNext(menu.MenuSelector, buttons, menu.MenuRoot, false, false);
+        }
+        if (Down(HotkeyId.MoveUp))
+        {
+            SingletonMonoBehaviour<SelectorManager>.Instance.SetSelectToPrevious(menu.MenuSelector, buttons, menu.MenuRoot, false, false);
+        }
+        if (Down(HotkeyId.MainActionButton) && SingletonMonoBehaviour<SelectorManager>.Instance.SelectedButtonForSelector != null)
+        {
+            SingletonMonoBehaviour<AudioManager>.Instance.PlaySfx(SoundFxId.UISelectorAccept);
+            SingletonMonoBehaviour<SelectorManager>.Instance.SelectedButtonForSelector.GetComponent<Button>().onClick.Invoke();
+        }
+    }
+
+    void UpgradeScreenActions(UIUpgradeGladiatorForTournament upgrade)
+    {
+        if (Down(HotkeyId.MoveUp))
+        {
+            upgrade.ScrollUp();
+        }
+        if (Down(HotkeyId.MoveDown))
+        {
+            upgrade.ScrollDown();
+        }
+        if (Down(HotkeyId.MainActionButton))
+        {
+            upgrade.ActionOnSelection();
+        }
+    }
 }

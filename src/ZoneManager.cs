@@ -74,8 +74,7 @@ public class ZoneManager : SingletonMonoBehaviour<ZoneManager>
         }
 
 
-        // Back once GameCompletedTrigger is in the build:
-        // SingletonMonoBehaviour<InputManager>.Instance.GameCompletedTriggerRef = GetTrigger<GameCompletedTrigger>();
+        SingletonMonoBehaviour<InputManager>.Instance.GameCompletedTriggerRef = GetTrigger<GameCompletedTrigger>();
     }
 
     /// <summary>

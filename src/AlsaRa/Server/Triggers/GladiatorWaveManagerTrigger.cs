@@ -600,7 +600,7 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
                     // a tournament. Outside one, nothing else happens here.
                     if (SingletonMonoBehaviour<ZoneManager>.Instance.GetTrigger<TournamentManagerTrigger>() != null)
                     {
-                        if (TournamentManagerTrigger.PrimaryHeroClassId == TournamentManagerTrigger.GladiatorClassID.ShortSwordAndShield)
+                        if (TournamentManagerTrigger.PrimaryHeroClassId == TournamentManagerTrigger.GladiatorClassID.SwordAndShield)
                         {
                             SingletonMonoBehaviour<AchievementManager>.Instance.UnlockAchievement(Achievement.TOURNAMENT_MURMILLO_WIN);
                         }
