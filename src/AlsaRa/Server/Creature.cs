@@ -180,11 +180,20 @@ namespace AlsaRa.Server
         }
 
         /// <summary>
-        /// Crowd favour for something the player's hero did or suffered. The arena crowd
-        /// (ArenaCrowndManager) is not in the build yet, so nothing takes the favour for now.
+        /// Crowd favour for something the player's hero did or suffered: the arena's crowd takes
+        /// it, and the favour won adds to the hero's score bonus.
         /// </summary>
         public void AwardCrowdFavorIfIAmHero(CrowdPleasureId id, int bonusFavor)
         {
+            if (!IsPlayerHero())
+            {
+                return;
+            }
+            ScoreBonus += Mathf.Max(0, ArenaCrowndManager.GetCrowndFavorForEffect(id) + bonusFavor);
+            if (ArenaCrowndManager.Instance != null)
+            {
+                ArenaCrowndManager.Instance.ModifyCrowdPleasure(id, bonusFavor);
+            }
         }
 
         #endregion
