@@ -53,7 +53,10 @@ namespace Game.Tests
             {
                 GameObject prefab = new GameObject(typeof(TScript).Name);
                 data = prefab.AddComponent<AbilityData>();
-                data.CastMethod = passive ? SuperAbilityCastMethodId.Passive : data.CastMethod;
+                if (passive)
+                {
+                    data.CastMethod = SuperAbilityCastMethodId.Passive;
+                }
                 data.UseSpecificAnimation = "rollover";
                 prefab.AddComponent<Ability>();
                 prefab.AddComponent<TScript>();
