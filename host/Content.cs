@@ -11,10 +11,14 @@ namespace Host
             PrefabDatabase database = new PrefabDatabase { name = "PrefabDatabase" };
             database.FactionsData = new FactionRelationshipData();
             AddVillageContent(database);
+            ArenaScene.AddContent(database);
             return database;
         }
 
-        /// <summary>The campaign: one chapter of one match in the arena scene.</summary>
+        /// <summary>
+        /// The campaign: one chapter of one match in the arena scene, two waves: two recruits,
+        /// then a champion (a boss).
+        /// </summary>
         public static ArenaBattleGenerator.ChapterData[] Chapters()
         {
             ArenaBattleGenerator.ChapterData chapter = new ArenaBattleGenerator.ChapterData();
@@ -23,9 +27,17 @@ namespace Host
                 MatchId = PlayerProfile.MatchId.GreekMatch1,
                 ArenaScene = "Arena",
                 DenariiReward = 100,
-                ExperienceReward = 60
+                ExperienceReward = 60,
+                Waves = { Wave("Greek/Recruit", 2, false), Wave("Greek/Champion", 1, true) }
             });
             return new[] { chapter };
+        }
+
+        private static ArenaBattleGenerator.MatchGenerationData.WaveData Wave(string template, int count, bool boss)
+        {
+            ArenaBattleGenerator.MatchGenerationData.WaveData wave = new ArenaBattleGenerator.MatchGenerationData.WaveData { IsBossWave = boss };
+            wave.GladiatorsToAppearThisWave.Add(new ArenaBattleGenerator.MatchGenerationData.GladiatorDataPerWave { GladiatorTemplateId = template, MaxGladiatorsToSpawnThisWave = count });
+            return wave;
         }
 
         public static ArenaBattleGenerator.MatchGenerationData TournamentMatch()
@@ -81,8 +93,13 @@ namespace Host
             Armour(database, 132213762449855698, "Murmillo Armour", 40, 300, PlayerProfile.MatchId.GreekMatch3);
             Armour(database, 132213762449955652, "Murmillo Helmet", 60, 500, PlayerProfile.MatchId.GreekMatch6);
 
-            Gear(database, "Items/Shields/Round", 131733356995752264, "Round Shield", "Shield", "RoundShield");
-            Gear(database, "Items/Weapons/Gladius", 131733357027471198, "Gladius", "Weapon", "Gladius");
+            EquipmentItemData shield = Gear<EquipmentItemData>(database, "Items/Shields/Round", 131733356995752264, "Round Shield", "Shield", "RoundShield");
+            shield.ShieldDamageBlockPercentageMin = 50;
+            shield.ShieldDamageBlockPercentageMax = 70;
+            WeaponItemData gladius = Gear<WeaponItemData>(database, "Items/Weapons/Gladius", 131733357027471198, "Gladius", "Weapon", "Gladius");
+            gladius.MinDamage = 9;
+            gladius.MaxDamage = 13;
+            gladius.WeaponAttackAnimations = new[] { "attack", "attack2" };
         }
 
         private static AbilityData Ability(PrefabDatabase database, long id, string name, string description, int level, HotkeyId key, params AbilityData[] required)
@@ -121,12 +138,14 @@ namespace Host
         }
 
         /// <summary>
-        /// A shield or weapon: one clothing piece drawn over its slot's attachment.
+        /// A shield or weapon, equipable: one clothing piece drawn over its slot's attachment.
         /// </summary>
-        private static void Gear(PrefabDatabase database, string path, long id, string name, string slot, string attachment)
+        private static T Gear<T>(PrefabDatabase database, string path, long id, string name, string slot, string attachment) where T : EquipmentItemData
         {
-            EquipmentItemData gear = AddPrefab<EquipmentItemData>(database, path, id, name);
+            T gear = AddPrefab<T>(database, path, id, name);
+            gear.gameObject.AddComponent<AlsaRa.Server.EquipableItem>();
             gear.ClothingPieces.Add(new EquipmentItemData.ClothingPiece { Slot = slot, AttachmentName = attachment, Texture = Kit.Tex(attachment) });
+            return gear;
         }
     }
 }

@@ -36,6 +36,7 @@ namespace Host
             Kit.Add<KeyboardInputManager>("KeyboardInputManager", root);
             Kit.Add<SelectorManager>("SelectorManager", root);
             Kit.Add<UIScreenFader>("UIScreenFader", root);
+            Kit.Add<GameSceneManager>("GameSceneManager", root);
 
             GameObject canvas = Kit.Ui("ManagersCanvas", root);
             UIBlackFade blackFade = canvas.AddComponent<UIBlackFade>();

@@ -131,7 +131,7 @@ namespace Host
         {
             if (ui.isActiveAndEnabled && !string.IsNullOrEmpty(text))
             {
-                screen.AppendLine("  [" + ui.name + "] " + text.Replace("\n", " / "));
+                screen.AppendLine("  [" + ui.name + "] " + text.Replace("\r", "").Replace("\n", " / "));
             }
         }
     }

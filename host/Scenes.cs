@@ -7,6 +7,7 @@ namespace Host
         {
             UnityEngine.Engine.RegisterScene("Village", VillageScene.Build);
             Arena.Register();
+            ArenaScene.Register();
         }
     }
 }

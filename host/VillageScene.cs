@@ -30,7 +30,7 @@ namespace Host
         /// The campaign being played; started on its own, the village plays the first used slot,
         /// or a new campaign in slot 1 when every slot is empty.
         /// </summary>
-        private static void UseCampaign()
+        public static void UseCampaign()
         {
             PlayerProfile profile = Manager<PlayerProfile>();
             if (!profile.IsProfileReady)
@@ -53,7 +53,7 @@ namespace Host
         /// <summary>
         /// A kept manager; while the first scene builds, their Awake (and Instance) is still to come.
         /// </summary>
-        private static T Manager<T>() where T : Component
+        public static T Manager<T>() where T : Component
         {
             return Engine.RootObjects.Select(r => r.GetComponentInChildren<T>(true)).First(c => c != null);
         }
