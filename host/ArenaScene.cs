@@ -262,10 +262,10 @@ namespace Host
             menu.StarStartAnimationScale = 2f;
             menu.StarAnimationLength = 0.2f;
             menu.KilledText = Stat(menu.BannerWithStats, "Killed");
-            menu.GoldText = Stat(menu.BannerWithStats, "Gold");
+            menu.GoldText = Stat(menu.BannerWithStats, "GoldEarned");
             menu.ExperienceText = Stat(menu.BannerWithStats, "Experience");
             menu.ToalScoreText = Stat(menu.BannerWithStats, "Score");
-            menu.LevelText = Kit.Tmp("Level", menu.BannerWithStats).gameObject;
+            menu.LevelText = Kit.Tmp("GladiatorLevel", menu.BannerWithStats).gameObject;
             menu.ExperienceBar = Kit.Ui("ExperienceBar", menu.BannerWithStats);
             Kit.Ui("ExperienceFill", menu.ExperienceBar).AddComponent<Image>();
             menu.LevelUpParticleEffects = new[] { Kit.Text("LevelUp", banner, "Level up!", false).gameObject };
