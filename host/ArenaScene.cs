@@ -261,10 +261,10 @@ namespace Host
             }
             menu.StarStartAnimationScale = 2f;
             menu.StarAnimationLength = 0.2f;
-            menu.KilledText = Stat(menu.BannerWithStats, "Killed");
-            menu.GoldText = Stat(menu.BannerWithStats, "GoldEarned");
-            menu.ExperienceText = Stat(menu.BannerWithStats, "Experience");
-            menu.ToalScoreText = Stat(menu.BannerWithStats, "Score");
+            menu.KilledText = Stat(menu.BannerWithStats, "Killed", "Killed");
+            menu.GoldText = Stat(menu.BannerWithStats, "GoldEarned", "Gold");
+            menu.ExperienceText = Stat(menu.BannerWithStats, "Experience", "Experience");
+            menu.ToalScoreText = Stat(menu.BannerWithStats, "Score", "Score");
             menu.LevelText = Kit.Tmp("GladiatorLevel", menu.BannerWithStats).gameObject;
             menu.ExperienceBar = Kit.Ui("ExperienceBar", menu.BannerWithStats);
             Kit.Ui("ExperienceFill", menu.ExperienceBar).AddComponent<Image>();
@@ -281,11 +281,11 @@ namespace Host
         /// <summary>
         /// A stats row: its label and the number the game counts up (toggled through the row).
         /// </summary>
-        private static GameObject Stat(GameObject parent, string label)
+        private static GameObject Stat(GameObject parent, string name, string label)
         {
-            GameObject row = Kit.Ui(label + "Row", parent);
-            Kit.Text(label + "Label", row, label);
-            return Kit.Text(label, row, "0").gameObject;
+            GameObject row = Kit.Ui(name + "Row", parent);
+            Kit.Text(name + "Label", row, label);
+            return Kit.Text(name, row, "0").gameObject;
         }
 
         private static GameObject MenuButton(GameObject parent, string name, string text, UnityEngine.Events.UnityAction onClick)
