@@ -65,12 +65,22 @@ namespace Host
         {
             Managers.Ensure();
             VillageScene.UseCampaign();
+            CrowdContent.UseArgument(VillageScene.Manager<PlayerProfile>().ActiveCampaign);
             ArenaBattleGenerator battles = VillageScene.Manager<ArenaBattleGenerator>();
             if (battles.ActiveMatch == null)
             {
                 battles.ActiveMatch = battles.Chapters[0].Matches.Find(m => m.ArenaScene == "Arena");
             }
+            Objects();
+            Zone();
+        }
 
+        /// <summary>
+        /// What every arena scene holds besides its zone: the arena's managers, the cameras, the
+        /// crowd and the screens (the portrait only for a hero with gladiator data).
+        /// </summary>
+        public static void Objects(bool portrait = true)
+        {
             Sounds(Kit.Add<ArenaAudioManager>("ArenaAudioManager"));
             Sounds(Kit.Add<ArenaSoundLibrary>("ArenaSoundLibrary"));
             Kit.Add<VisualEffectsManagement>("VisualEffectsManagement");
@@ -83,10 +93,12 @@ namespace Host
 
             GameObject canvas = Kit.Ui("ArenaCanvas", null);
             GamePanel(canvas);
-            Portrait(canvas);
+            if (portrait)
+            {
+                Portrait(canvas);
+            }
             CrowdBar(canvas);
             Results(canvas);
-            Zone();
         }
 
         /// <summary>
@@ -220,6 +232,8 @@ namespace Host
             ultimate.OutBar = Kit.Ui("CrowdFavor", ultimate.Root);
             ultimate.InnerBar = Kit.Ui("CrowdFavorFill", ultimate.OutBar);
             ultimate.InnerBar.AddComponent<Image>();
+            ultimate.CrowdBarDefaultColor = new Color(1f, 0.8f, 0.2f, 1f);
+            ultimate.CrowdBarUltimateACtiveColor = new Color(1f, 0.3f, 0.1f, 1f);
             ultimate.ChargesText = Kit.Text("UltimateCharges", ultimate.Root).gameObject;
             ultimate.HappyFaces = new[] { Kit.Tex("Angry"), Kit.Tex("Calm"), Kit.Tex("Happy"), Kit.Tex("Ecstatic") };
             ultimate.HappyFaceObject = Kit.Ui("Face", ultimate.Root);
@@ -296,12 +310,12 @@ namespace Host
         }
 
         /// <summary>
-        /// The zone: its roots, bounds, waypoints and the crowd's throwing spots; the triggers: the
+        /// The zone: its roots, bounds, waypoints and the crowd's throwing spots (Ground); the triggers: the
         /// hero's start and the point it walks to, the wave manager with its two entrances (right
         /// first, then left, as the manager reads them), the victory and defeat triggers and the
         /// hero's gate.
         /// </summary>
-        private static void Zone()
+        public static ZoneManager Ground()
         {
             GameObject zoneObject = Kit.Obj("Zone");
             ZoneManager zone = zoneObject.AddComponent<ZoneManager>();
@@ -332,6 +346,12 @@ namespace Host
             zone.CrowdThrowItemsToArenaFrom = new[] { At("CrowdLeft", zoneObject, -9, 4), At("CrowdRight", zoneObject, 9, 4) };
 
             zone.TriggersRoot = Kit.Obj("Triggers", zoneObject);
+            return zone;
+        }
+
+        public static ZoneManager Zone()
+        {
+            ZoneManager zone = Ground();
             GladiatorWaveManagerTrigger waves = Kit.Add<GladiatorWaveManagerTrigger>("GladiatorWaveManager", zone.TriggersRoot);
             waves.FactionRef = Arena.Enemies;
             waves.AlliesFaction = Arena.Heroes;
@@ -346,6 +366,7 @@ namespace Host
 
             GameCompleted<VictoryWhenAllWavesClearTrigger>(zone.TriggersRoot, "Victory", start, waves);
             GameCompleted<GameOverWhenPlayerDiesTrigger>(zone.TriggersRoot, "GameOver", start, waves);
+            return zone;
         }
 
         private static GladiatorWaveEntranceTrigger Entrance(GameObject triggers, string name, float x, float walkToX)

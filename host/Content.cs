@@ -12,6 +12,8 @@ namespace Host
             database.FactionsData = new FactionRelationshipData();
             AddVillageContent(database);
             ArenaScene.AddContent(database);
+            TournamentScene.AddContent(database);
+            CrowdContent.AddContent(database);
             return database;
         }
 
@@ -42,7 +44,7 @@ namespace Host
 
         public static ArenaBattleGenerator.MatchGenerationData TournamentMatch()
         {
-            return new ArenaBattleGenerator.MatchGenerationData { ArenaScene = "Arena tournament" };
+            return TournamentScene.Match();
         }
 
         /// <summary>
@@ -105,6 +107,7 @@ namespace Host
         private static AbilityData Ability(PrefabDatabase database, long id, string name, string description, int level, HotkeyId key, params AbilityData[] required)
         {
             AbilityData ability = AddPrefab<AbilityData>(database, "Abilities/" + name, id, name);
+            ability.gameObject.AddComponent<AlsaRa.Server.Ability>();
             ability.BasicDescription = description;
             ability.Group = AbilityGroup.Combat;
             ability.MinimumLevelRequiredToUnlock = level;

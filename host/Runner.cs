@@ -100,7 +100,10 @@ namespace Host
             return null;
         }
 
-        /// <summary>The scene's name, the log since the last print, the active texts and creatures.</summary>
+        /// <summary>
+        /// The scene's name, the log since the last print, the active texts, the bars not full and
+        /// the creatures.
+        /// </summary>
         public string Screen()
         {
             StringBuilder screen = new StringBuilder();
@@ -118,6 +121,13 @@ namespace Host
                 foreach (TMPro.TextMeshProUGUI text in root.GetComponentsInChildren<TMPro.TextMeshProUGUI>())
                 {
                     AddText(screen, text, text.text);
+                }
+                foreach (UnityEngine.UI.Image bar in root.GetComponentsInChildren<UnityEngine.UI.Image>())
+                {
+                    if (bar.isActiveAndEnabled && bar.fillAmount < 1f)
+                    {
+                        screen.AppendLine("  [" + bar.name + "] " + (bar.fillAmount * 100f).ToString("F0", CultureInfo.InvariantCulture) + "%");
+                    }
                 }
                 foreach (AlsaRa.Server.Creature creature in root.GetComponentsInChildren<AlsaRa.Server.Creature>())
                 {

@@ -8,6 +8,8 @@ namespace Host
             UnityEngine.Engine.RegisterScene("Village", VillageScene.Build);
             Arena.Register();
             ArenaScene.Register();
+            TournamentScene.Register();
+            MultiplayerScene.Register();
         }
     }
 }

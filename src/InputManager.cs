@@ -162,6 +162,10 @@ public class InputManager : SingletonMonoBehaviour<InputManager>
         }
     }
 
+    /// <summary>
+    /// Up and down move over the rows, the main key spends a point on the selected one, the third
+    /// action shows or hides its details, and the menu key closes the screen for the next wave.
+    /// </summary>
     void UpgradeScreenActions(UIUpgradeGladiatorForTournament upgrade)
     {
         if (Down(HotkeyId.MoveUp))
@@ -175,6 +179,14 @@ public class InputManager : SingletonMonoBehaviour<InputManager>
         if (Down(HotkeyId.MainActionButton))
         {
             upgrade.ActionOnSelection();
+        }
+        if (Down(HotkeyId.ThirdActionButton))
+        {
+            upgrade.ShowHideTooltip(!upgrade.TooltipRoot.activeSelf);
+        }
+        if (Down(HotkeyId.Menu))
+        {
+            upgrade.Close();
         }
     }
 }

@@ -105,6 +105,7 @@ namespace Game.Tests
             runner.Do("release K");
             Assert.Equal(StateId.Stopped, hero.State);
 
+            ArenaCrowndManager.Instance.CrowndFavor = ArenaCrowndManager.MinimumCrowdFavorForUltimate;
             runner.Do("Q");
             Assert.True(hero.UsedUltimate);
 

@@ -51,14 +51,20 @@ namespace AlsaRa.Server
         }
 
         /// <summary>
-        /// Casts the ultimate, once.
+        /// Casts the ultimate, once, when the arena's crowd favours the hero enough to call the
+        /// gods; the crowd's ultimate timer then runs.
         /// </summary>
         public void CastUltimateAbility()
         {
-            if (!UsedUltimate && CastAbility(UltimateAbility, new ServerAbilityCastTargetData() { Caster = this }))
+            ArenaCrowndManager crowd = ArenaCrowndManager.Instance;
+            if (!UsedUltimate && (crowd == null || crowd.HasEnoughFavorToCallGods()) && CastAbility(UltimateAbility, new ServerAbilityCastTargetData() { Caster = this }))
             {
                 UsedUltimate = true;
                 AudioManager.Instance.PlaySfx(ArenaAudioManager.Instance.CastUltimate);
+                if (crowd != null)
+                {
+                    crowd.IsUltimateActiveTimer = crowd.UltimateMaxTime;
+                }
             }
         }
     }
