@@ -1,7 +1,7 @@
 // The arena as a campaign match: the kept managers, the profile's active campaign (a new one when
-// there is none) and its match, the zone with the triggers, entrances and waypoints, the cameras
-// and parallax layers, the crowd, and the game's screens (game panel, portrait, crowd bar,
-// results). The gladiator templates of the waves and the hero's faction are content of the kept
+// there is none) and its match (the first not yet won, else the last), the zone with the
+// triggers, entrances and waypoints, the cameras and parallax layers, the crowd, and the game's
+// screens (game panel, portrait, crowd bar, results). The gladiator templates of the waves and the hero's faction are content of the kept
 // prefab database.
 using System.Reflection;
 using AlsaRa.Server;
@@ -44,7 +44,7 @@ namespace Host
             Template("Greek/Champion", "Champion", CreatureType.Boss, 60, 6, 9);
         }
 
-        private static void Template(string id, string displayName, CreatureType type, float health, float minDamage, float maxDamage)
+        public static void Template(string id, string displayName, CreatureType type, float health, float minDamage, float maxDamage)
         {
             GladiatorTemplateData template = new GladiatorTemplateData { name = displayName, DisplayName = displayName, GeneratedTexture = Kit.Tex(displayName) };
             CreatureAttributes attributes = template.StartingAttributes;
@@ -69,7 +69,8 @@ namespace Host
             ArenaBattleGenerator battles = VillageScene.Manager<ArenaBattleGenerator>();
             if (battles.ActiveMatch == null)
             {
-                battles.ActiveMatch = battles.Chapters[0].Matches.Find(m => m.ArenaScene == "Arena");
+                PlayerProfile.CampaignData campaign = VillageScene.Manager<PlayerProfile>().ActiveCampaign;
+                battles.ActiveMatch = battles.Chapters[0].Matches.Find(m => m.ArenaScene == "Arena" && !campaign.IsMatchCompleted(m.MatchId)) ?? battles.Chapters[0].Matches.FindLast(m => m.ArenaScene == "Arena");
             }
             Objects();
             Zone();

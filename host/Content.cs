@@ -18,8 +18,9 @@ namespace Host
         }
 
         /// <summary>
-        /// The campaign: one chapter of one match in the arena scene, two waves: two recruits,
-        /// then a champion (a boss).
+        /// The campaign: one chapter of two matches in the arena scene. The first has two waves:
+        /// two recruits, then a champion (a boss); the second, played once the crowd has come,
+        /// gives it enough kills to call the gods: eight waves of a novice each, then the champion.
         /// </summary>
         public static ArenaBattleGenerator.ChapterData[] Chapters()
         {
@@ -32,6 +33,18 @@ namespace Host
                 ExperienceReward = 60,
                 Waves = { Wave("Greek/Recruit", 2, false), Wave("Greek/Champion", 1, true) }
             });
+            chapter.Matches.Add(new ArenaBattleGenerator.MatchGenerationData
+            {
+                MatchId = PlayerProfile.MatchId.GreekMatch2,
+                ArenaScene = "Arena",
+                DenariiReward = 150,
+                ExperienceReward = 80,
+                Waves = { Wave("Greek/Champion", 1, true) }
+            });
+            for (int i = 0; i < 8; i++)
+            {
+                chapter.Matches[1].Waves.Insert(0, Wave("Greek/Novice", 1, false));
+            }
             return new[] { chapter };
         }
 

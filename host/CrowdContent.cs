@@ -1,5 +1,6 @@
-// The crowd's content: the gods' ultimates a campaign's gladiator may hold and the taunt that
-// goads the crowd (in the tournament, the Murmillo's skill with no name in its table).
+// The crowd's content: the gods' ultimates a campaign's gladiator may hold, the taunt that goads
+// the crowd (in the tournament, the Murmillo's skill with no name in its table) and the novices
+// whose deaths in the campaign's second match win the crowd's favour.
 using AlsaRa.Server.Scripts;
 
 namespace Host
@@ -11,6 +12,7 @@ namespace Host
 
         public static void AddContent(PrefabDatabase database)
         {
+            ArenaScene.Template("Greek/Novice", "Novice", CreatureType.Normal, 20, 2, 4);
             for (int i = 0; i < Gods.Length; i++)
             {
                 TournamentScene.Skill(database, Ultimates[i], Gods[i], HotkeyId.None);

@@ -101,8 +101,8 @@ namespace Host
         }
 
         /// <summary>
-        /// The scene's name, the log since the last print, the active texts, the bars not full and
-        /// the creatures.
+        /// The scene's name, the log since the last print, the active texts, the screen's bars that
+        /// are not full, and the creatures.
         /// </summary>
         public string Screen()
         {
@@ -124,7 +124,7 @@ namespace Host
                 }
                 foreach (UnityEngine.UI.Image bar in root.GetComponentsInChildren<UnityEngine.UI.Image>())
                 {
-                    if (bar.isActiveAndEnabled && bar.fillAmount < 1f)
+                    if (bar.isActiveAndEnabled && bar.fillAmount < 1f && bar.GetComponentInParent<AlsaRa.Server.Creature>() == null)
                     {
                         screen.AppendLine("  [" + bar.name + "] " + (bar.fillAmount * 100f).ToString("F0", CultureInfo.InvariantCulture) + "%");
                     }
