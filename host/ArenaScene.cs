@@ -149,8 +149,8 @@ namespace Host
             crowd.StoneThrowPrefabs = new[] { Engine.BuildAsset(() => Kit.Add<StoneThrow>("Stone").gameObject) };
             crowd.ItemsToThrow = new[] { Engine.BuildAsset(() =>
             {
-                GoldBagLoot loot = Kit.Add<GoldBagLoot>("ThrownItem");
-                loot.Items = new GameObject[System.Enum.GetValues(typeof(ArenaItemToThrowId)).Length];
+                GoldBagLoot loot = Kit.Add<GoldBagLoot>("GoldBagLoot");
+                loot.Items = new GameObject[(int)ArenaItemToThrowId.ZeusStatue + 1];
                 for (int i = 0; i < loot.Items.Length; i++)
                 {
                     loot.Items[i] = Kit.Obj(((ArenaItemToThrowId)i).ToString(), loot.gameObject);
@@ -163,6 +163,7 @@ namespace Host
                 loot.PickupDistance = 0.8f;
                 loot.UpSpeed = 2f;
                 loot.VerticalDistance = 3f;
+                loot.StatueAbility = AbilityContent.Statue;
                 return loot.gameObject;
             }) };
         }
@@ -344,6 +345,7 @@ namespace Host
             MyGladiatorEnterArenaTrigger heroEntrance = At("HeroEntrance", zone.TriggersRoot, -11, -1).AddComponent<MyGladiatorEnterArenaTrigger>();
             heroEntrance.Gate = Kit.Obj("Gate", heroEntrance.gameObject);
 
+            AbilityContent.Build(zone, waves);
             GameCompleted<VictoryWhenAllWavesClearTrigger>(zone.TriggersRoot, "Victory", start, waves);
             GameCompleted<GameOverWhenPlayerDiesTrigger>(zone.TriggersRoot, "GameOver", start, waves);
         }

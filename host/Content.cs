@@ -12,6 +12,7 @@ namespace Host
             database.FactionsData = new FactionRelationshipData();
             AddVillageContent(database);
             ArenaScene.AddContent(database);
+            AbilityContent.AddContent(database);
             return database;
         }
 

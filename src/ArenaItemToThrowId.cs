@@ -4,7 +4,10 @@
 public enum ArenaItemToThrowId
 {
     Bag,
-    GoldBag,
+    /// <summary>
+    /// The bag of gold the crowd throws: the same item as Bag.
+    /// </summary>
+    GoldBag = Bag,
     Apple,
     Cabbage,
     ZeusStatue

@@ -14,6 +14,11 @@ public class ArenaThrowItemEffect : MonoBehaviour
     public float ArcHeight = 1.5f;
     public float FlightTime = 1f;
 
+    /// <summary>
+    /// Set once the thrown item has landed; the player can then pick it up.
+    /// </summary>
+    public bool IsReadyToPickup;
+
     [System.NonSerialized]
     public CreatureForwardDirectionId ForwardDirection = CreatureForwardDirectionId.Right;
 
@@ -33,5 +38,6 @@ public class ArenaThrowItemEffect : MonoBehaviour
             yield return null;
         }
         transform.position = start + new Vector3(ThrowDistance * direction, -FallDistance, 0f);
+        IsReadyToPickup = true;
     }
 }

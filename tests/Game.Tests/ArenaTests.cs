@@ -164,7 +164,8 @@ namespace Game.Tests
 
             PlayerProfile.Instance.LoadForUser();
             PlayerProfile.CampaignData saved = PlayerProfile.Instance.Data.Campaign[0];
-            Assert.Equal(130, saved.Dinari);
+            // 130 for the victory, and 10 from the gold bag of each fighter killed.
+            Assert.Equal(160, saved.Dinari);
             Assert.Equal(60, saved.MyGladiator.Experience);
             Assert.Equal(3, saved.GetMatch(PlayerProfile.MatchId.GreekMatch1).StarRating);
 

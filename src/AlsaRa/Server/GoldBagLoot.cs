@@ -26,8 +26,6 @@ namespace AlsaRa.Server
 
         private Vector2 DropPosition;
 
-        public bool IsReadyToPickup;
-
         private void OnDestroy()
         {
             this.enabled = false;

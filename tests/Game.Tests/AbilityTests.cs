@@ -1,0 +1,381 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using AlsaRa.Server;
+using AlsaRa.Server.Scripts;
+using AlsaRa.Server.Triggers;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class AbilityTests
+    {
+        private readonly Runner runner = new Runner(Directory.CreateTempSubdirectory("abilities").FullName);
+
+        public AbilityTests()
+        {
+            Engine.Reset();
+        }
+
+        /// <summary>
+        /// Loads the arena with what the hero brings (the scene's argument), lets the test change
+        /// the match before its first frame, and returns the hero once it has walked in.
+        /// </summary>
+        private Avatar Play(string brings = null, Action before = null)
+        {
+            Runner.SceneArgument = brings;
+            Scenes.Register();
+            Engine.LoadScene("Arena");
+            Runner.SceneArgument = null;
+            before?.Invoke();
+            runner.Wait(3.5f);
+            return InputManager.Instance.PlayerRef.MyAvatar;
+        }
+
+        /// <summary>
+        /// A recruit of the arena's templates standing at x on the hero's row, facing the hero.
+        /// </summary>
+        private static Creature Foe(float x, float y = -1f)
+        {
+            GladiatorTemplateData recruit = Resources.Load<GladiatorTemplateData>("Gladiators/Greek/Recruit");
+            Creature foe = SpawnGladiatorTrigger.Spawn(recruit, new Vector3(x, y, 0), recruit.Tactics, Arena.Enemies).GetComponent<Creature>();
+            foe.FaceDirection(CreatureForwardDirectionId.Left);
+            return foe;
+        }
+
+        /// <summary>
+        /// Learns the ability of that id and returns its memory slot.
+        /// </summary>
+        private int Learn(Creature creature, long id)
+        {
+            AbilityData data = GameDataManager.Instance.PrefabDatabaseRef.GetPrefab(id).LoadComponentFromGameObject<AbilityData>();
+            creature.CreateAbilityOnFirstAvailableMemorySlot(data);
+            runner.Frames(1);
+            return creature.MemorizedAbilities.FindIndex(m => m.DataRef == data);
+        }
+
+        /// <summary>
+        /// The wave manager sends no one in from now on, so only the test's fighters are about.
+        /// </summary>
+        private static void NoMoreWaves()
+        {
+            ZoneManager.Instance.GetTrigger<GladiatorWaveManagerTrigger>().enabled = false;
+        }
+
+        private bool WaitFor(Func<bool> done, float seconds)
+        {
+            for (float t = 0; t < seconds && !done(); t += Runner.FrameStep)
+            {
+                runner.Frames(1);
+            }
+            return done();
+        }
+
+        private void Strike(Creature attacker)
+        {
+            attacker.AttackForward(true, null, null, null);
+            runner.Wait(0.35f);
+        }
+
+        private static bool Shown(string text)
+        {
+            return VisualEffectsManagement.Instance.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == text);
+        }
+
+        [Fact]
+        public void R8_AThrownBagLandsReadyToPickUpAndAFallenFighterDropsGold()
+        {
+            Avatar hero = Play();
+            GoldBagLoot bag = UnityEngine.Object.Instantiate(ArenaCrowndManager.Instance.ItemsToThrow[0]).GetComponent<GoldBagLoot>();
+            bag.SetItemType(ArenaItemToThrowId.GoldBag);
+            bag.Gold = 7;
+            bag.transform.position = hero.Position + new Vector2(-2, 5);
+            bag.Play();
+            runner.Wait(1.1f);
+            Assert.True(bag.IsReadyToPickup);
+            Assert.Equal(hero.Position + new Vector2(2, 0), (Vector2)bag.transform.position);
+
+            hero.Move(bag.transform.position);
+            runner.Wait(0.5f);
+            Assert.False(bag);
+            Assert.Equal(7, ZoneManager.Instance.GetTrigger<GladiatorWaveManagerTrigger>().ExtraGoldEarnedDuringArena);
+            Assert.True(Shown("+7"));
+
+            runner.Wait(3f);
+            GameAIManager.Instance.AliveGladiators[0].Die(hero, DeathType.Killed);
+            runner.Wait(0.6f);
+            Assert.Equal(10, PlayerProfile.Instance.ActiveCampaign.Dinari);
+            Assert.Equal("10", UIGame.Instance.GoldText.text);
+        }
+
+        [Fact]
+        public void R9_TheSpearTrapStrikesOncePerCycleAndSparesTheInvulnerable()
+        {
+            Play();
+            TrapGroundSpear trap = ZoneManager.Instance.EnviromentRoot.GetComponentInChildren<TrapGroundSpear>();
+            Creature immune = Foe(-4.5f, 2.5f);
+            immune.AddModifiedState(ModifiedStateId.Invulnerable);
+            runner.Frames(2);
+            Creature foe = Foe(-4.5f, 2.5f);
+            runner.Wait(0.3f);
+            Creature late = Foe(-4.5f, 2.5f);
+            runner.Wait(0.1f);
+
+            Assert.Equal(new[] { 30f, 15f, 30f }, new[] { immune, foe, late }.Select(c => c.Attributes.Health));
+            Assert.Equal(-0.5f, trap.SpearMesh.UVOffset.y);
+            runner.Wait(1.5f);
+            Assert.Equal(0f, trap.SpearMesh.UVOffset.y);
+        }
+
+        [Fact]
+        public void R9_ThePitKillsWhatIsKnockedIntoIt()
+        {
+            Avatar hero = Play();
+            Creature foe = Foe(3f, 2.5f);
+            foe.FlyFall(hero, 0.5f, new Vector2(1, 0), 5, 1.5f, 0);
+            runner.Wait(0.2f);
+            Assert.Equal(StateId.FlyFall, foe.State);
+            runner.Wait(0.3f);
+            Assert.Equal(StateId.Dead, foe.State);
+            Assert.Contains(Achievement.DEATHPIT_ACH, SteamAchievements.Instance.Unlocked);
+            Assert.False(foe.GetComponent<CreatureClientObject>().VisualsRoot.activeSelf);
+        }
+
+        [Fact]
+        public void R10_ASpearThrownAtTheArenasFightersFellsTheFirstInItsWay()
+        {
+            Avatar hero = Play();
+            Creature first = Foe(-1f);
+            Creature aimedAt = Foe(1f);
+            Projectile spear = new GameObject("Spear").AddComponent<Projectile>();
+            spear.Renderer = new GameObject("Sprite");
+            spear.Renderer.transform.SetParent(spear.transform);
+            spear.Renderer.transform.localPosition = new Vector3(0, 1, 0);
+            spear.TravelSpeed = 10;
+            spear.HeightLossSpeed = 1;
+            spear.SpearLength = 0.5f;
+            spear.Type = ProjectileType.HitTargets;
+            spear.HitFirstEnemyOnly = true;
+            spear.EnemiesFallOnGroundOnImpact = true;
+
+            spear.Launch(hero, Vector2.zero, new List<GameObject> { aimedAt.gameObject }, 12);
+            runner.Wait(0.6f);
+            Assert.Equal(18f, first.Attributes.Health);
+            Assert.Equal(StateId.FlyFall, first.State);
+            Assert.Equal(30f, aimedAt.Attributes.Health);
+        }
+
+        [Fact]
+        public void R11_APetFollowsItsMasterFedAndBitesWhoeverHurtsIt()
+        {
+            Avatar hero = Play("Pet1", () => PlayerProfile.Instance.ActiveCampaign.PetBonuses.AddRange(new[] { PetFoodBonusId.AttacksTwice, PetFoodBonusId.DoubleDamage, PetFoodBonusId.AttackStunsFor1Second }));
+            NoMoreWaves();
+            Creature pet = hero.MyPets[0].GetComponent<Creature>();
+            Assert.Equal(50f, pet.Attributes.TotalBonusPercentDamage);
+            Assert.Equal(2, pet.MemorizedAbilities.Count);
+            runner.Wait(2.5f);
+            Assert.InRange(Vector2.Distance(pet.Position, hero.Position), 1.5f, 3f);
+
+            Creature foe = Foe(hero.Position.x + 1f);
+            List<StateId> states = new List<StateId>();
+            foe.SubscribeEvent(GameServerObjectEventId.StateJustChanged, (who, args) => states.Add(((StateChangedEventData)args).NewState));
+            Strike(foe);
+            runner.Wait(2.5f);
+            Assert.Equal(AIGladiatorWhatIAmDoingNowId.AttackingEnemy, pet.GetComponent<AIBaseGladiator>().WhatIAmDoingNow);
+            Assert.InRange(foe.Attributes.Health, 15f, 21f);
+            Assert.Contains(StateId.Stunned, states);
+        }
+
+        [Fact]
+        public void R11_PetsAttackByTheirStrategiesTauntWhenIdleAndAreReleasedAtTheNearestEnemy()
+        {
+            Avatar hero = Play();
+            NoMoreWaves();
+            Dictionary<string, int> bites = new Dictionary<string, int>();
+            foreach (string name in new[] { "Pet2", "Pet3", "Pet4" })
+            {
+                WorldStartLocationTrigger.SpawnPet(name, hero, hero.Position + new Vector2(-1, 0), new List<PetFoodBonusId>());
+                bites[name] = 0;
+                hero.MyPets.Last().GetComponent<Creature>().SubscribeEvent(GameServerObjectEventId.OnAfterPerformBasicAttack, (who, args) => bites[name]++);
+            }
+            Creature foe = Foe(hero.Position.x + 1f);
+            foe.Attributes.Health = foe.Attributes.MaxHealth = 500;
+            Strike(hero);
+            runner.Wait(1.5f);
+            Assert.True(bites["Pet2"] > 0 && bites["Pet3"] == 0);
+            Assert.True(WaitFor(() => bites["Pet3"] > 0, 6f));
+            Assert.True(WaitFor(() => hero.MyPets[2].GetComponent<CreatureAnimationClientObject>().SkeletonRef.state.Current.Animation == "terrorizing", 8f));
+            Assert.Equal(0, bites["Pet4"]);
+
+            hero.UseAbility(Learn(hero, 132220372068468409), null);
+            Assert.True(WaitFor(() => bites["Pet4"] > 0, 2f));
+        }
+
+        [Fact]
+        public void R12_Morale_KillsInARowRaiseItUntilItsTimeRunsOut()
+        {
+            Avatar hero = Play();
+            Learn(hero, 131744272998138553);
+            Foe(-2f).Attributes.Health = 1;
+            Foe(-2.2f).Attributes.Health = 1;
+            Strike(hero);
+            Assert.True(hero.IsInModifiedState(ModifiedStateId.HighMorale));
+            Assert.True(Shown("High Morale"));
+            runner.Wait(5f);
+            Assert.False(hero.IsInModifiedState(ModifiedStateId.HighMorale));
+        }
+
+        [Fact]
+        public void R12_PassiveModifiers_EveryAttackStuns()
+        {
+            Avatar hero = Play();
+            Learn(hero, 132081137644797320);
+            Creature foe = Foe(-2f);
+            Strike(hero);
+            Assert.Equal(StateId.Stunned, foe.State);
+        }
+
+        [Fact]
+        public void R12_PushbackAttack_PushesWhoIsHitButNotWhoBlocks()
+        {
+            Avatar hero = Play();
+            Learn(hero, 131826339860827119);
+            Creature foe = Foe(-2f);
+            Creature blocker = Foe(-2.2f);
+            blocker.AddModifiedState(ModifiedStateId.Blocking);
+            Strike(hero);
+            runner.Wait(0.5f);
+            Assert.Equal(-1f, foe.Position.x, 2);
+            Assert.Equal(-2.2f, blocker.Position.x, 2);
+        }
+
+        [Fact]
+        public void R12_Rage_GrowsWithTheHealthLost()
+        {
+            Avatar hero = Play();
+            Learn(hero, 131744273026683109);
+            hero.ReceiveDamageSource(45f, null, DamageType.Physical);
+            Assert.True(Shown("Rage(2)!"));
+            hero.Heal(30f, null);
+            Assert.True(Shown("Unraged!"));
+        }
+
+        [Fact]
+        public void R12_ReleaseManualWaveOnHealthLoss_CallsReinforcementsAndEndsTheBattleWithItsBearer()
+        {
+            Avatar hero = Play(null, () => ArenaBattleGenerator.Instance.ActiveMatch.Waves[0].ManualWaves.Add(new ArenaBattleGenerator.MatchGenerationData.ManualWaveData
+            {
+                GladiatorsToAppearThisWave = { new ArenaBattleGenerator.MatchGenerationData.GladiatorDataPerWave { GladiatorTemplateId = "Greek/Recruit" } }
+            }));
+            Creature boss = Foe(0f);
+            boss.CreateAbilityOnFirstAvailableMemorySlot(Engine.BuildAsset(() =>
+            {
+                AbilityData data = Kit.Add<AbilityData>("Reinforcements");
+                data.CastMethod = SuperAbilityCastMethodId.Passive;
+                data.gameObject.AddComponent<Ability>();
+                data.gameObject.AddComponent<ReleaseManualWaveOnHealthLossScript>();
+                data.gameObject.AddComponent<ReleaseManualWaveOnHealthLossScriptData>().HealthPercentToTrigger = new[] { 50 };
+                return data.gameObject;
+            }).GetComponent<AbilityData>());
+            runner.Frames(1);
+
+            boss.ReceiveDamageSource(20f, hero, DamageType.Physical);
+            Creature reinforcement = Assert.Single(GameAIManager.Instance.AliveGladiators);
+            boss.Die(hero, DeathType.Killed);
+            Assert.Equal(StateId.Dead, reinforcement.State);
+            Assert.True(ZoneManager.Instance.GetTrigger<GladiatorWaveManagerTrigger>().IsGameFinished());
+        }
+
+        [Fact]
+        public void R12_PassiveRun_RunsUntilTheNextAttack()
+        {
+            Avatar hero = Play();
+            int run = Learn(hero, 131763423319484357);
+            hero.Move(new Vector2(8, -1));
+            hero.UseAbility(run, null);
+            runner.Wait(1f);
+            Assert.True(hero.IsInModifiedState(ModifiedStateId.IsRunning));
+            Assert.InRange(hero.Position.x, 1.3f, 1.6f);
+            Strike(hero);
+            Assert.False(hero.IsInModifiedState(ModifiedStateId.IsRunning));
+        }
+
+        [Fact]
+        public void R12_PowerJumbAttack_LeapsForwardWithACriticalStrike()
+        {
+            Avatar hero = Play();
+            int impale = Learn(hero, 131744273090078038);
+            Creature foe = Foe(-1.5f);
+            foe.Attributes.Health = foe.Attributes.MaxHealth = 100;
+            hero.UseAbility(impale, null);
+            runner.Wait(0.6f);
+            Assert.InRange(foe.Attributes.Health, 100 - 39f, 100 - 27f);
+            Assert.Equal(-1.5f, hero.Position.x, 2);
+        }
+
+        [Fact]
+        public void R12_RollDodge_RollsThroughAHitUnharmed()
+        {
+            Avatar hero = Play();
+            int dodge = Learn(hero, 131680390409050537);
+            Creature foe = Foe(-2f);
+            foe.AttackForward(true, null, null, null);
+            hero.UseAbility(dodge, null);
+            runner.Wait(0.7f);
+            Assert.Equal(110f, hero.Attributes.Health);
+            Assert.Equal(-1f, hero.Position.x, 1);
+            Assert.False(hero.IsInModifiedState(ModifiedStateId.RollDodge));
+        }
+
+        [Fact]
+        public void R12_ShieldBash_StunsWhoIsInFrontAndBlocksTheirBlows()
+        {
+            Avatar hero = Play();
+            int bash = Learn(hero, 131860358382788768);
+            Creature stunned = Foe(-2f);
+            Creature steady = Foe(-2.1f);
+            steady.AddModifiedState(ModifiedStateId.CannotBeStuned);
+            steady.AttackForward(true, null, null, null);
+            hero.UseAbility(bash, null);
+            runner.Wait(0.4f);
+            Assert.Equal(StateId.Stunned, stunned.State);
+            Assert.InRange(hero.Attributes.Health, 110 - 7 * 0.5f, 110 - 4 * 0.3f);
+        }
+
+        [Fact]
+        public void R12_Afraid_RunsOffToAWaypointOutOfControlForAWhile()
+        {
+            Play();
+            Creature foe = Foe(0f);
+            AfraidScript fear = foe.gameObject.AddComponent<AfraidScript>();
+            Assert.True(foe.IsInModifiedState(ModifiedStateId.CannotBeIssuedCommandsFromPlayerOrAI) && foe.IsInModifiedState(ModifiedStateId.IsRunning));
+            Assert.Equal(StateId.Move, foe.State);
+            Assert.True(Vector2.Distance(foe.MovementController.MovingTo, new Vector2(0, -1)) >= 3f);
+            runner.Wait(2.1f);
+            Assert.False(fear);
+            Assert.False(foe.IsInModifiedState(ModifiedStateId.CannotBeIssuedCommandsFromPlayerOrAI) || foe.IsInModifiedState(ModifiedStateId.IsRunning));
+        }
+
+        [Fact]
+        public void R12_TheScriptsWithoutBodiesLoadOnTheirAbilities()
+        {
+            Avatar hero = Play();
+            Dictionary<long, Type> scripts = new Dictionary<long, Type>
+            {
+                { 132064020524052257, typeof(NetScript) }, { 132000455451765396, typeof(PoisonScript) }, { 131927580859155805, typeof(QuickFeetScript) },
+                { 131996170683033102, typeof(PhantomScript) }, { 131927580839740415, typeof(RunAwayScript) }, { 131744273017436252, typeof(ShadowDanceScript) },
+                { 131872712087935161, typeof(ShieldChargeScript) }
+            };
+            foreach (KeyValuePair<long, Type> script in scripts)
+            {
+                hero.Stop();
+                hero.Attributes.Energy = 3;
+                hero.UseAbility(Learn(hero, script.Key), null);
+                Assert.IsType(script.Value, hero.LastAbilityCasted.Scripts.Single());
+            }
+        }
+    }
+}
