@@ -35,6 +35,8 @@ namespace Host
             Kit.Add<AchievementManager>("AchievementManager", root);
             Kit.Add<KeyboardInputManager>("KeyboardInputManager", root);
             Kit.Add<SelectorManager>("SelectorManager", root);
+            GamepadManager pads = Kit.Add<GamepadManager>("GamepadManager", root);
+            pads.AvailableGamepads = new GamepadInput[] { Kit.Add<GenericGamepadInput>("Gamepad1", pads.gameObject) };
             Kit.Add<UIScreenFader>("UIScreenFader", root);
             Kit.Add<GameSceneManager>("GameSceneManager", root);
 

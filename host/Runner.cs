@@ -124,6 +124,10 @@ namespace Host
                     screen.AppendLine("  (" + creature.name + ") at " + creature.Position + ", health " + creature.Attributes.Health.ToString("F0", CultureInfo.InvariantCulture) + "/" + creature.Attributes.MaxHealth.ToString("F0", CultureInfo.InvariantCulture) + ", " + creature.State);
                 }
             }
+            if (SelectorManager.Instance != null && SelectorManager.Instance.SelectedButtonForSelector != null && SelectorManager.Instance.SelectedButtonForSelector.activeInHierarchy)
+            {
+                screen.AppendLine("  selected: " + SelectorManager.Instance.SelectedButtonForSelector.name);
+            }
             return screen.ToString();
         }
 

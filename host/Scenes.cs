@@ -8,6 +8,8 @@ namespace Host
             UnityEngine.Engine.RegisterScene("Village", VillageScene.Build);
             Arena.Register();
             ArenaScene.Register();
+            UnityEngine.Engine.RegisterScene("MainMenu", MainMenuScene.Build);
+            OutroScenes.Register();
         }
     }
 }
