@@ -12,6 +12,7 @@ namespace Host
             database.FactionsData = new FactionRelationshipData();
             AddVillageContent(database);
             ArenaScene.AddContent(database);
+            AddMenuContent(database);
             return database;
         }
 
@@ -100,6 +101,16 @@ namespace Host
             gladius.MinDamage = 9;
             gladius.MaxDamage = 13;
             gladius.WeaponAttackAnimations = new[] { "attack", "attack2" };
+        }
+
+        /// <summary>
+        /// The gear the main menu's gladiator wears at boot.
+        /// </summary>
+        private static void AddMenuContent(PrefabDatabase database)
+        {
+            AddPrefab<HeroGladiatorWeaponArmorSkin>(database, "Items/Armour/Champion", 131875117835239710, "Champion Armour").Textures = new[] { Kit.Tex("ChampionArmour") };
+            Gear<EquipmentItemData>(database, "Items/Shields/Champion", 131835601596745904, "Champion Shield", "Shield", "RoundShield");
+            Gear<WeaponItemData>(database, "Items/Weapons/Champion", 131835601736045265, "Champion Sword", "Weapon", "Gladius");
         }
 
         private static AbilityData Ability(PrefabDatabase database, long id, string name, string description, int level, HotkeyId key, params AbilityData[] required)
