@@ -5,8 +5,9 @@ using AlsaRa.Server.Triggers;
 
 /// <summary>
 /// The local player's side of the arena: the player and the character it controls. Each frame
-/// the settings' hotkeys become the player's commands while the match is played; while the
-/// results screen or the tournament upgrade screen waits, they work its buttons instead.
+/// the settings' hotkeys, and the primary pad's buttons through the settings' pad mapping,
+/// become the player's commands while the match is played; while the results screen or the
+/// tournament upgrade screen waits, they work its buttons instead.
 /// </summary>
 public class InputManager : SingletonMonoBehaviour<InputManager>
 {
@@ -20,6 +21,11 @@ public class InputManager : SingletonMonoBehaviour<InputManager>
     public GameCompletedTrigger GameCompletedTriggerRef;
 
     bool WasMoving;
+
+    GamepadInput ListenedPad;
+    readonly System.Collections.Generic.HashSet<HotkeyId> PadDown = new System.Collections.Generic.HashSet<HotkeyId>();
+    readonly System.Collections.Generic.HashSet<HotkeyId> PadHeld = new System.Collections.Generic.HashSet<HotkeyId>();
+    readonly System.Collections.Generic.HashSet<HotkeyId> PadUp = new System.Collections.Generic.HashSet<HotkeyId>();
 
     /// <summary>
     /// Points the camera at the position: at once when instant, else it glides there.
@@ -36,8 +42,59 @@ public class InputManager : SingletonMonoBehaviour<InputManager>
         }
     }
 
+    protected override void OnDestroy()
+    {
+        if (ListenedPad != null)
+        {
+            ListenedPad.OnButtonDownEvent.Remove(OnPadButtonDown);
+            ListenedPad.OnButtonUpEvent.Remove(OnPadButtonUp);
+        }
+        base.OnDestroy();
+    }
+
+    /// <summary>
+    /// The arrow pad moves; the other buttons are the actions the settings map them to.
+    /// </summary>
+    static HotkeyId PadHotkey(GamepadButtonId buttonId)
+    {
+        switch (buttonId)
+        {
+            case GamepadButtonId.UP: return HotkeyId.MoveUp;
+            case GamepadButtonId.DOWN: return HotkeyId.MoveDown;
+            case GamepadButtonId.LEFT: return HotkeyId.MoveLeft;
+            case GamepadButtonId.RIGHT: return HotkeyId.MoveRight;
+        }
+        return SingletonMonoBehaviour<GameSettings>.Instance.GetGamepadHotkeyFromButton(buttonId);
+    }
+
+    void OnPadButtonDown(GamepadButtonId buttonId, GamepadInput gamePad, GamepadButtonSpecialId specialId)
+    {
+        PadDown.Add(PadHotkey(buttonId));
+        PadHeld.Add(PadHotkey(buttonId));
+    }
+
+    void OnPadButtonUp(GamepadButtonId buttonId, GamepadInput gamePad, GamepadButtonSpecialId specialId)
+    {
+        PadHeld.Remove(PadHotkey(buttonId));
+        PadUp.Add(PadHotkey(buttonId));
+    }
+
+    void LateUpdate()
+    {
+        PadDown.Clear();
+        PadUp.Clear();
+    }
+
     void Update()
     {
+        GamepadManager pads = SingletonMonoBehaviour<GamepadManager>.Instance;
+        if (pads != null && pads.PrimaryGamepad != null && pads.PrimaryGamepad != ListenedPad)
+        {
+            ListenedPad = pads.PrimaryGamepad;
+            ListenedPad.OnButtonDownEvent.Add(OnPadButtonDown);
+            ListenedPad.OnButtonUpEvent.Add(OnPadButtonUp);
+        }
+
         GameServer server = SingletonMonoBehaviour<GameServer>.Instance;
         if (server == null || PlayerRef == null || PlayerRef.MyAvatar == null)
         {
@@ -59,19 +116,24 @@ public class InputManager : SingletonMonoBehaviour<InputManager>
         }
     }
 
-    static bool Down(HotkeyId id)
+    bool Down(HotkeyId id)
     {
-        return SingletonMonoBehaviour<KeyboardInputManager>.Instance.IsKeyboardActionDown(id);
+        return PadDown.Contains(id) || SingletonMonoBehaviour<KeyboardInputManager>.Instance.IsKeyboardActionDown(id);
     }
 
-    static bool Held(HotkeyId id)
+    bool Held(HotkeyId id)
     {
-        return SingletonMonoBehaviour<KeyboardInputManager>.Instance.IsKeyboardAction(id);
+        return PadHeld.Contains(id) || SingletonMonoBehaviour<KeyboardInputManager>.Instance.IsKeyboardAction(id);
+    }
+
+    bool Up(HotkeyId id)
+    {
+        return PadUp.Contains(id) || SingletonMonoBehaviour<KeyboardInputManager>.Instance.IsKeyboardActionUp(id);
     }
 
     /// <summary>
-    /// The move keys walk the way they point (diagonals too) and stop the walk once all are let
-    /// go; an ability's keys cast it; the main key attacks, turning first when left or right is
+    /// The move keys (or the pad's left stick) walk the way they point (diagonals too) and stop
+    /// the walk once all are let go; an ability's keys cast it; the main key attacks, turning first when left or right is
     /// held; the eighth action casts the ultimate.
     /// </summary>
     void PlayerCommands(Avatar avatar)
@@ -79,6 +141,10 @@ public class InputManager : SingletonMonoBehaviour<InputManager>
         Vector2 direction = Vector2.zero;
         direction.y += (Held(HotkeyId.MoveUp) ? 1f : 0f) - (Held(HotkeyId.MoveDown) ? 1f : 0f);
         direction.x += (Held(HotkeyId.MoveRight) ? 1f : 0f) - (Held(HotkeyId.MoveLeft) ? 1f : 0f);
+        if (direction == Vector2.zero && ListenedPad != null)
+        {
+            direction = ListenedPad.LeftStick;
+        }
         if (direction != Vector2.zero)
         {
             PlayerRef.MoveTowardsDirection(direction.normalized);
@@ -107,7 +173,7 @@ public class InputManager : SingletonMonoBehaviour<InputManager>
                 PlayerRef.UseAbility(i, new ServerAbilityCastTargetData() { Caster = avatar, TargetLocation = avatar.Position, ActiveCombo = combo });
                 mainKeyCastAbility |= hotkey == HotkeyId.MainActionButton;
             }
-            if (data.StopChannelingOnKeyUp && avatar.SpellToCast_MemorySlot == avatar.MemorizedAbilities[i] && SingletonMonoBehaviour<KeyboardInputManager>.Instance.IsKeyboardActionUp(hotkey))
+            if (data.StopChannelingOnKeyUp && avatar.SpellToCast_MemorySlot == avatar.MemorizedAbilities[i] && Up(hotkey))
             {
                 PlayerRef.StopChannelingAbility();
             }
@@ -128,7 +194,7 @@ public class InputManager : SingletonMonoBehaviour<InputManager>
         }
     }
 
-    static bool AreAllHeld(HotkeyId[] hotkeys)
+    bool AreAllHeld(HotkeyId[] hotkeys)
     {
         for (int i = 0; hotkeys != null && i < hotkeys.Length; i++)
         {

@@ -108,6 +108,11 @@ namespace Game.Tests
             runner.Do("Q");
             Assert.True(hero.UsedUltimate);
 
+            runner.Do("wait 1 pad JoystickButton0 axis P1_AXIS_1 -1 wait 0.3");
+            Assert.Equal(StateId.DirectionalMove, hero.State);
+            runner.Do("axis P1_AXIS_1 0 wait 0.5 JoystickButton0");
+            Assert.Equal(StateId.Attack, hero.State);
+
             runner.Do("wait 1");
             hero.AddModifiedState(ModifiedStateId.CannotBeIssuedCommandsFromPlayerOrAI);
             runner.Do("J hold W wait 0.2");
