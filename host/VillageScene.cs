@@ -17,7 +17,7 @@ namespace Host
 
             VillageActionsManager actions = Kit.Add<VillageActionsManager>("VillageActionsManager");
             GameObject canvas = Kit.Ui("VillageCanvas", null);
-            VillageBuilding[] buildings = { CombatTraining(canvas), GeneralStore(canvas) };
+            VillageBuilding[] buildings = { AmuletStore(canvas), CombatTraining(canvas), GeneralStore(canvas) };
 
             actions.BuildingInShopingRange = buildings.FirstOrDefault(b => b.name == Runner.SceneArgument);
             if (actions.BuildingInShopingRange == null)
@@ -28,7 +28,7 @@ namespace Host
 
         /// <summary>
         /// The campaign being played; started on its own, the village plays the first used slot,
-        /// or a new campaign in slot 1 when every slot is empty.
+        /// or a new campaign in the first slot when every slot is empty.
         /// </summary>
         public static void UseCampaign()
         {
@@ -76,6 +76,30 @@ namespace Host
             building.TooltipText = Kit.Tmp("TooltipText", tooltip).gameObject;
             building.TooltipWarningText = Kit.Tmp("TooltipWarning", tooltip, "", false).gameObject;
             return building;
+        }
+
+        private static VillageBuilding AmuletStore(GameObject canvas)
+        {
+            AmuletStoreBuilding store = Building<AmuletStoreBuilding>(canvas, "AmuletStore", "Amulet Store");
+            store.ActiveItemGraphicUI = Kit.Tmp("Worn", store.UIRoot, "Worn", false).gameObject;
+            Amulet(store, ArtifactAmuletOfEgyptId.ExtraGoldAmulet, "Amulet of Gold", "More gold from every match.");
+            Amulet(store, ArtifactAmuletOfEgyptId.BonusSkillPoint, "Amulet of Wisdom", "Extra skill points.");
+            Amulet(store, ArtifactAmuletOfEgyptId.BonusStartingEnergy, "Amulet of Zeal", "Starts each match with the crowd's favour.");
+            Amulet(store, ArtifactAmuletOfEgyptId.ExtraTimeForGods, "Amulet of the Gods", "The gods' gifts last longer.");
+            Amulet(store, ArtifactAmuletOfEgyptId.TheChosenOne, "The Chosen One", "The crowd throws stones at your foes.");
+            return store;
+        }
+
+        private static void Amulet(AmuletStoreBuilding store, ArtifactAmuletOfEgyptId id, string name, string description)
+        {
+            UIEgyptAmuletSlot slot = Kit.Add<UIEgyptAmuletSlot>(id.ToString(), store.RootChildrenToBeSelected);
+            slot.Id = id;
+            slot.DisplayName = name;
+            slot.DisplayDescription = description;
+            slot.MinimumStars = AmuletStoreBuilding.GetMinimumStarsForAmulet(id);
+            slot.StarsRequiredPerLevel = AmuletStoreBuilding.GetStarsPerLevelForAmulet(id);
+            slot.MaxLevels = AmuletStoreBuilding.GetMaximumLevelForAmulet(id);
+            Kit.Tmp("Name", slot.gameObject, name);
         }
 
         private static VillageBuilding CombatTraining(GameObject canvas)

@@ -45,6 +45,42 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void V1_AmuletStoreShowsLevelsFromStarsAndEquips()
+        {
+            PlayerProfile.CampaignData campaign = Open("AmuletStore", c =>
+            {
+                foreach (PlayerProfile.MatchId id in Enum.GetValues(typeof(PlayerProfile.MatchId)).Cast<PlayerProfile.MatchId>().Take(14))
+                {
+                    c.AttemptedMatches.Add(new PlayerProfile.CompletedMatchData { Id = id, StarRating = 3, TimesVictorious = 1 });
+                }
+                c.UpgradedSkills.AddRange(new[] { new AssetId(1), new AssetId(2) });
+                c.MyGladiator.StatPoints = 1;
+            });
+            Assert.Equal("Amulet of Gold", Text("TooltipTitle"));
+            Assert.Contains("+16%", Text("TooltipText"));
+            Assert.Contains("4/8", Text("TooltipText"));
+
+            runner.Do("RightArrow Return");
+            Assert.Equal(ArtifactAmuletOfEgyptId.BonusSkillPoint, campaign.MyGladiator.AmuletWearing);
+            Assert.EndsWith("Active</color>", Text("TooltipText"));
+            Assert.Equal("BonusSkillPoint", AmuletStoreBuilding.Instance.ActiveItemGraphicUI.transform.parent.name);
+
+            runner.Do("Escape");
+            Assert.Equal(new[] { new AssetId(1) }, campaign.UpgradedSkills);
+            PlayerProfile.Instance.LoadForUser();
+            Assert.Equal(ArtifactAmuletOfEgyptId.BonusSkillPoint, PlayerProfile.Instance.Data.Campaign[0].MyGladiator.AmuletWearing);
+        }
+
+        [Fact]
+        public void V1_LockedAmuletStoreDoesNotOpen()
+        {
+            Open("AmuletStore", c => { });
+            Assert.False(AmuletStoreBuilding.Instance.IsOpen);
+            Assert.Equal("UIError", LastSound());
+            Assert.Contains("?", Text("AmuletStorePrompt"));
+        }
+
+        [Fact]
         public void V2_CombatTrainingLearnsUpgradesAndUnlearns()
         {
             PlayerProfile.CampaignData campaign = Open("CombatTraining", c => { c.MyGladiator.Level = 3; c.MyGladiator.StatPoints = 2; });
