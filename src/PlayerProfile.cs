@@ -158,11 +158,13 @@ public class PlayerProfile : SingletonMonoBehaviour<PlayerProfile>
         }
 
         /// <summary>
-        /// Points earned at level-ups minus points spent on upgrades.
+        /// Points earned at level-ups, plus the worn Amulet of Wisdom's points, minus points spent
+        /// on upgrades.
         /// </summary>
         public int GetSkillPointsAvailable()
         {
-            return MyGladiator.StatPoints - UpgradedSkills.Count;
+            int bonus = IsAmuletActive(ArtifactAmuletOfEgyptId.BonusSkillPoint) ? AmuletStoreBuilding.GetExtraSkillPointsForAmulet() : 0;
+            return MyGladiator.StatPoints + bonus - UpgradedSkills.Count;
         }
 
         public bool IsAmuletActive(ArtifactAmuletOfEgyptId id)

@@ -94,6 +94,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void X3_RenderClothesToTextureDrawsTheSkinThenEachPieceItFinds()
+        {
+            AvatarClothesSystem clothes = new GameObject("Clothes").AddComponent<AvatarClothesSystem>();
+            AvatarClothesSystem.SlotWithAttachments slot = new AvatarClothesSystem.SlotWithAttachments { Name = "Weapon" };
+            slot.Attachments.Add(new Spine.Attachment("weapon/Gladius"));
+            slot.UVs.Add(Vector2.zero);
+            clothes.Slots.Add(slot);
+            EquipmentItemData gear = new GameObject("Gladius").AddComponent<EquipmentItemData>();
+            gear.ClothingPieces.Add(new EquipmentItemData.ClothingPiece { Slot = "Weapon", AttachmentName = "Gladius", Texture = new Texture2D(500, 250) });
+            gear.ClothingPieces.Add(new EquipmentItemData.ClothingPiece { Slot = "Cape", AttachmentName = "Red", Texture = new Texture2D(8, 8) });
+            RenderClothesToTexture render = new GameObject("Renderer").AddComponent<RenderClothesToTexture>();
+            render.RTCamera = new GameObject("Camera").AddComponent<Camera>();
+            render.MeshQuadToRender = new GameObject("Quad").AddComponent<MeshRenderer>();
+            Engine.TakeLog();
+
+            render.RenderTexture(clothes, new Texture2D(2048, 1024), new List<EquipableItem> { gear.gameObject.AddComponent<EquipableItem>() }, null);
+            Assert.Same(gear.ClothingPieces[0].Texture, render.MeshQuadToRender.material.mainTexture);
+            Assert.Equal(new Vector3(0.5f, 0.25f, 1f), render.MeshQuadToRender.transform.localScale);
+            Assert.Equal(CameraClearFlags.Nothing, render.RTCamera.clearFlags);
+            Assert.Equal(new[] { "failed find slot:Cape" }, Engine.TakeLog());
+        }
+
+        [Fact]
         public void R17_ParallaxEffect2FollowsTheCameraByStrength()
         {
             GameObject camera = new GameObject("Camera");

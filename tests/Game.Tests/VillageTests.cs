@@ -65,10 +65,12 @@ namespace Game.Tests
             Assert.EndsWith("Active</color>", Text("TooltipText"));
             Assert.Equal("BonusSkillPoint", AmuletStoreBuilding.Instance.ActiveItemGraphicUI.transform.parent.name);
 
-            runner.Do("Escape");
+            Assert.Equal(AmuletStoreBuilding.GetExtraSkillPointsForAmulet() - 1, campaign.GetSkillPointsAvailable());
+
+            runner.Do("LeftArrow Return Escape");
             Assert.Equal(new[] { new AssetId(1) }, campaign.UpgradedSkills);
             PlayerProfile.Instance.LoadForUser();
-            Assert.Equal(ArtifactAmuletOfEgyptId.BonusSkillPoint, PlayerProfile.Instance.Data.Campaign[0].MyGladiator.AmuletWearing);
+            Assert.Equal(ArtifactAmuletOfEgyptId.ExtraGoldAmulet, PlayerProfile.Instance.Data.Campaign[0].MyGladiator.AmuletWearing);
         }
 
         [Fact]
