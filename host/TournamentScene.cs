@@ -1,11 +1,10 @@
 // The tournament: the arena with no active campaign, eleven waves fought in the class chosen in
 // TournamentManagerTrigger.PrimaryHeroClassId (the scene's argument may name it: Murmillo,
-// Retiarius or Bestiarius), and between the waves the upgrade screen. The classes' gear, skills,
-// store items and pets are content of the kept prefab database.
+// Retiarius or Bestiarius), and between the waves the upgrade screen. The classes' gear is content
+// of the kept prefab database.
 using System;
 using System.Linq;
 using AlsaRa.Server;
-using AlsaRa.Server.Scripts;
 using AlsaRa.Server.Triggers;
 using UnityEngine;
 using UnityEngine.UI;
@@ -14,8 +13,6 @@ namespace Host
 {
     public static class TournamentScene
     {
-        public const long AnimalPrefabId = 131854805072532491;
-
         public static void Register()
         {
             Engine.RegisterScene("Arena tournament", Build);
@@ -112,9 +109,9 @@ namespace Host
         }
 
         /// <summary>
-        /// What the three classes' tables name that the campaign's content lacks: armours (with
-        /// helmets), shields, weapons, skills, store items, the pets (made from the gladiator
-        /// prefab) and the pets' own abilities.
+        /// The gear the three classes' tables name that the campaign's content lacks: armours
+        /// (with helmets), shields and weapons; their skills, store items and pets are the
+        /// abilities' content, whose unset key lists become empty as a scene file's would be.
         /// </summary>
         public static void AddContent(PrefabDatabase database)
         {
@@ -130,34 +127,15 @@ namespace Host
             Weapons(database, "Sword", 131847373521402940, 131847373521363031, 131847880934793795, 131835601736065249, 131847373521383005);
             Weapons(database, "Trident", 131847373521447869, 131847373521333086, 132213932251630575, 132213932251670514, 132213932251690493);
             Weapons(database, "Whip", 131847881959916417, 132152401115167940, 132152401115187929, 132152401115327845, 132152401115397840);
-
-            var skills = new (long, string, HotkeyId)[]
+            foreach (PrefabDatabase.WorldPrefabData prefab in database.Prefabs)
             {
-                (131744272998138553, "Intimidate", HotkeyId.None), (131763423319484357, "Hammerstone", HotkeyId.None),
-                (131927580839740415, "Recover", HotkeyId.None), (131996170683033102, "SnapStun", HotkeyId.None),
-                (132000455451765396, "Ward", HotkeyId.None), (131744273017436252, "Backslash", HotkeyId.None),
-                (131744273090078038, "Impale", HotkeyId.None), (131927580859155805, "Channeling", HotkeyId.None),
-                (132220372068468409, "BurstFire", HotkeyId.None), (132065121632362154, "Terrorize", HotkeyId.None),
-                (132081137644797320, "StunningBite", HotkeyId.None)
-            };
-            foreach (var (id, name, key) in skills)
-            {
-                Skill(database, id, name, key);
+                AbilityData ability = prefab.LoadComponentFromGameObject<AbilityData>();
+                if (ability != null && ability.TriggersWithHotkeyHistory_Keyboard == null)
+                {
+                    ability.TriggersWithHotkeyHistory_Keyboard = new HotkeyId[0];
+                    ability.TriggersWithHotkeyHistory_ControllerForPC = new HotkeyId[0];
+                }
             }
-            foreach (var (id, name) in new[] { (132064020524032273L, "Apple Basket"), (132150555766800092L, "Apple Cart"), (132064020524072251L, "Weighted Net"), (132150555766780103L, "Golden Net"), (132064020523952254L, "Two Statues"), (132150555766760094L, "Temple") })
-            {
-                AbilityData item = Skill(database, id, name, HotkeyId.EighthActionButton);
-                item.UsesCharges = true;
-                item.Charges = 4;
-            }
-
-            if (database.GetPrefab(AnimalPrefabId) == null)
-            {
-                database.Prefabs.Add(new PrefabDatabase.WorldPrefabData { AssetPath = Arena.GladiatorPrefabPath, UniqueAssetId = new AssetId(AnimalPrefabId), PrefabName = "Animal" });
-            }
-            Pet("Pet1", "Lion", 8, 12);
-            Pet("Pet2", "Tiger", 7, 11);
-            Pet("Pet3", "Leopard", 6, 9);
         }
 
         private static void Armours(PrefabDatabase database, int health, params long[] ids)
@@ -189,41 +167,6 @@ namespace Host
             T gear = Content.AddPrefab<T>(database, folder + id, id, name);
             gear.gameObject.AddComponent<EquipableItem>();
             return gear;
-        }
-
-        /// <summary>
-        /// A skill that can be cast (its ability object does nothing more) on the key, unless the
-        /// database already holds it; the campaign's trainer does not teach it (its level lies past
-        /// the trainer's list).
-        /// </summary>
-        public static AbilityData Skill(PrefabDatabase database, long id, string name, HotkeyId key)
-        {
-            PrefabDatabase.WorldPrefabData known = database.GetPrefab(id);
-            if (known != null)
-            {
-                return known.LoadComponentFromGameObject<AbilityData>();
-            }
-            AbilityData ability = Content.AddPrefab<AbilityData>(database, "Abilities/" + name, id, name);
-            ability.gameObject.AddComponent<Ability>();
-            ability.BasicDescription = name + ".";
-            ability.MinimumLevelRequiredToUnlock = 100;
-            ability.Icon = Kit.Tex(name);
-            ability.TriggersWithHotkey_Keyboard = key;
-            ability.TriggersWithHotkeyHistory_Keyboard = new HotkeyId[0];
-            ability.TriggersWithHotkeyHistory_ControllerForPC = new HotkeyId[0];
-            return ability;
-        }
-
-        private static void Pet(string id, string name, float minDamage, float maxDamage)
-        {
-            GladiatorTemplateData pet = new GladiatorTemplateData { name = id, DisplayName = name, Description = "A " + name.ToLower() + " fights at its master's side.", GeneratedTexture = Kit.Tex(name) };
-            pet.StartingAttributes.Health = pet.StartingAttributes.MaxHealth = 80;
-            pet.StartingAttributes.MinDamage = minDamage;
-            pet.StartingAttributes.MaxDamage = maxDamage;
-            pet.StartingAttributes.MovementSpeed = 3f;
-            pet.StartingAttributes.HorizontalRange = 1f;
-            pet.AttackAnimations = new[] { "attack" };
-            Engine.RegisterResource("Gladiators/Animals/" + id, pet);
         }
     }
 }

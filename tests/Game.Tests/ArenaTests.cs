@@ -109,6 +109,11 @@ namespace Game.Tests
             runner.Do("Q");
             Assert.True(hero.UsedUltimate);
 
+            runner.Do("wait 1 pad JoystickButton0 axis P1_AXIS_1 -1 wait 0.3");
+            Assert.Equal(StateId.DirectionalMove, hero.State);
+            runner.Do("axis P1_AXIS_1 0 wait 0.5 JoystickButton0");
+            Assert.Equal(StateId.Attack, hero.State);
+
             runner.Do("wait 1");
             hero.AddModifiedState(ModifiedStateId.CannotBeIssuedCommandsFromPlayerOrAI);
             runner.Do("J hold W wait 0.2");
@@ -165,7 +170,8 @@ namespace Game.Tests
 
             PlayerProfile.Instance.LoadForUser();
             PlayerProfile.CampaignData saved = PlayerProfile.Instance.Data.Campaign[0];
-            Assert.Equal(130, saved.Dinari);
+            // 130 for the victory, and 10 from the gold bag of each fighter killed.
+            Assert.Equal(160, saved.Dinari);
             Assert.Equal(60, saved.MyGladiator.Experience);
             Assert.Equal(3, saved.GetMatch(PlayerProfile.MatchId.GreekMatch1).StarRating);
 

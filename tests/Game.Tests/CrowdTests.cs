@@ -156,11 +156,11 @@ namespace Game.Tests
         public void ATauntWithTheCrowdsFavourThrowsGiftsAStatueAndStonesThenCostsFavour()
         {
             Avatar hero = Replay();
-            hero.CreateAbilityOnFirstAvailableMemorySlot(GameDataManager.Instance.PrefabDatabaseRef.GetPrefab(131872712087935161).LoadComponentFromGameObject<AbilityData>());
+            hero.CreateAbilityOnFirstAvailableMemorySlot(GameDataManager.Instance.PrefabDatabaseRef.GetPrefab(CrowdContent.TauntId).LoadComponentFromGameObject<AbilityData>());
             runner.Wait(4f);
             Please(10);
             int drops = Thrown();
-            runner.Do("H");
+            runner.Do("K");
             Assert.Equal(80f, ArenaCrowndManager.Instance.CrowndFavor);
             Assert.True(Thrown() >= drops + 2);
             runner.Wait(2f);
