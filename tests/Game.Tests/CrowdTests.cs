@@ -142,11 +142,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AfterTheUltimateFavourStillMovesButTheCrowdDropsNothing()
+        public void TheGodsAmuletLengthensTheUltimateAndAfterItFavourStillMovesButTheCrowdDropsNothing()
         {
             Replay();
+            PlayerProfile.Instance.ActiveCampaign.MyGladiator.AmuletWearing = ArtifactAmuletOfEgyptId.ExtraTimeForGods;
             Please(3);
             runner.Do("Q");
+            Assert.InRange(ArenaCrowndManager.Instance.IsUltimateActiveTimer.Value, 10.4f, 10.5f);
             Please(8);
             Assert.Equal(100f, ArenaCrowndManager.Instance.CrowndFavor);
             Assert.Equal(0, Thrown());

@@ -52,7 +52,7 @@ namespace AlsaRa.Server
 
         /// <summary>
         /// Casts the ultimate, once, when the arena's crowd favours the hero enough to call the
-        /// gods; the crowd's ultimate timer then runs.
+        /// gods; the crowd's ultimate timer then runs, longer with the amulet of time for the gods.
         /// </summary>
         public void CastUltimateAbility()
         {
@@ -63,6 +63,11 @@ namespace AlsaRa.Server
                 AudioManager.Instance.PlaySfx(ArenaAudioManager.Instance.CastUltimate);
                 if (crowd != null)
                 {
+                    PlayerProfile.CampaignData campaign = PlayerProfile.Instance.ActiveCampaign;
+                    if (campaign != null && campaign.IsAmuletActive(ArtifactAmuletOfEgyptId.ExtraTimeForGods))
+                    {
+                        crowd.UltimateMaxTime += AmuletStoreBuilding.GetExtraTimeForGodsForAmulet();
+                    }
                     crowd.IsUltimateActiveTimer = crowd.UltimateMaxTime;
                 }
             }
