@@ -1,6 +1,5 @@
-// The arena scene as far as the fights need it: the managers, the zone with its roots and
-// waypoints, the server, the two factions, and the prefabs of the gladiator and of the effects a
-// fight plays.
+// What the arena's fights need before any scene: the two factions and the prefabs of the
+// gladiator and of the effects a fight plays.
 using System;
 using AlsaRa.Server;
 using Spine.Unity;
@@ -34,69 +33,6 @@ namespace Host
                 Database.Prefabs.Add(new PrefabDatabase.WorldPrefabData { AssetPath = GladiatorPrefabPath, UniqueAssetId = new AssetId(GladiatorPrefabId), PrefabName = "Gladiator" });
                 Engine.BuildAsset(RegisterEffects);
             }
-            Engine.RegisterScene("Arena", Build);
-        }
-
-        /// <summary>
-        /// Managers first, so that the zone and what it holds find them awake.
-        /// </summary>
-        public static void Build()
-        {
-            new GameObject("GameSettings").AddComponent<GameSettings>();
-            GameObject audioObject = new GameObject("AudioManager");
-            AudioManager audio = audioObject.AddComponent<AudioManager>();
-            audio.OneOffSource = audioObject.AddComponent<AudioSource>();
-            audio.OneOffSourceForCrowds = audioObject.AddComponent<AudioSource>();
-            audio.FootstepsSource = audioObject.AddComponent<AudioSource>();
-            audio.MusicSource = audioObject.AddComponent<AudioSource>();
-            audio.CrowdSourceVolumeAdjust = 1f;
-            new GameObject("GameDataManager").AddComponent<GameDataManager>().PrefabDatabaseRef = Database;
-            ArenaAudioManager arenaAudio = new GameObject("ArenaAudioManager").AddComponent<ArenaAudioManager>();
-            arenaAudio.BattleBegin = Clip("BattleBegin");
-            arenaAudio.BossWave = Clip("BossWave");
-            arenaAudio.CastUltimate = Clip("CastUltimate");
-            arenaAudio.CheerUp = new[] { Clip("CheerUp") };
-            arenaAudio.CheerDown = new[] { Clip("CheerDown") };
-            arenaAudio.RollDodge = new[] { Clip("RollDodge") };
-            arenaAudio.ShieldBash = new[] { Clip("ShieldBash") };
-            arenaAudio.SwordSwing = new[] { Clip("SwordSwing") };
-            arenaAudio.SwordHitFlesh = new[] { Clip("SwordHitFlesh") };
-            arenaAudio.AnimalAttack = new[] { Clip("AnimalAttack") };
-            arenaAudio.GladiatorHurtVocals = new[] { Clip("GladiatorHurt") };
-            arenaAudio.AnimalHurtVocals = new[] { Clip("AnimalHurt") };
-            new GameObject("VisualEffectsManagement").AddComponent<VisualEffectsManagement>();
-            new GameObject("PathfindingEngine").AddComponent<PathfindingEngine>();
-            new GameObject("GameServer").AddComponent<GameServer>();
-            new GameObject("InputManager").AddComponent<InputManager>();
-
-            GameObject zoneObject = new GameObject("Zone");
-            ZoneManager zone = zoneObject.AddComponent<ZoneManager>();
-            zone.CreaturesRoot = Child(zoneObject, "Creatures", 0, 0);
-            zone.TerrainRoot = Child(zoneObject, "Terrain", 0, 0);
-            zone.EnviromentRoot = Child(zoneObject, "Enviroment", 0, 0);
-            zone.GroundItemsRoot = Child(zoneObject, "GroundItems", 0, 0);
-            zone.TriggersRoot = Child(zoneObject, "Triggers", 0, 0);
-            zone.OtherInstances = Child(zoneObject, "OtherInstances", 0, 0);
-            zone.ArenaBounds_TopLeftCorner = Child(zoneObject, "TopLeftCorner", -8, 3);
-            zone.ArenaBounds_TopRightCorner = Child(zoneObject, "TopRightCorner", 8, 3);
-            zone.ArenaBounds_BottomLeftCorner = Child(zoneObject, "BottomLeftCorner", -8, -3);
-            zone.ArenaBounds_BottomRightCorner = Child(zoneObject, "BottomRightCorner", 8, -3);
-            zone.Waypoints = Child(zoneObject, "Waypoints", 0, 0);
-            for (int x = -6; x <= 6; x += 3)
-            {
-                for (int y = -2; y <= 2; y += 2)
-                {
-                    Child(zone.Waypoints, "Waypoint", x, y);
-                }
-            }
-            zone.GroupWaypoints = Child(zoneObject, "GroupWaypoints", 0, 0);
-            zone.LineFormationWaypoints = Child(zoneObject, "LineFormationWaypoints", 0, 0);
-            for (int y = -2; y <= 2; y += 2)
-            {
-                Child(zone.GroupWaypoints, "GroupWaypoint", 4, y);
-                Child(zone.LineFormationWaypoints, "LineWaypoint", -4, y);
-            }
-            zone.CrowdThrowItemsToArenaFrom = new[] { Child(zoneObject, "CrowdLeft", -9, 4), Child(zoneObject, "CrowdRight", 9, 4) };
         }
 
         private static AudioClip Clip(string name)

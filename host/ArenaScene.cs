@@ -15,8 +15,7 @@ namespace Host
     public static class ArenaScene
     {
         /// <summary>
-        /// The core's arena prefabs (gladiator, effects) and factions come first; this scene then
-        /// takes the name "Arena".
+        /// The arena prefabs (gladiator, effects) and factions come first.
         /// </summary>
         public static void Register()
         {

@@ -6,7 +6,6 @@ namespace Host
         public static void Register()
         {
             UnityEngine.Engine.RegisterScene("Village", VillageScene.Build);
-            Arena.Register();
             ArenaScene.Register();
             UnityEngine.Engine.RegisterScene("MainMenu", MainMenuScene.Build);
             OutroScenes.Register();

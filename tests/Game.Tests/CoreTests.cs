@@ -16,7 +16,7 @@ namespace Game.Tests
         {
             Engine.Reset();
             Application.persistentDataPath = Directory.CreateTempSubdirectory("core").FullName;
-            Arena.Register();
+            Scenes.Register();
             Engine.LoadScene("Arena");
             Engine.RunFrame(Step);
         }
@@ -168,19 +168,19 @@ namespace Game.Tests
             hero.ExtraMovementBonus.Add(new MovementBonusModifierData { Amount = 3 });
             hero.MaxMovementSpeedRequiredClamps.Add(new MovementBonusModifierData { Amount = 5 });
             hero.MaxMovementSpeedRequiredClamps.Add(new MovementBonusModifierData { Amount = 4 });
-            hero.Move(new Vector2(0, 4), new List<Vector3> { new Vector3(4, 0, 0), new Vector3(4, 4, 0) });
+            hero.Move(new Vector2(0, -4), new List<Vector3> { new Vector3(4, 0, 0), new Vector3(4, -4, 0) });
             Run(1.5f);
             Assert.Equal(StateId.Move, hero.State);
-            Near(new Vector2(4, 2), hero.Position);
-            Assert.Equal(new Vector2(0, 4), hero.MovementController.MovingTo);
+            Near(new Vector2(4, -2), hero.Position);
+            Assert.Equal(new Vector2(0, -4), hero.MovementController.MovingTo);
             Run(1.6f);
             Assert.Equal(Creature.StateId.Stopped, hero.State);
-            Near(new Vector2(0, 4), hero.Position);
+            Near(new Vector2(0, -4), hero.Position);
             Assert.Equal(CreatureForwardDirectionId.Left, hero.ForwardDirection);
 
             hero.PushDirection(new Vector2(2, 0), 4, 1, PushbackType.StunPushback, 1f);
             Run(0.5f);
-            Near(new Vector2(1, 4), hero.Position);
+            Near(new Vector2(1, -4), hero.Position);
             Assert.Equal(StateId.Stunned, hero.State);
             Run(0.6f);
             Assert.Equal(StateId.Stopped, hero.State);
@@ -247,10 +247,10 @@ namespace Game.Tests
         [Fact]
         public void R18_ServerNoticesShowOverTheirCreatures()
         {
-            Avatar hero = Spawn(Arena.Heroes, 0);
+            Run(3.5f);
             Avatar enemy = Spawn(Arena.Enemies, 3);
-            InputManager.Instance.MyActiveCharacter = hero.gameObject;
-            ServerPlayer player = GameServer.Instance.Players[0];
+            ServerPlayer player = InputManager.Instance.PlayerRef;
+            Avatar hero = player.MyAvatar;
 
             player.NotifyPresentation(new AreaEvent_CreatureSpeakData { CreatureRef = enemy.gameObject, Message = "Ave!" });
             player.NotifyPresentation(new ReportToClientMessage_Data { Message = ReportToClientMessage_Data.MessageId.AlreadyMemorized });

@@ -104,6 +104,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void M6_TournamentLoadsTheTournamentArenaWithTheChosenClassAndNoCampaign()
+        {
+            Menu("Return DownArrow Return DownArrow Return wait 1.5");
+            Assert.Equal("Arena tournament", Engine.ActiveScene);
+            Assert.Null(Profile.ActiveCampaign);
+            Assert.Equal(AlsaRa.Server.Triggers.TournamentManagerTrigger.GladiatorClassID.TridentAndNet, AlsaRa.Server.Triggers.TournamentManagerTrigger.PrimaryHeroClassId);
+        }
+
+        [Fact]
         public void O1_OutroPagesOnShowsTheScoreDeletesTheLionSlotAndLeaves()
         {
             Menu("Return Return Return DownArrow Return Return");
