@@ -32,11 +32,6 @@ namespace UnityEngine
             return name + " (" + GetType().Name + ")";
         }
 
-        public int GetInstanceID()
-        {
-            return RuntimeHelpers.GetHashCode(this);
-        }
-
         public static bool operator ==(Object a, Object b)
         {
             bool aNull = ReferenceEquals(a, null) || a.destroyed;

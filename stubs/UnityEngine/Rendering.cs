@@ -165,7 +165,6 @@ namespace UnityEngine.UI
 
     public class Shadow : Behaviour
     {
-        public Color effectColor = new Color(0, 0, 0, 0.5f);
     }
 
     public class Button : Behaviour

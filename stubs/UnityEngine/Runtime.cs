@@ -62,11 +62,6 @@ namespace UnityEngine
             Engine.Log(message == null ? "Null" : message.ToString());
         }
 
-        public static void LogWarning(object message)
-        {
-            Engine.Log("Warning: " + message);
-        }
-
         public static void LogError(object message)
         {
             Engine.Log("Error: " + message);
