@@ -587,7 +587,10 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
             this.Stats_GladiatorsKilled++;
             this.GladiatorsDied++;
             // In a campaign every fighter killed drops a bag of gold where it fell.
-            if (SingletonMonoBehaviour<PlayerProfile>.Instance.ActiveCampaign != null) this.DropGoldBag(whoRaisedTheEvent.gameObject, false);
+            if (SingletonMonoBehaviour<PlayerProfile>.Instance.ActiveCampaign != null)
+            {
+                this.DropGoldBag(whoRaisedTheEvent.gameObject, false);
+            }
             SingletonMonoBehaviour<UIGame>.Instance.SetGladiatorsRemaning(this.Stats_GladiatorsKilled, this.TotalGladiatorsToFight);
             // Wave advancement happens only while the server is in the Playing state. Deaths in
             // any other state still update the counters.
