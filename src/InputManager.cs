@@ -55,7 +55,7 @@ public class InputManager : SingletonMonoBehaviour<InputManager>
     /// <summary>
     /// The arrow pad moves; the other buttons are the actions the settings map them to.
     /// </summary>
-    static HotkeyId PadHotkey(GamepadButtonId buttonId)
+    public static HotkeyId PadHotkey(GamepadButtonId buttonId)
     {
         switch (buttonId)
         {

@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The village's input: each frame the hotkeys pressed go to the building the avatar stands in
-/// range of. The main key opens a closed building (an error sound if it is locked); while it is
+/// The village's input: each frame the hotkeys pressed, and the primary pad's buttons, go to the
+/// building the avatar stands in range of. The main key opens a closed building (an error sound if it is locked); while it is
 /// open every key goes to its PerformAction. Also dresses gladiators from their gear.
 /// </summary>
 public class VillageActionsManager : SingletonMonoBehaviour<VillageActionsManager>
@@ -26,8 +26,31 @@ public class VillageActionsManager : SingletonMonoBehaviour<VillageActionsManage
     [System.NonSerialized]
     public VillageBuilding BuildingInShopingRange;
 
+    GamepadInput ListenedPad;
+
+    protected override void OnDestroy()
+    {
+        if (ListenedPad != null)
+        {
+            ListenedPad.OnButtonDownEvent.Remove(OnPadButtonDown);
+        }
+        base.OnDestroy();
+    }
+
+    private void OnPadButtonDown(GamepadButtonId buttonId, GamepadInput gamePad, GamepadButtonSpecialId specialId)
+    {
+        PerformAction(InputManager.PadHotkey(buttonId), gamePad);
+    }
+
     private void Update()
     {
+        GamepadManager pads = SingletonMonoBehaviour<GamepadManager>.Instance;
+        if (pads != null && pads.PrimaryGamepad != null && pads.PrimaryGamepad != ListenedPad)
+        {
+            ListenedPad = pads.PrimaryGamepad;
+            ListenedPad.OnButtonDownEvent.Add(OnPadButtonDown);
+        }
+
         if (BuildingInShopingRange == null)
         {
             return;

@@ -141,7 +141,7 @@ namespace Game.Tests
             runner.Do("Return");
             Assert.Equal(1, campaign.MyGladiator.GeneralStoreItemCharges);
 
-            runner.Do("RightArrow Return");
+            runner.Do("pad JoystickButton0 axis P1_AXIS_6 1 axis P1_AXIS_6 0 JoystickButton0");
             Assert.Equal("UIError", LastSound());
             Assert.Equal("Unlocks after Greek Match2", Text("TooltipWarning"));
             Assert.Equal(132064020524012284, campaign.MyGladiator.GeneralStoreItem.Id);
