@@ -13,7 +13,6 @@ namespace UnityEngine
     {
         internal static List<GameObject> Roots = new List<GameObject>();
         internal static List<Coroutine> Coroutines = new List<Coroutine>();
-        internal static List<KeyValuePair<float, Object>> DelayedDestroys = new List<KeyValuePair<float, Object>>();
         internal static bool BuildingAssets;
         internal static string ActiveSceneName = "";
         internal static int FrameCount;
@@ -91,7 +90,6 @@ namespace UnityEngine
             }
             Roots.Clear();
             Coroutines.Clear();
-            DelayedDestroys.Clear();
             destroyQueue.Clear();
             pendingScene = null;
             pendingAwake = null;
@@ -153,14 +151,6 @@ namespace UnityEngine
         {
             FrameCount++;
             Time.Advance(unscaledDeltaTime);
-            for (int i = DelayedDestroys.Count - 1; i >= 0; i--)
-            {
-                if (DelayedDestroys[i].Key <= Time.time)
-                {
-                    QueueDestroy(DelayedDestroys[i].Value);
-                    DelayedDestroys.RemoveAt(i);
-                }
-            }
 
             Physics2D.Step();
 
@@ -460,8 +450,6 @@ namespace UnityEngine
                 CopyFields(pair.Key, pair.Value, pair.Key.GetType(), map, 0);
             }
             clone.name = source.name + "(Clone)";
-            clone.transform.localPosition = source.transform.localPosition;
-            clone.transform.localRotation = source.transform.localRotation;
             if (parent != null)
             {
                 Roots.Remove(clone);
@@ -601,11 +589,8 @@ namespace UnityEngine
                 }
                 return copy;
             }
-            object result = t.IsValueType ? RuntimeHelpers.GetObjectValue(value) : RuntimeHelpers.GetUninitializedObject(t);
-            if (!t.IsValueType && t.GetConstructor(Type.EmptyTypes) != null)
-            {
-                result = Activator.CreateInstance(t);
-            }
+            object result = t.IsValueType ? RuntimeHelpers.GetObjectValue(value)
+                : t.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(t) : RuntimeHelpers.GetUninitializedObject(t);
             CopyFields(value, result, t, map, depth);
             return result;
         }

@@ -80,35 +80,9 @@ namespace UnityEngine
             return (T)Engine.Clone(original, parent);
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T clone = (T)Engine.Clone(original, null);
-            Transform t = clone is GameObject g ? g.transform : ((Component)(Object)clone).transform;
-            t.position = position;
-            t.rotation = rotation;
-            return clone;
-        }
-
-        public static Object Instantiate(Object original)
-        {
-            return Engine.Clone(original, null);
-        }
-
         public static void Destroy(Object obj)
         {
             Engine.QueueDestroy(obj);
-        }
-
-        public static void Destroy(Object obj, float t)
-        {
-            if (t <= 0f)
-            {
-                Engine.QueueDestroy(obj);
-            }
-            else
-            {
-                Engine.DelayedDestroys.Add(new KeyValuePair<float, Object>(Time.time + t, obj));
-            }
         }
 
     }
