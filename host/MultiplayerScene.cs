@@ -17,11 +17,7 @@ namespace Host
         public static void Build()
         {
             Managers.Ensure();
-            PlayerProfile profile = VillageScene.Manager<PlayerProfile>();
-            if (!profile.IsProfileReady)
-            {
-                profile.LoadForUser();
-            }
+            PlayerProfile profile = VillageScene.LoadedProfile();
             profile.ActiveCampaign = null;
             ArenaScene.Objects(false);
             GameObject triggers = ArenaScene.Ground().TriggersRoot;

@@ -40,11 +40,7 @@ namespace Host
         public static void Build()
         {
             Managers.Ensure();
-            PlayerProfile profile = VillageScene.Manager<PlayerProfile>();
-            if (!profile.IsProfileReady)
-            {
-                profile.LoadForUser();
-            }
+            PlayerProfile profile = VillageScene.LoadedProfile();
             profile.ActiveCampaign = null;
             ArenaBattleGenerator battles = VillageScene.Manager<ArenaBattleGenerator>();
             battles.ActiveMatch = battles.ColosseumTournamentMatchData;

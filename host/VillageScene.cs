@@ -32,11 +32,7 @@ namespace Host
         /// </summary>
         public static void UseCampaign()
         {
-            PlayerProfile profile = Manager<PlayerProfile>();
-            if (!profile.IsProfileReady)
-            {
-                profile.LoadForUser();
-            }
+            PlayerProfile profile = LoadedProfile();
             if (profile.ActiveCampaign != null)
             {
                 return;
@@ -48,6 +44,19 @@ namespace Host
                 profile.CreateNewCampaign(slot, ProfileDifficultyId.Normal, GladiatorRaceId.Greek);
             }
             profile.PlayCampaign(slot);
+        }
+
+        /// <summary>
+        /// The kept profile, read from its file unless it already was.
+        /// </summary>
+        public static PlayerProfile LoadedProfile()
+        {
+            PlayerProfile profile = Manager<PlayerProfile>();
+            if (!profile.IsProfileReady)
+            {
+                profile.LoadForUser();
+            }
+            return profile;
         }
 
         /// <summary>
