@@ -12,11 +12,17 @@ namespace Host
     public static class AbilityContent
     {
         public const long AnimalPrefabId = 131854805072532491;
+        public const long ReinforcementsId = 132300000000000002;
 
         /// <summary>
         /// What the Zeus statue thrown by the crowd casts for the hero who picks it up.
         /// </summary>
         public static AbilityData Statue;
+
+        /// <summary>
+        /// The warlord's: the fighters its wave holds back come in when it is hurt to half health.
+        /// </summary>
+        public static AbilityData Reinforcements;
 
         /// <summary>
         /// The trainer's skills and the store's net get their scripts; the tournament's skills
@@ -30,6 +36,7 @@ namespace Host
             Statue = Script<ShieldBashScript, ShieldBashScriptData>(database, 131860358382788768, "Stun", d => { d.StunLength = new[] { 1f, 1.5f, 2f }; d.BashRange = 1.5f; });
             Statue.UseSpecificAnimation = "bash";
             Passive(Script<RageScript, RageScriptData>(database, 131744273026683109, "Adrenaline", d => d.MissingHealthPoints = 20));
+            Reinforcements = Passive(Script<ReleaseManualWaveOnHealthLossScript, ReleaseManualWaveOnHealthLossScriptData>(database, ReinforcementsId, "Reinforcements", d => d.HealthPercentToTrigger = new[] { 50 }));
 
             Skill(Script<PassiveRunScript, PassiveRunScriptData>(database, 131763423319484357, "Run", d => { d.TimeLength = new[] { 3f, 5f, 8f }; d.RunAttackSkiteSpeed = 4; d.RunAttackSkiteDistance = 1; }), 6, HotkeyId.FourthActionButton);
             Skill(Passive(Script<MoraleScript, MoraleScriptData>(database, 131744272998138553, "Intimidate", d => d.KillsInRowToEnterHighMorale = 2)), 7, HotkeyId.None);

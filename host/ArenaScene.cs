@@ -3,6 +3,8 @@
 // triggers, entrances and waypoints, the cameras and parallax layers, the crowd, and the game's
 // screens (game panel, portrait, crowd bar, results). The gladiator templates of the waves and the hero's faction are content of the kept
 // prefab database.
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using AlsaRa.Server;
 using AlsaRa.Server.Triggers;
@@ -43,7 +45,7 @@ namespace Host
             Template("Greek/Champion", "Champion", CreatureType.Boss, 60, 6, 9);
         }
 
-        public static void Template(string id, string displayName, CreatureType type, float health, float minDamage, float maxDamage)
+        public static GladiatorTemplateData Template(string id, string displayName, CreatureType type, float health, float minDamage, float maxDamage)
         {
             GladiatorTemplateData template = new GladiatorTemplateData { name = displayName, DisplayName = displayName, GeneratedTexture = Kit.Tex(displayName) };
             CreatureAttributes attributes = template.StartingAttributes;
@@ -58,6 +60,7 @@ namespace Host
             template.Tactics.TimeToStayIdleAfterAnActionMin = 1.2f;
             template.Tactics.TimeToStayIdleAfterAnActionMax = 2f;
             Engine.RegisterResource("Gladiators/" + id, template);
+            return template;
         }
 
         public static void Build()
@@ -69,7 +72,8 @@ namespace Host
             if (battles.ActiveMatch == null)
             {
                 PlayerProfile.CampaignData campaign = VillageScene.Manager<PlayerProfile>().ActiveCampaign;
-                battles.ActiveMatch = battles.Chapters[0].Matches.Find(m => m.ArenaScene == "Arena" && !campaign.IsMatchCompleted(m.MatchId)) ?? battles.Chapters[0].Matches.FindLast(m => m.ArenaScene == "Arena");
+                List<ArenaBattleGenerator.MatchGenerationData> matches = battles.Chapters.SelectMany(c => c.Matches).ToList();
+                battles.ActiveMatch = matches.Find(m => m.ArenaScene == "Arena" && !campaign.IsMatchCompleted(m.MatchId)) ?? matches.FindLast(m => m.ArenaScene == "Arena");
             }
             Objects();
             Zone();

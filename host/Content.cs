@@ -16,38 +16,55 @@ namespace Host
             AbilityContent.AddContent(database);
             TournamentScene.AddContent(database);
             CrowdContent.AddContent(database);
+            AddFighters(database);
             return database;
         }
 
         /// <summary>
-        /// The campaign: one chapter of two matches in the arena scene. The first has two waves:
-        /// two recruits, then a champion (a boss); the second, played once the crowd has come,
-        /// gives it enough kills to call the gods: eight waves of a novice each, then the champion.
+        /// The campaign: three chapters (Greek, Afrikan, Roman) of twelve matches in MatchId order,
+        /// in the arena scene, with rewards growing. The first has two waves: two recruits, then a
+        /// champion (a boss); the second, played once the crowd has come, gives it enough kills to
+        /// call the gods: eight waves of a novice each, then the champion. Each later match sends
+        /// two recruits, a novice or a hoplite in turn, then the champion; in Greek match 3 the
+        /// warlord leads the boss wave and calls in the two recruits it holds back once he is hurt.
         /// </summary>
         public static ArenaBattleGenerator.ChapterData[] Chapters()
         {
-            ArenaBattleGenerator.ChapterData chapter = new ArenaBattleGenerator.ChapterData();
-            chapter.Matches.Add(new ArenaBattleGenerator.MatchGenerationData
+            ArenaBattleGenerator.ChapterData[] chapters = { new ArenaBattleGenerator.ChapterData(), new ArenaBattleGenerator.ChapterData(), new ArenaBattleGenerator.ChapterData() };
+            string[] fighters = { "Greek/Recruit", "Greek/Novice", "Greek/Hoplite" };
+            int i = 0;
+            foreach (PlayerProfile.MatchId id in System.Enum.GetValues(typeof(PlayerProfile.MatchId)))
             {
-                MatchId = PlayerProfile.MatchId.GreekMatch1,
-                ArenaScene = "Arena",
-                DenariiReward = 100,
-                ExperienceReward = 60,
-                Waves = { Wave("Greek/Recruit", 2, false), Wave("Greek/Champion", 1, true) }
-            });
-            chapter.Matches.Add(new ArenaBattleGenerator.MatchGenerationData
-            {
-                MatchId = PlayerProfile.MatchId.GreekMatch2,
-                ArenaScene = "Arena",
-                DenariiReward = 150,
-                ExperienceReward = 80,
-                Waves = { Wave("Greek/Champion", 1, true) }
-            });
-            for (int i = 0; i < 8; i++)
-            {
-                chapter.Matches[1].Waves.Insert(0, Wave("Greek/Novice", 1, false));
+                ArenaBattleGenerator.MatchGenerationData match = new ArenaBattleGenerator.MatchGenerationData { MatchId = id, ArenaScene = "Arena", DenariiReward = 100 + 50 * i, ExperienceReward = 60 + 20 * i };
+                match.Waves.Add(Wave(fighters[i % 3], i % 3 == 0 ? 2 : 1, false));
+                match.Waves.Add(Wave(i == 2 ? "Greek/Warlord" : "Greek/Champion", 1, true));
+                for (int novice = 1; i == 1 && novice < 8; novice++)
+                {
+                    match.Waves.Insert(0, Wave("Greek/Novice", 1, false));
+                }
+                chapters[i++ / 12].Matches.Add(match);
             }
-            return new[] { chapter };
+            chapters[0].Matches[2].Waves[1].ManualWaves.Add(new ArenaBattleGenerator.MatchGenerationData.ManualWaveData());
+            chapters[0].Matches[2].Waves[1].ManualWaves[0].GladiatorsToAppearThisWave.Add(new ArenaBattleGenerator.MatchGenerationData.GladiatorDataPerWave { GladiatorTemplateId = "Greek/Recruit", MaxGladiatorsToSpawnThisWave = 2 });
+            return chapters;
+        }
+
+        /// <summary>
+        /// The campaign's fighters with shields and abilities: the hoplite blocks blows from the
+        /// front, the shield taking most of the damage, and bashes with it before an attack (it has
+        /// the energy for one bash at a time); the warlord calls in the fighters its wave holds
+        /// back when hurt to half health.
+        /// </summary>
+        private static void AddFighters(PrefabDatabase database)
+        {
+            GladiatorTemplateData hoplite = ArenaScene.Template("Greek/Hoplite", "Hoplite", CreatureType.Normal, 40, 4, 7);
+            hoplite.StartingAttributes.Energy = hoplite.StartingAttributes.MaxEnergy = 1;
+            hoplite.StartingAttributes.ShieldDamageBlockPercentageMin = 60;
+            hoplite.StartingAttributes.ShieldDamageBlockPercentageMax = 80;
+            hoplite.Tactics.BlockAttacksFromFront_WhenIdle = true;
+            hoplite.Tactics.BlockAttacksFromFront_WhenMoving = true;
+            hoplite.Tactics.AbilityToUseBeforeAnAttack = database.GetPrefab(131860358382788768).LoadComponentFromGameObject<AbilityData>();
+            ArenaScene.Template("Greek/Warlord", "Warlord", CreatureType.Boss, 60, 6, 9).Abilities = new[] { AbilityContent.Reinforcements };
         }
 
         private static ArenaBattleGenerator.MatchGenerationData.WaveData Wave(string template, int count, bool boss)

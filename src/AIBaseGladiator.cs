@@ -98,6 +98,36 @@ public class AIBaseGladiator : MonoBehaviour
         Me.UseAbility(SlotOf(BehaviourSettings.AbilityToUseBeforeAnAttack), Targets(enemy));
     }
 
+    /// <summary>
+    /// Raises the shield, turned to the enemy, while it is within MinDistanceToUseBlock and the
+    /// settings block attacks from its side (front or behind) when idle or moving as this
+    /// creature is; lowers it otherwise (always with no enemy).
+    /// </summary>
+    public void BlockIfSettingsSay(Creature enemy)
+    {
+        Creature me = Me;
+        bool block = false;
+        if (enemy != null && Vector2.Distance(enemy.Position, me.Position) <= BehaviourSettings.MinDistanceToUseBlock)
+        {
+            bool front = FacingTo(enemy) == me.ForwardDirection;
+            block = me.IsInMovingState()
+                ? (front ? BehaviourSettings.BlockAttacksFromFront_WhenMoving : BehaviourSettings.BlockAttacksFromBehind_WhenMoving)
+                : (front ? BehaviourSettings.BlockAttacksFromFront_WhenIdle : BehaviourSettings.BlockAttacksFromBehind_WhenIdle);
+        }
+        if (block)
+        {
+            me.FaceDirection(FacingTo(enemy));
+        }
+        if (block && !me.IsInModifiedState(ModifiedStateId.Blocking))
+        {
+            me.AddModifiedState(ModifiedStateId.Blocking);
+        }
+        else if (!block && me.IsInModifiedState(ModifiedStateId.Blocking))
+        {
+            me.RemoveModifiedState(ModifiedStateId.Blocking);
+        }
+    }
+
     int SlotOf(AbilityData ability)
     {
         return Me.MemorizedAbilities.FindIndex(m => m.DataRef == ability);

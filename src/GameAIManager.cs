@@ -68,8 +68,9 @@ public class GameAIManager : SingletonMonoBehaviour<GameAIManager>
     }
 
     /// <summary>
-    /// One fighter's turn: done walking in, it waits out its rest, then attacks the nearest foe
-    /// in reach (with its ability first when it may) or walks at it.
+    /// One fighter's turn: done walking in, it blocks the nearest foe as its settings say, waits
+    /// out its rest, then attacks the nearest foe in reach (lowering its shield, with its ability
+    /// first when it may) or walks at it.
     /// </summary>
     void Think(Creature me, AIBaseGladiator ai)
     {
@@ -85,12 +86,14 @@ public class GameAIManager : SingletonMonoBehaviour<GameAIManager>
             }
             return;
         }
-        if (!ai.BehaviourSettings.AttacksEnemies || (me.State != StateId.Stopped && me.State != StateId.Move) || Time.time < ai.IdleUntil)
+        bool free = ai.BehaviourSettings.AttacksEnemies && (me.State == StateId.Stopped || me.State == StateId.Move);
+        Creature enemy = free ? SingletonMonoBehaviour<ZoneManager>.Instance.FindNearestEnemyInRangeThatCanBeAttacked(me, float.MaxValue) : null;
+        ai.BlockIfSettingsSay(enemy);
+        if (!free || Time.time < ai.IdleUntil)
         {
             return;
         }
 
-        Creature enemy = SingletonMonoBehaviour<ZoneManager>.Instance.FindNearestEnemyInRangeThatCanBeAttacked(me, float.MaxValue);
         if (enemy == null)
         {
             ai.WhatIAmDoingNow = AIGladiatorWhatIAmDoingNowId.Idle;
@@ -99,6 +102,7 @@ public class GameAIManager : SingletonMonoBehaviour<GameAIManager>
         ai.WhatIAmDoingNow = AIGladiatorWhatIAmDoingNowId.AttackingEnemy;
         if (ai.IsInHitRange(enemy))
         {
+            ai.BlockIfSettingsSay(null);
             if (ai.CanUseAbilityBeforeAttack(enemy))
             {
                 ai.UseAbilityBeforeAttack(enemy);

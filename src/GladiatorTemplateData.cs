@@ -28,4 +28,9 @@ public class GladiatorTemplateData : ScriptableObject
     public AIGladiatorBehaviourSettings Tactics = new AIGladiatorBehaviourSettings();
 
     public PetAI.PetStrategyId PetStrategy;
+
+    /// <summary>
+    /// The template's own abilities, memorized by each gladiator spawned from it.
+    /// </summary>
+    public AbilityData[] Abilities = new AbilityData[0];
 }

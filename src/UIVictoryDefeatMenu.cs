@@ -80,10 +80,11 @@ public class UIVictoryDefeatMenu : SingletonMonoBehaviour<UIVictoryDefeatMenu>
     }
 
     /// <summary>
-    /// Has no body, so a button bound to this does nothing.
+    /// Plays the same match again.
     /// </summary>
     public void Retry()
     {
+        SingletonMonoBehaviour<GameSceneManager>.Instance.LoadGameFromMenu(ArenaBattleGenerator.Instance.ActiveMatch.ArenaScene);
     }
 
     /// <summary>

@@ -78,6 +78,14 @@ public class ZoneManager : SingletonMonoBehaviour<ZoneManager>
     }
 
     /// <summary>
+    /// The point moved inside the rectangle that the arena's bound corners mark.
+    /// </summary>
+    public Vector2 ClampToArenaBounds(Vector2 point)
+    {
+        return new Vector2(Mathf.Clamp(point.x, ArenaBounds_BottomLeftCorner.transform.position.x, ArenaBounds_TopRightCorner.transform.position.x), Mathf.Clamp(point.y, ArenaBounds_BottomLeftCorner.transform.position.y, ArenaBounds_TopRightCorner.transform.position.y));
+    }
+
+    /// <summary>
     /// The graph is scanned in Start rather than Awake, once the zone's objects from Awake are in
     /// place.
     /// </summary>

@@ -264,32 +264,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void R12_ReleaseManualWaveOnHealthLoss_CallsReinforcementsAndEndsTheBattleWithItsBearer()
-        {
-            Avatar hero = Play(null, () => ArenaBattleGenerator.Instance.ActiveMatch.Waves[0].ManualWaves.Add(new ArenaBattleGenerator.MatchGenerationData.ManualWaveData
-            {
-                GladiatorsToAppearThisWave = { new ArenaBattleGenerator.MatchGenerationData.GladiatorDataPerWave { GladiatorTemplateId = "Greek/Recruit" } }
-            }));
-            Creature boss = Foe(0f);
-            boss.CreateAbilityOnFirstAvailableMemorySlot(Engine.BuildAsset(() =>
-            {
-                AbilityData data = Kit.Add<AbilityData>("Reinforcements");
-                data.CastMethod = SuperAbilityCastMethodId.Passive;
-                data.gameObject.AddComponent<Ability>();
-                data.gameObject.AddComponent<ReleaseManualWaveOnHealthLossScript>();
-                data.gameObject.AddComponent<ReleaseManualWaveOnHealthLossScriptData>().HealthPercentToTrigger = new[] { 50 };
-                return data.gameObject;
-            }).GetComponent<AbilityData>());
-            runner.Frames(1);
-
-            boss.ReceiveDamageSource(20f, hero, DamageType.Physical);
-            Creature reinforcement = Assert.Single(GameAIManager.Instance.AliveGladiators);
-            boss.Die(hero, DeathType.Killed);
-            Assert.Equal(StateId.Dead, reinforcement.State);
-            Assert.True(ZoneManager.Instance.GetTrigger<GladiatorWaveManagerTrigger>().IsGameFinished());
-        }
-
-        [Fact]
         public void R12_PassiveRun_RunsUntilTheNextAttack()
         {
             Avatar hero = Play();

@@ -29,6 +29,27 @@ namespace Game.Tests
             return InputManager.Instance.PlayerRef.MyAvatar;
         }
 
+        /// <summary>
+        /// Starts the arena once the campaign has won the matches before this one, with three
+        /// stars each, so it plays this match; returns the hero once it has walked in.
+        /// </summary>
+        private Avatar PlayMatch(PlayerProfile.MatchId match)
+        {
+            runner.Start("Arena");
+            foreach (PlayerProfile.MatchId won in Enum.GetValues(typeof(PlayerProfile.MatchId)))
+            {
+                if (won < match)
+                {
+                    PlayerProfile.Instance.ActiveCampaign.AttemptedMatches.Add(new PlayerProfile.CompletedMatchData { Id = won, StarRating = 3, TimesVictorious = 1 });
+                }
+            }
+            PlayerProfile.Instance.SaveForUser();
+            runner.Start("Arena");
+            Assert.Equal(match, ArenaBattleGenerator.Instance.ActiveMatch.MatchId);
+            runner.Wait(3.5f);
+            return InputManager.Instance.PlayerRef.MyAvatar;
+        }
+
         private void WaitFor(Func<bool> done)
         {
             for (int frame = 0; frame < 3000 && !done(); frame++)
@@ -93,7 +114,11 @@ namespace Game.Tests
             runner.Do("hold D wait 0.5");
             Assert.Equal(StateId.DirectionalMove, hero.State);
             Assert.True(hero.Position.x > -2f);
-            runner.Do("release D");
+            // The hero's own moves stop at the arena's bounds.
+            ZoneManager.Instance.GetTrigger<GladiatorWaveManagerTrigger>().enabled = false;
+            runner.Do("hold S wait 1.5");
+            Assert.Equal(-3f, hero.Position.y);
+            runner.Do("release S release D");
             Assert.Equal(StateId.Stopped, hero.State);
 
             runner.Do("hold A J release A");
@@ -148,6 +173,42 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void R4_TheHopliteBashesBeforeItsAttackAndBlocksBlowsFromTheFrontWhileResting()
+        {
+            Avatar hero = PlayMatch(PlayerProfile.MatchId.GreekMatch3);
+            WaitFor(() => hero.State == StateId.Stunned);
+            Creature hoplite = GameAIManager.Instance.AliveGladiators.Single();
+            Assert.Equal(StateId.UseAbility, hoplite.State);
+            WaitFor(() => hero.State == StateId.Hurt);
+            WaitFor(() => hero.State == StateId.Stopped);
+            Assert.True(hoplite.IsInModifiedState(ModifiedStateId.Blocking));
+
+            // The hurt hero faces the hoplite; its shield takes 60 to 80 % of the blow.
+            runner.Do("J wait 0.4");
+            Assert.Equal(StateId.Stopped, hoplite.State);
+            Assert.InRange(hoplite.Attributes.Health, 34f, 39.9f);
+        }
+
+        [Fact]
+        public void R12_ReleaseManualWaveOnHealthLoss_TheWarlordCallsInTheRecruitsHeldBackAndTheBattleEndsWithHim()
+        {
+            Avatar hero = PlayMatch(PlayerProfile.MatchId.GreekMatch3);
+            WaitFor(() => GameAIManager.Instance.AliveGladiators.Count > 0);
+            GameAIManager.Instance.AliveGladiators[0].Die(hero, DeathType.Killed);
+            WaitFor(() => GameAIManager.Instance.AliveGladiators.Count > 0);
+            Creature warlord = GameAIManager.Instance.AliveGladiators.Single();
+            Assert.StartsWith("Warlord", warlord.name);
+
+            warlord.ReceiveDamageSource(35f, hero, DamageType.Physical);
+            WaitFor(() => GameAIManager.Instance.AliveGladiators.Count == 3);
+            Creature[] recruits = GameAIManager.Instance.AliveGladiators.Where(c => c != warlord).ToArray();
+            Assert.Equal(2, recruits.Length);
+            warlord.Die(hero, DeathType.Killed);
+            Assert.All(recruits, r => Assert.Equal(StateId.Dead, r.State));
+            Assert.True(ZoneManager.Instance.GetTrigger<GladiatorWaveManagerTrigger>().IsGameFinished());
+        }
+
+        [Fact]
         public void R5_AllWavesClearedShowTheVictoryResultsAndSaveTheCampaign()
         {
             Avatar hero = Play();
@@ -181,6 +242,33 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void R5_WinningAChaptersLastMatchPlaysItsOutroThenTheVillageAndTheNextChapter()
+        {
+            Avatar hero = PlayMatch(PlayerProfile.MatchId.GreekMatch12);
+            for (int wave = 0; wave < 2; wave++)
+            {
+                WaitFor(() => GameAIManager.Instance.AliveGladiators.Count > 0);
+                foreach (Creature fighter in GameAIManager.Instance.AliveGladiators.ToArray())
+                {
+                    fighter.Die(hero, DeathType.Killed);
+                }
+            }
+            WaitFor(() => Engine.ActiveScene != "Arena");
+            Assert.Equal("GreekOutro", Engine.ActiveScene);
+            Assert.Contains(Achievement.WINGREECE_ACH, SteamAchievements.Instance.Unlocked);
+            runner.Do("Return Return");
+            Assert.Equal("Village", Engine.ActiveScene);
+
+            runner.Start("Arena");
+            Assert.Equal(PlayerProfile.MatchId.AfrikanMatch1, ArenaBattleGenerator.Instance.ActiveMatch.MatchId);
+            UIMainMenu.IsFirstTimeBoot = true;
+            runner.Start("MainMenu");
+            runner.Do("wait 0.5 Return Return");
+            // Twelve of the campaign's 36 matches won.
+            Assert.Equal("Normal - 33%", Text("Slot1State"));
+        }
+
+        [Fact]
         public void R6_TheHerosDeathShowsTheDefeatResultsWithAShareOfTheRewards()
         {
             Avatar hero = Play();
@@ -200,14 +288,18 @@ namespace Game.Tests
             Assert.Equal(1, campaign.GetMatch(PlayerProfile.MatchId.GreekMatch1).TimesLost);
             Assert.Equal(10, campaign.MyGladiator.Experience);
 
-            runner.Do("S Return");
-            Assert.Equal("Village", Engine.ActiveScene);
+            // Retry plays the same match again.
+            runner.Do("Return");
+            Assert.Equal(GameServer.StateId.EnteringArena, GameServer.Instance.State);
+            Assert.Equal(PlayerProfile.MatchId.GreekMatch1, ArenaBattleGenerator.Instance.ActiveMatch.MatchId);
         }
 
         [Fact]
         public void R14_ThePortraitShowsTheHerosHealthLevelAndTheLastHit()
         {
             Avatar hero = Play();
+            // A Greek hero's blows are 8 % stronger.
+            Assert.Equal(8f, hero.Attributes.TotalBonusPercentDamage);
             Assert.Equal("110 / 110", Text("Health"));
             Assert.Equal("1", Text("Level"));
             Assert.Equal("0", Text("Gold"));

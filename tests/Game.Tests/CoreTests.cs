@@ -156,6 +156,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void R4_AFighterBlocksAsItsSettingsSayForTheSideItsFoeIsOnWhileIdleOrMovingAndNear()
+        {
+            Avatar hero = Spawn(Arena.Heroes, 0f);
+            Avatar foe = Spawn(Arena.Enemies, 1f);
+            AIBaseGladiator ai = foe.gameObject.AddComponent<AIBaseGladiator>();
+            ai.BehaviourSettings.BlockAttacksFromFront_WhenIdle = true;
+            ai.BlockIfSettingsSay(hero);
+            Assert.False(foe.IsInModifiedState(ModifiedStateId.Blocking));
+
+            ai.BehaviourSettings.BlockAttacksFromBehind_WhenIdle = true;
+            ai.BlockIfSettingsSay(hero);
+            ai.BlockIfSettingsSay(hero);
+            Assert.True(foe.IsInModifiedState(ModifiedStateId.Blocking));
+            Assert.Equal(CreatureForwardDirectionId.Left, foe.ForwardDirection);
+
+            foe.Move(new Vector2(1f, 2f));
+            ai.BlockIfSettingsSay(hero);
+            Assert.False(foe.IsInModifiedState(ModifiedStateId.Blocking));
+            foe.Stop();
+            hero.Position = new Vector2(-2f, 0f);
+            ai.BlockIfSettingsSay(hero);
+            Assert.False(foe.IsInModifiedState(ModifiedStateId.Blocking));
+        }
+
+        [Fact]
         public void R3_MovementPushesKnockdownAndModifiedStates()
         {
             Avatar hero = Spawn(Arena.Heroes, 0);

@@ -20,8 +20,8 @@ namespace AlsaRa.Server
         [NonSerialized] public MemorizedAbility UltimateAbility = new MemorizedAbility();
 
         /// <summary>
-        /// Walks the way of the stick while free to move, facing that way. While channeling an
-        /// ability that allows moving, it walks without leaving the cast.
+        /// Walks the way of the stick, within the arena's bounds, while free to move, facing that
+        /// way. While channeling an ability that allows moving, it walks without leaving the cast.
         /// </summary>
         public void MoveBasedOnDirection(Vector2 direction)
         {

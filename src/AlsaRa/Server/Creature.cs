@@ -310,7 +310,7 @@ namespace AlsaRa.Server
             }
             if (DirectionMovement.IsMoving)
             {
-                Position += DirectionMovement.Direction * CurrentMovementSpeed * deltaTime;
+                Position = ZoneManager.Instance.ClampToArenaBounds(Position + DirectionMovement.Direction * CurrentMovementSpeed * deltaTime);
             }
             else if (MovementController.IsMoving)
             {

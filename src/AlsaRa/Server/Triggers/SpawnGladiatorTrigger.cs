@@ -9,8 +9,9 @@ namespace AlsaRa.Server.Triggers
     {
         /// <summary>
         /// A gladiator of the template: the gladiator prefab dressed in the template's look, with
-        /// its starting numbers and attacks, on the faction's side, fought by an AI with the given
-        /// tactics. It is placed at the position, active.
+        /// its starting numbers, attacks and abilities, on the faction's side, fought by an AI with
+        /// the given tactics (and the ability they name for before an attack). It is placed at the
+        /// position, active.
         /// </summary>
         public static GameObject Spawn(GladiatorTemplateData template, Vector3 position, AIGladiatorBehaviourSettings tactics, FactionData faction)
         {
@@ -29,6 +30,15 @@ namespace AlsaRa.Server.Triggers
             creature.Attributes.CopyFrom(template.StartingAttributes);
             creature.Attributes.WeaponAttackAnimations = template.AttackAnimations;
             creature.transform.position = position;
+
+            foreach (AbilityData ability in template.Abilities)
+            {
+                creature.CreateAbilityOnFirstAvailableMemorySlot(ability);
+            }
+            if (tactics.AbilityToUseBeforeAnAttack != null)
+            {
+                creature.CreateAbilityOnFirstAvailableMemorySlot(tactics.AbilityToUseBeforeAnAttack);
+            }
 
             instance.AddComponent<AIBaseGladiator>().BehaviourSettings = tactics;
             return instance;

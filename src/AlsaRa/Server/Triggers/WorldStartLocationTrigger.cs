@@ -361,7 +361,7 @@ namespace AlsaRa.Server.Triggers
 
 
 
-            if (heroClassInfo.Race == GladiatorRaceId.Gaul)
+            if (heroClassInfo.Race == GladiatorRaceId.Greek)
             {
                 GladiatorAvatar.Attributes.TotalBonusPercentDamage += 8;
             }
@@ -370,10 +370,6 @@ namespace AlsaRa.Server.Triggers
                 // Adds 5 percent health and sets MaxHealth to match. For example, 200 becomes 210.
                 GladiatorAvatar.Attributes.Health = GladiatorAvatar.Attributes.Health + Helper.Percent(GladiatorAvatar.Attributes.Health, 5);
                 GladiatorAvatar.Attributes.MaxHealth = GladiatorAvatar.Attributes.Health;
-            }
-            else if (heroClassInfo.Race == GladiatorRaceId.Greek)
-            {
-               
             }
 
 
