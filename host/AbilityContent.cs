@@ -13,6 +13,8 @@ namespace Host
     {
         public const long AnimalPrefabId = 131854805072532491;
         public const long ReinforcementsId = 132300000000000002;
+        public const long SpearsId = 132300000000000003;
+        public const long FearId = 132300000000000004;
 
         /// <summary>
         /// What the Zeus statue thrown by the crowd casts for the hero who picks it up.
@@ -25,9 +27,10 @@ namespace Host
         public static AbilityData Reinforcements;
 
         /// <summary>
-        /// The trainer's skills and the store's net get their scripts; the tournament's skills
-        /// (Run, Intimidate, Impale and Burst Fire also taught from level 6 on), its store items and
-        /// the pets' skills are added. Every ability prefab casts as an Ability.
+        /// The trainer's skills and the store's net and spears get their scripts; the tournament's
+        /// skills (Run, Intimidate, Impale and Burst Fire also taught from level 6 on), Strike of
+        /// Fear (taught from level 10), its store items and the pets' skills are added. Every
+        /// ability prefab casts as an Ability.
         /// </summary>
         public static void AddContent(PrefabDatabase database)
         {
@@ -35,7 +38,8 @@ namespace Host
             Script<RollDodgeScript, RollDodgeScriptData>(database, 131680390409050537, "Dodge", d => { d.Distance = 2; d.RunDistance = 3; d.Speed = new[] { 1f, 1.25f, 1.5f }; }).UseSpecificAnimation = "rollover";
             Statue = Script<ShieldBashScript, ShieldBashScriptData>(database, 131860358382788768, "Stun", d => { d.StunLength = new[] { 1f, 1.5f, 2f }; d.BashRange = 1.5f; });
             Statue.UseSpecificAnimation = "bash";
-            Passive(Script<RageScript, RageScriptData>(database, 131744273026683109, "Adrenaline", d => d.MissingHealthPoints = 20));
+            Passive(Script<RageScript, RageScriptData>(database, 131744273026683109, "Adrenaline", d => { d.MissingHealthPoints = 20; d.DamageBonus = 3; }));
+            Script<ThrowSpearScript, ThrowSpearScriptData>(database, SpearsId, "Throwing Spears", d => { d.ProjectilePrefab = Spear(); d.DamagePercent = 150; });
             Reinforcements = Passive(Script<ReleaseManualWaveOnHealthLossScript, ReleaseManualWaveOnHealthLossScriptData>(database, ReinforcementsId, "Reinforcements", d => d.HealthPercentToTrigger = new[] { 50 }));
 
             Skill(Script<PassiveRunScript, PassiveRunScriptData>(database, 131763423319484357, "Run", d => { d.TimeLength = new[] { 3f, 5f, 8f }; d.RunAttackSkiteSpeed = 4; d.RunAttackSkiteDistance = 1; }), 6, HotkeyId.FourthActionButton);
@@ -49,6 +53,7 @@ namespace Host
                 d.BonusDamagePercentIfRunning = 25;
             }), 8, HotkeyId.SixthActionButton);
             Skill(Script<ReleasePetScript, ReleasePetScriptData>(database, 132220372068468409, "Burst Fire"), 9, HotkeyId.SeventhActionButton);
+            Skill(Passive(Script<StrikeOfFearScript, StrikeOfFearScriptData>(database, FearId, "Strike of Fear", d => { d.FearTime = 3; d.MinAttacksToTrigger = 2; })), 10, HotkeyId.None);
             Script<ShadowDanceScript, ShadowDanceScriptData>(database, 131744273017436252, "Backslash");
             Script<ShieldChargeScript, ShieldChargeScriptData>(database, 131872712087935161, "Shield Charge");
             Script<RunAwayScript, RunAwayScriptData>(database, 131927580839740415, "Recover");
@@ -122,10 +127,36 @@ namespace Host
             return ability;
         }
 
-        private static void Store(AbilityData item)
+        /// <summary>
+        /// A store item: four charges, spent on the eighth action while moving down is held (the
+        /// eighth action alone calls the gods).
+        /// </summary>
+        public static AbilityData Store(AbilityData item)
         {
             item.UsesCharges = true;
             item.Charges = 4;
+            item.TriggersWithHotkey_Keyboard = HotkeyId.EighthActionButton;
+            item.TriggersWithHotkeyHistory_Keyboard = new[] { HotkeyId.MoveDown };
+            return item;
+        }
+
+        /// <summary>
+        /// The thrown spear: it flies ten units in a second, falling from its height, and stops at
+        /// the first foe it hurts.
+        /// </summary>
+        private static GameObject Spear()
+        {
+            return Engine.BuildAsset(() =>
+            {
+                Projectile spear = Kit.Add<Projectile>("Spear");
+                spear.Renderer = Kit.Obj("Sprite", spear.gameObject);
+                spear.Renderer.transform.localPosition = new Vector3(0, 1, 0);
+                spear.TravelSpeed = 10;
+                spear.HeightLossSpeed = 1;
+                spear.SpearLength = 0.5f;
+                spear.HitFirstEnemyOnly = true;
+                return spear.gameObject;
+            });
         }
 
         /// <summary>

@@ -99,7 +99,7 @@ namespace Host
         /// </summary>
         private static void AddVillageContent(PrefabDatabase database)
         {
-            AbilityData push = Ability(database, 131826339860827119, "Push", "Shoves the enemy back.", 2, HotkeyId.SecondaryActionButton);
+            AbilityData push = Ability(database, 131826339860827119, "Push", "Shoves the enemy back.", 2, HotkeyId.Undefined);
             Ability(database, 131680390409050537, "Dodge", "Rolls out of harm's way.", 2, HotkeyId.FifthActionButton);
             Ability(database, 131860358382788768, "Stun", "A blow that leaves the enemy dazed.", 3, HotkeyId.ThirdActionButton, push);
             Ability(database, 131744273026683109, "Adrenaline", "Fights harder when hurt.", 5, HotkeyId.Undefined);
@@ -107,6 +107,7 @@ namespace Host
             StoreItem(database, 132064020524012284, "Apples", "Heals a little when eaten.", 50);
             StoreItem(database, 132064020524052257, "Throwing Net", "Entangles an enemy.", 120);
             StoreItem(database, 132064020523922280, "Zeus Statue", "The crowd's favour, in a bag.", 400);
+            StoreItem(database, AbilityContent.SpearsId, "Throwing Spears", "A spear thrown at the foe in front.", 200);
 
             HeroGladiatorWeaponArmorSkin armour = AddPrefab<HeroGladiatorWeaponArmorSkin>(database, "Items/Armour/Leather", 131874508197317004, "Leather Armour");
             armour.Textures = new[] { Kit.Tex("LeatherArmour") };
@@ -165,10 +166,7 @@ namespace Host
         /// </summary>
         private static void StoreItem(PrefabDatabase database, long id, string name, string description, int cost)
         {
-            AbilityData item = Ability(database, id, name, description, 100, HotkeyId.EighthActionButton);
-            item.UnlockCost = cost;
-            item.UsesCharges = true;
-            item.Charges = 4;
+            AbilityContent.Store(Ability(database, id, name, description, 100, HotkeyId.EighthActionButton)).UnlockCost = cost;
         }
 
         private static void Armour(PrefabDatabase database, long id, string name, int health, int cost, PlayerProfile.MatchId unlocksAfter)

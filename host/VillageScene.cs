@@ -137,6 +137,7 @@ namespace Host
             StoreItem(store, 132064020524012284, PlayerProfile.MatchId.GreekMatch1);
             StoreItem(store, 132064020524052257, PlayerProfile.MatchId.GreekMatch2);
             StoreItem(store, 132064020523922280, PlayerProfile.MatchId.GreekMatch4);
+            StoreItem(store, AbilityContent.SpearsId, PlayerProfile.MatchId.GreekMatch3);
 
             GameObject armour = Kit.Ui("Armour", store.UIRoot);
             UIHeroArmorSlot first = ArmourSlot(armour, 132213762449855698, null);

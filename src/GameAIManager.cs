@@ -68,9 +68,10 @@ public class GameAIManager : SingletonMonoBehaviour<GameAIManager>
     }
 
     /// <summary>
-    /// One fighter's turn: done walking in, it blocks the nearest foe as its settings say, waits
-    /// out its rest, then attacks the nearest foe in reach (lowering its shield, with its ability
-    /// first when it may) or walks at it.
+    /// One fighter's turn (none while it cannot be given commands, as when afraid): done walking
+    /// in, it blocks the nearest foe as its settings say, waits out its rest, then attacks the
+    /// nearest foe in reach (lowering its shield, with its ability first when it may) or walks at
+    /// it.
     /// </summary>
     void Think(Creature me, AIBaseGladiator ai)
     {
@@ -86,7 +87,7 @@ public class GameAIManager : SingletonMonoBehaviour<GameAIManager>
             }
             return;
         }
-        bool free = ai.BehaviourSettings.AttacksEnemies && (me.State == StateId.Stopped || me.State == StateId.Move);
+        bool free = ai.BehaviourSettings.AttacksEnemies && (me.State == StateId.Stopped || me.State == StateId.Move) && !me.IsInModifiedState(ModifiedStateId.CannotBeIssuedCommandsFromPlayerOrAI);
         Creature enemy = free ? SingletonMonoBehaviour<ZoneManager>.Instance.FindNearestEnemyInRangeThatCanBeAttacked(me, float.MaxValue) : null;
         ai.BlockIfSettingsSay(enemy);
         if (!free || Time.time < ai.IdleUntil)

@@ -133,8 +133,9 @@ public class InputManager : SingletonMonoBehaviour<InputManager>
 
     /// <summary>
     /// The move keys (or the pad's left stick) walk the way they point (diagonals too) and stop
-    /// the walk once all are let go; an ability's keys cast it; the main key attacks, turning first when left or right is
-    /// held; the eighth action casts the ultimate.
+    /// the walk once all are let go; an ability's keys cast it; the main key attacks, turning
+    /// first when left or right is held; the eighth action casts the ultimate. A key that cast an
+    /// ability does not also attack or cast the ultimate.
     /// </summary>
     void PlayerCommands(Avatar avatar)
     {
@@ -157,6 +158,7 @@ public class InputManager : SingletonMonoBehaviour<InputManager>
         }
 
         bool mainKeyCastAbility = false;
+        bool eighthKeyCastAbility = false;
         for (int i = 0; i < avatar.MemorizedAbilities.Count; i++)
         {
             AbilityData data = avatar.MemorizedAbilities[i].DataRef;
@@ -172,6 +174,7 @@ public class InputManager : SingletonMonoBehaviour<InputManager>
             {
                 PlayerRef.UseAbility(i, new ServerAbilityCastTargetData() { Caster = avatar, TargetLocation = avatar.Position, ActiveCombo = combo });
                 mainKeyCastAbility |= hotkey == HotkeyId.MainActionButton;
+                eighthKeyCastAbility |= hotkey == HotkeyId.EighthActionButton;
             }
             if (data.StopChannelingOnKeyUp && avatar.SpellToCast_MemorySlot == avatar.MemorizedAbilities[i] && Up(hotkey))
             {
@@ -188,7 +191,7 @@ public class InputManager : SingletonMonoBehaviour<InputManager>
             }
             PlayerRef.MakeForwardAttack(turnTo);
         }
-        if (Down(HotkeyId.EighthActionButton))
+        if (Down(HotkeyId.EighthActionButton) && !eighthKeyCastAbility)
         {
             PlayerRef.UseUltimate();
         }

@@ -145,27 +145,35 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void R10_ASpearThrownAtTheArenasFightersFellsTheFirstInItsWay()
+        public void R10_ThrowingSpearsFlyOnTheStoreItemsKeysHurtTheFirstFoeAndAreStoppedByAShield()
         {
-            Avatar hero = Play();
-            Creature first = Foe(-1f);
-            Creature aimedAt = Foe(1f);
-            Projectile spear = new GameObject("Spear").AddComponent<Projectile>();
-            spear.Renderer = new GameObject("Sprite");
-            spear.Renderer.transform.SetParent(spear.transform);
-            spear.Renderer.transform.localPosition = new Vector3(0, 1, 0);
-            spear.TravelSpeed = 10;
-            spear.HeightLossSpeed = 1;
-            spear.SpearLength = 0.5f;
-            spear.Type = ProjectileType.HitTargets;
-            spear.HitFirstEnemyOnly = true;
-            spear.EnemiesFallOnGroundOnImpact = true;
+            Avatar hero = Play(null, () =>
+            {
+                PlayerProfile.Instance.ActiveCampaign.MyGladiator.GeneralStoreItem = new AssetId(AbilityContent.SpearsId);
+                PlayerProfile.Instance.ActiveCampaign.MyGladiator.GeneralStoreItemCharges = 2;
+            });
+            NoMoreWaves();
+            Assert.Equal(2, hero.MemorizedAbilities[0].Charges);
+            Creature first = Foe(2f);
+            Creature behind = Foe(4f);
 
-            spear.Launch(hero, Vector2.zero, new List<GameObject> { aimedAt.gameObject }, 12);
-            runner.Wait(0.6f);
-            Assert.Equal(18f, first.Attributes.Health);
-            Assert.Equal(StateId.FlyFall, first.State);
-            Assert.Equal(30f, aimedAt.Attributes.Health);
+            // The eighth action alone calls the gods; with moving down held it throws a spear.
+            runner.Do("Q wait 0.5");
+            Assert.Equal(2, hero.MemorizedAbilities[0].Charges);
+            runner.Do("hold S Q release S wait 0.6");
+            // One and a half blows of 9 to 13.
+            Assert.InRange(first.Attributes.Health, 10.4f, 16.6f);
+            Assert.Equal(30f, behind.Attributes.Health);
+            Assert.Equal(1, PlayerProfile.Instance.ActiveCampaign.MyGladiator.GeneralStoreItemCharges);
+            Assert.Equal("1", UIPortait.Instance.AmmoText.text);
+
+            float health = first.Attributes.Health;
+            first.AddModifiedState(ModifiedStateId.Blocking);
+            runner.Do("wait 0.5 hold S Q release S wait 0.6");
+            Assert.Equal(health, first.Attributes.Health);
+            Assert.Equal(30f, behind.Attributes.Health);
+            Assert.Equal(0, PlayerProfile.Instance.ActiveCampaign.MyGladiator.GeneralStoreItemCharges);
+            Assert.False(hero.UsedUltimate);
         }
 
         [Fact]
@@ -253,12 +261,17 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void R12_Rage_GrowsWithTheHealthLost()
+        public void R12_Rage_GrowsWithTheHealthLostAndHardensTheBlows()
         {
             Avatar hero = Play();
             Learn(hero, 131744273026683109);
             hero.ReceiveDamageSource(45f, null, DamageType.Physical);
             Assert.True(Shown("Rage(2)!"));
+            // Two rage levels add 3 each to a blow of 9 to 13 (+8 %).
+            NoMoreWaves();
+            Creature foe = Foe(-1.8f);
+            runner.Do("J wait 0.4");
+            Assert.InRange(foe.Attributes.Health, 9.9f, 14.3f);
             hero.Heal(30f, null);
             Assert.True(Shown("Unraged!"));
         }
@@ -286,7 +299,8 @@ namespace Game.Tests
             foe.Attributes.Health = foe.Attributes.MaxHealth = 100;
             hero.UseAbility(impale, null);
             runner.Wait(0.6f);
-            Assert.InRange(foe.Attributes.Health, 100 - 39f, 100 - 27f);
+            // A Greek blow of 9 to 13 (+8 %), half again as strong, doubled.
+            Assert.InRange(foe.Attributes.Health, 100 - 42.2f, 100 - 29.1f);
             Assert.Equal(-1.5f, hero.Position.x, 2);
         }
 
@@ -320,16 +334,26 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void R12_Afraid_RunsOffToAWaypointOutOfControlForAWhile()
+        public void R12_StrikeOfFear_EverySecondBlowMakesTheFoeRunOffOutOfControlForAWhile()
         {
-            Play();
-            Creature foe = Foe(0f);
-            AfraidScript fear = foe.gameObject.AddComponent<AfraidScript>();
+            Play("Strike of Fear");
+            NoMoreWaves();
+            Creature foe = Foe(-1.8f);
+            runner.Do("J wait 1");
+            Assert.Null(foe.GetComponent<AfraidScript>());
+            runner.Do("J wait 0.4");
+            Assert.NotNull(foe.GetComponent<AfraidScript>());
             Assert.True(foe.IsInModifiedState(ModifiedStateId.CannotBeIssuedCommandsFromPlayerOrAI) && foe.IsInModifiedState(ModifiedStateId.IsRunning));
             Assert.Equal(StateId.Move, foe.State);
-            Assert.True(Vector2.Distance(foe.MovementController.MovingTo, new Vector2(0, -1)) >= 3f);
-            runner.Wait(2.1f);
-            Assert.False(fear);
+            Vector2 waypoint = foe.MovementController.MovingTo;
+            Assert.True(Vector2.Distance(waypoint, new Vector2(-1.8f, -1)) >= 3f);
+
+            // The arena's AI leaves it be while it is afraid.
+            GameAIManager.Instance.AliveGladiators.Add(foe);
+            runner.Wait(0.5f);
+            Assert.Equal(waypoint, foe.MovementController.MovingTo);
+            runner.Wait(2.6f);
+            Assert.Null(foe.GetComponent<AfraidScript>());
             Assert.False(foe.IsInModifiedState(ModifiedStateId.CannotBeIssuedCommandsFromPlayerOrAI) || foe.IsInModifiedState(ModifiedStateId.IsRunning));
         }
 

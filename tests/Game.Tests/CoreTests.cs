@@ -246,30 +246,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void R10_ProjectileHitsHostileCreaturesAndIsStoppedByABlock()
-        {
-            Avatar hero = Spawn(Arena.Heroes, 0);
-            Avatar enemy = Spawn(Arena.Enemies, 2, CreatureForwardDirectionId.Left);
-            Avatar blocker = Spawn(Arena.Enemies, 4, CreatureForwardDirectionId.Left);
-            blocker.AddModifiedState(ModifiedStateId.Blocking);
-            Projectile spear = new GameObject("Spear").AddComponent<Projectile>();
-            spear.Renderer = new GameObject("Sprite");
-            spear.Renderer.transform.SetParent(spear.transform);
-            spear.Renderer.transform.localPosition = new Vector3(0, 1, 0);
-            spear.TravelSpeed = 10;
-            spear.HeightLossSpeed = 1;
-            spear.SpearLength = 0.5f;
-
-            spear.Launch(hero, new Vector2(1, 0), null, 20);
-            Run(0.6f);
-
-            Assert.Equal(80f, enemy.Attributes.Health);
-            Assert.Equal(100f, blocker.Attributes.Health);
-            Assert.InRange(spear.Position.x, 3.4f, 4.4f);
-            Assert.Equal(100f, hero.Attributes.Health);
-        }
-
-        [Fact]
         public void R18_ServerNoticesShowOverTheirCreatures()
         {
             Run(3.5f);

@@ -87,6 +87,8 @@ namespace Game.Tests
         {
             PlayerProfile.CampaignData campaign = Open("CombatTraining", c => { c.MyGladiator.Level = 3; c.MyGladiator.StatPoints = 2; });
             Assert.Equal("Push", Text("TooltipTitle"));
+            // A passive names no key.
+            Assert.EndsWith("Passive", Text("TooltipText"));
 
             runner.Do("Return Return");
             Assert.Equal(2, Level(campaign, "Push"));

@@ -787,7 +787,8 @@ namespace AlsaRa.Server
         /// ability object is made with this creature as owner and the slot's level. Listeners get
         /// CreatureIsAboutToUseAbility, then OnUseAbility on the creature and on the ability,
         /// carrying the modified states as they were before the cast. A cast that is not instant
-        /// puts the creature in UseAbility (channeling when the ability channels).
+        /// puts the creature in UseAbility (channeling when the ability channels). The charges
+        /// left of the gladiator's store item are kept in its gladiator data.
         /// </summary>
         protected bool CastAbility(MemorizedAbility slot, ServerAbilityCastTargetData targets)
         {
@@ -819,6 +820,10 @@ namespace AlsaRa.Server
             if (data.UsesCharges)
             {
                 slot.Charges--;
+                if (MyActiveGladiatorData != null && MyActiveGladiatorData.GeneralStoreItem == data.UniqueAssetId)
+                {
+                    MyActiveGladiatorData.GeneralStoreItemCharges = slot.Charges;
+                }
             }
             LastAbilityCasted = args.AbilityRef;
             SpellToCast_MemorySlot = slot;

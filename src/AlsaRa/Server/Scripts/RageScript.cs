@@ -29,6 +29,8 @@ namespace AlsaRa.Server.Scripts
 
 			if (!args.IsBasicAttack)
 				return;
+			// Each rage level adds DamageBonus to the blow.
+			args.FlatDamageModifier += CurrentBonus * data.DamageBonus;
 		}
 
 		private void OnHealthModified(GameServerObject gameObject, GameObjectEventArgs eventArgs)

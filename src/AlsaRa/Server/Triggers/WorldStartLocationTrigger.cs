@@ -244,6 +244,8 @@ namespace AlsaRa.Server.Triggers
                 var genStoreItemPrefab = GameDataManager.Instance.PrefabDatabaseRef.GetPrefab(heroClassInfo.GeneralStoreItem);
 
                 GladiatorAvatar.CreateAbilityOnFirstAvailableMemorySlot(genStoreItemPrefab.LoadComponentFromGameObject<AbilityData>(), 0);
+                // The item keeps the charges the gladiator has left.
+                GladiatorAvatar.MemorizedAbilities[0].Charges = heroClassInfo.GeneralStoreItemCharges;
             }
 
 
