@@ -11,6 +11,17 @@ public class TutorialManager : SingletonMonoBehaviour<TutorialManager>
     HashSet<TutorialId> Completed = new HashSet<TutorialId>();
 
     /// <summary>
+    /// A key pressed closes the full-screen page; the key still does its own job.
+    /// </summary>
+    void Update()
+    {
+        if (Input.anyKeyDown)
+        {
+            CloseFullScreenTutorial();
+        }
+    }
+
+    /// <summary>
     /// Shows the page; with onlyOnce a tutorial already shown or completed is skipped.
     /// </summary>
     public void ShowFullscreenTutorial(TutorialId id, bool onlyOnce)

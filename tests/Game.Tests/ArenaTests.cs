@@ -84,6 +84,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void R1_TheMovementTutorialClosesOnAKeyThatStillMovesTheHero()
+        {
+            Avatar hero = Play();
+            runner.Wait(1f);
+            Assert.Contains("Tutorial: Movement", runner.Screen());
+            runner.Do("hold D wait 0.5");
+            Assert.DoesNotContain("Tutorial: Movement", runner.Screen());
+            Assert.True(hero.Position.x > -2f);
+        }
+
+        [Fact]
         public void R2_KeysBecomeTheHerosCommandsUnlessCommandsAreBlocked()
         {
             Avatar hero = Play();
