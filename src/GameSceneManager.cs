@@ -6,11 +6,11 @@ using UnityEngine.SceneManagement;
 public class GameSceneManager : SingletonMonoBehaviour<GameSceneManager>
 {
     /// <summary>
-    /// The first match of a new campaign: the active match's arena.
+    /// The intro's pages, chosen in the menu or before a new campaign's first match.
     /// </summary>
     public void LoadIntroFromMenu()
     {
-        SceneManager.LoadScene(SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.ArenaScene);
+        SceneManager.LoadScene("Intro");
     }
 
     public void LoadVillageFromMenu()

@@ -9,6 +9,7 @@ public class UIOutro : MonoBehaviour
     public GameObject IntroductionPageIndex;
     public GameObject IntroductionPagesRoot;
 	public bool LoadVillageOnEndOfOutro = false;
+    public bool IsIntro = false;
     public GameObject FinalScoreText;
 
     /// <summary>
@@ -37,6 +38,12 @@ public class UIOutro : MonoBehaviour
 
     void Start()
     {
+        // The intro, and an outro with no campaign (a tournament's), have no score and no slot.
+        if (IsIntro || PlayerProfile.Instance.ActiveCampaign == null)
+        {
+            return;
+        }
+
         if (FinalScoreText != null)
         {
             int score = 0;
@@ -125,17 +132,31 @@ public class UIOutro : MonoBehaviour
             if (IntroductionPagesRoot.transform.GetChild(n).gameObject.activeInHierarchy)
             {
                 // The last page leaves the scene instead of advancing. The destination depends on
-                // LoadVillageOnEndOfOutro and on Lion difficulty.
+                // IsIntro, LoadVillageOnEndOfOutro and on Lion difficulty.
                 if (n == IntroductionPagesRoot.transform.childCount - 1)
                 {
-					if (LoadVillageOnEndOfOutro)
+                    if (IsIntro)
+                    {
+                        // Chosen in the menu, the intro goes back there; else the new campaign's
+                        // first match follows.
+                        if (UIMainMenu.IsPlayingIntroFromMainMenu)
+                        {
+                            UIMainMenu.IsPlayingIntroFromMainMenu = false;
+                            GameSceneManager.Instance.LoadMenuFromOutro();
+                        }
+                        else
+                        {
+                            GameSceneManager.Instance.LoadGameFromMenu(SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.ArenaScene);
+                        }
+                    }
+					else if (LoadVillageOnEndOfOutro)
 					{
 						VillageActionsManager.ArriveId = VillageActionsManager.ArriveAtCityFromWhereId.FromGreekOrAfrikanOutro;
 						GameSceneManager.Instance.LoadVillageFromOutroScene(this.gameObject.scene.name);
 					}
 					else
 					{
-                        if (PlayerProfile.Instance.ActiveCampaign.Difficulty == ProfileDifficultyId.Lion)
+                        if (PlayerProfile.Instance.ActiveCampaign != null && PlayerProfile.Instance.ActiveCampaign.Difficulty == ProfileDifficultyId.Lion)
                             GameSceneManager.Instance.LoadMenuFromOutroDeath();
                         else
                             GameSceneManager.Instance.LoadMenuFromOutro();

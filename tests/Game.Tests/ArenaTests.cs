@@ -216,6 +216,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void R6_ATournamentDefeatEndsInTheMenuAndKeepsTheLionSlot()
+        {
+            runner.Start("Arena tournament");
+            PlayerProfile.Instance.CreateNewCampaign(0, ProfileDifficultyId.Lion, GladiatorRaceId.Greek);
+            PlayerProfile.Instance.SaveForUser();
+            runner.Wait(3.5f);
+            InputManager.Instance.PlayerRef.MyAvatar.ReceiveDamageSource(1000f, null, DamageType.Physical);
+            WaitFor(() => Engine.ActiveScene == "OutroDeath");
+
+            runner.Do("Return Return");
+            Assert.Equal("MainMenu", Engine.ActiveScene);
+            PlayerProfile.Instance.LoadForUser();
+            Assert.Equal(ProfileDifficultyId.Lion, PlayerProfile.Instance.Data.Campaign[0].Difficulty);
+        }
+
+        [Fact]
         public void R14_ThePortraitShowsTheHerosHealthLevelAndTheLastHit()
         {
             Avatar hero = Play();

@@ -71,9 +71,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void M2_IntroductionShowsItsPagesAndReturnsToTheMenuWhoseKeysWork()
+        {
+            Menu("DownArrow Return");
+            Assert.Contains("[StoryText] A slave is sold to the arena.", runner.Screen());
+            runner.Do("Return");
+            Assert.Contains("[StoryText] Win the crowd, and win your freedom.", runner.Screen());
+            runner.Do("Return wait 1.5 DownArrow");
+            Assert.Equal("MainMenu", Engine.ActiveScene);
+            Assert.Contains("selected: IntroductionButton", runner.Screen());
+        }
+
+        [Fact]
         public void M3_NewCampaignIsCreatedSavedAndShownInItsSlot()
         {
             Menu("Return Return Return Return Return wait 1.5");
+            Assert.Equal("Intro", Engine.ActiveScene);
+            runner.Do("Return Return");
             Assert.Equal("Arena", Engine.ActiveScene);
             Assert.Equal(ProfileDifficultyId.Normal, Profile.ActiveCampaign.Difficulty);
             Assert.True(Profile.ActiveCampaign.PlayedFirstMatch);
