@@ -21,13 +21,10 @@ namespace Host
             // intro ends in the menu.
             bool first = GameSettings.Instance == null;
             Managers.Ensure();
-            if (first && intro)
-            {
-                UIMainMenu.IsPlayingIntroFromMainMenu = true;
-            }
-            else if (first)
+            if (first)
             {
                 VillageScene.UseCampaign();
+                UIMainMenu.IsPlayingIntroFromMainMenu = intro;
             }
             GameObject canvas = Kit.Ui("OutroCanvas", null);
             UIOutro outro = canvas.AddComponent<UIOutro>();
