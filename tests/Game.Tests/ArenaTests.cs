@@ -105,6 +105,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void R1_TheMovementTutorialClosesOnAKeyThatStillMovesTheHero()
+        {
+            Avatar hero = Play();
+            runner.Wait(1f);
+            Assert.Contains("Tutorial: Movement", runner.Screen());
+            runner.Do("hold D wait 0.5");
+            Assert.DoesNotContain("Tutorial: Movement", runner.Screen());
+            Assert.True(hero.Position.x > -2f);
+        }
+
+        [Fact]
         public void R2_KeysBecomeTheHerosCommandsUnlessCommandsAreBlocked()
         {
             Avatar hero = Play();
@@ -292,6 +303,22 @@ namespace Game.Tests
             runner.Do("Return");
             Assert.Equal(GameServer.StateId.EnteringArena, GameServer.Instance.State);
             Assert.Equal(PlayerProfile.MatchId.GreekMatch1, ArenaBattleGenerator.Instance.ActiveMatch.MatchId);
+        }
+
+        [Fact]
+        public void R6_ATournamentDefeatEndsInTheMenuAndKeepsTheLionSlot()
+        {
+            runner.Start("Arena tournament");
+            PlayerProfile.Instance.CreateNewCampaign(0, ProfileDifficultyId.Lion, GladiatorRaceId.Greek);
+            PlayerProfile.Instance.SaveForUser();
+            runner.Wait(3.5f);
+            InputManager.Instance.PlayerRef.MyAvatar.ReceiveDamageSource(1000f, null, DamageType.Physical);
+            WaitFor(() => Engine.ActiveScene == "OutroDeath");
+
+            runner.Do("Return Return");
+            Assert.Equal("MainMenu", Engine.ActiveScene);
+            PlayerProfile.Instance.LoadForUser();
+            Assert.Equal(ProfileDifficultyId.Lion, PlayerProfile.Instance.Data.Campaign[0].Difficulty);
         }
 
         [Fact]
