@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 
@@ -83,6 +84,15 @@ namespace Host
                     i += 2;
                     Frames(1);
                 }
+                else if (word == "near" && VillageActionsManager.Instance != null)
+                {
+                    // The avatar's walk: in range of the named building, or of none.
+                    string name = i + 1 < words.Length ? words[i + 1] : null;
+                    VillageBuilding building = Engine.RootObjects.SelectMany(r => r.GetComponentsInChildren<VillageBuilding>()).FirstOrDefault(b => b.name == name);
+                    i += building != null ? 1 : 0;
+                    VillageActionsManager.Instance.BuildingInShopingRange = building;
+                    Frames(1);
+                }
                 else if (word == "pad")
                 {
                     Input.SetJoystickNames("Pad");
@@ -94,7 +104,7 @@ namespace Host
                 }
                 else
                 {
-                    return "Not understood: '" + word + "' (keys: Return, J, DownArrow, JoystickButton0 …; hold KEY, release KEY, axis NAME VALUE, pad, wait SECONDS, quit)";
+                    return "Not understood: '" + word + "' (keys: Return, J, DownArrow, JoystickButton0 …; hold KEY, release KEY, axis NAME VALUE, pad, near BUILDING, wait SECONDS, quit)";
                 }
             }
             return null;

@@ -1,6 +1,7 @@
 // The village: the amulet store, the combat trainer and the general store with their screens and
-// slots. The avatar's walking is not part of the game's code: the scene's argument names the
-// building it stands in range of (AmuletStore, CombatTraining or GeneralStore).
+// slots. The avatar's walking is not part of the game's code: the scene's argument, or a typed
+// line near NAME, names the building it stands in range of (AmuletStore, CombatTraining or
+// GeneralStore).
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -22,7 +23,7 @@ namespace Host
             actions.BuildingInShopingRange = buildings.FirstOrDefault(b => b.name == Runner.SceneArgument);
             if (actions.BuildingInShopingRange == null)
             {
-                Debug.Log("No building in range; name one after the scene: " + string.Join(", ", buildings.Select(b => b.name)));
+                Debug.Log("No building in range; type near NAME: " + string.Join(", ", buildings.Select(b => b.name)));
             }
         }
 
