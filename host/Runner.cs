@@ -112,11 +112,14 @@ namespace Host
 
         /// <summary>
         /// The scene's name, the log since the last print, the active texts, the screen's bars that
-        /// are not full, and the creatures.
+        /// are not full, the creatures, the camera and parallax layers, the music playing and the
+        /// sounds played since the last print.
         /// </summary>
         public string Screen()
         {
             StringBuilder screen = new StringBuilder();
+            StringBuilder music = new StringBuilder();
+            List<string> sounds = new List<string>();
             screen.AppendLine("== " + Engine.ActiveScene + " (t=" + Time.time.ToString("F2", CultureInfo.InvariantCulture) + ")");
             foreach (string log in Engine.TakeLog())
             {
@@ -143,6 +146,27 @@ namespace Host
                 {
                     screen.AppendLine("  (" + creature.name + ") at " + creature.Position + ", health " + creature.Attributes.Health.ToString("F0", CultureInfo.InvariantCulture) + "/" + creature.Attributes.MaxHealth.ToString("F0", CultureInfo.InvariantCulture) + ", " + creature.State);
                 }
+                foreach (Behaviour view in root.GetComponentsInChildren<Behaviour>())
+                {
+                    if (view is Camera || view is ParallaxEffect || view is ParallaxEffect2)
+                    {
+                        screen.AppendLine("  " + (view is Camera ? "camera " : "layer ") + view.name + " at " + (Vector2)view.transform.position);
+                    }
+                }
+                foreach (AudioSource source in root.GetComponentsInChildren<AudioSource>(true))
+                {
+                    if (source.isPlaying)
+                    {
+                        music.AppendLine("  music: " + source.clip.name + ", volume " + source.volume.ToString("F2", CultureInfo.InvariantCulture) + (source.loop ? ", loop" : ""));
+                    }
+                    sounds.AddRange(source.oneShots.ConvertAll(c => c.name));
+                    source.oneShots.Clear();
+                }
+            }
+            screen.Append(music);
+            if (sounds.Count > 0)
+            {
+                screen.AppendLine("  sounds: " + string.Join(", ", sounds));
             }
             if (SelectorManager.Instance != null && SelectorManager.Instance.SelectedButtonForSelector != null && SelectorManager.Instance.SelectedButtonForSelector.activeInHierarchy)
             {

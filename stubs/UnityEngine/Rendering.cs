@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: textures, sprites, materials, shaders, cameras, renderers and
 // audio. They hold data only; nothing is drawn or heard.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -103,13 +104,13 @@ namespace UnityEngine
         public float length;
     }
 
-    /// <summary>Remembers what it plays, its volume and whether it loops.</summary>
+    /// <summary>Remembers what it plays, its volume and whether it loops, and the one-shots played (for the host to take).</summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
-        [NonSerialized] public AudioClip lastOneShot;
+        [NonSerialized] public List<AudioClip> oneShots = new List<AudioClip>();
         [NonSerialized] private bool playing;
 
         public bool isPlaying
@@ -129,12 +130,12 @@ namespace UnityEngine
 
         public void PlayOneShot(AudioClip clip)
         {
-            lastOneShot = clip;
+            oneShots.Add(clip);
         }
 
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {
-            lastOneShot = clip;
+            oneShots.Add(clip);
         }
     }
 }

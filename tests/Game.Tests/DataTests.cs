@@ -77,7 +77,7 @@ namespace Game.Tests
             AudioClip accept = new AudioClip();
             audio.UISelectAcceptClip = new[] { accept };
             audio.PlaySfx(SoundFxId.UISelectorAccept);
-            Assert.Same(accept, audio.OneOffSource.lastOneShot);
+            Assert.Equal(new[] { accept }, audio.OneOffSource.oneShots);
 
             AudioClip song = new AudioClip();
             audio.MusicSource.clip = new AudioClip();

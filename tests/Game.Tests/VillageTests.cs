@@ -36,7 +36,7 @@ namespace Game.Tests
 
         private static string LastSound()
         {
-            return AudioManager.Instance.OneOffSource.lastOneShot.name;
+            return AudioManager.Instance.OneOffSource.oneShots.Last().name;
         }
 
         private static int Level(PlayerProfile.CampaignData campaign, string ability)
