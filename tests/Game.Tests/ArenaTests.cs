@@ -235,5 +235,17 @@ namespace Game.Tests
             runner.Wait(5f);
             Assert.True(Vector2.Distance(new Vector2(0, 1), camera.position) < 0.05f);
         }
+
+        [Fact]
+        public void R17_TheScreenShowsTheCameraAndLayersFollowingTheHeroIn()
+        {
+            runner.Start("Arena");
+            runner.Wait(2f);
+            Vector2 camera = WorldCameraManager.Instance.CameraRef.transform.position;
+            string screen = runner.Screen();
+            Assert.Contains("camera MainCamera at " + camera, screen);
+            Assert.Contains("layer Sky at (" + (camera.x * 0.9f).ToString("F2"), screen);
+            Assert.True(Mathf.Abs(InputManager.Instance.PlayerRef.MyAvatar.Position.x - camera.x) < 1f);
+        }
     }
 }

@@ -92,6 +92,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Village_NearPutsTheAvatarByABuildingOfTheVillageTheMenuLoads()
+        {
+            Menu("Return Return Return Return Return wait 1.5");
+            Assert.Contains("[GeneralStorePrompt]", Menu("Return Return Return wait 1.5 near GeneralStore"));
+            runner.Do("Return");
+            Assert.True(GeneralStoreBuilding.Instance.IsOpen);
+            runner.Do("Escape near");
+            Assert.DoesNotContain("[GeneralStorePrompt]", runner.Screen());
+        }
+
+        [Fact]
+        public void A1_TheScreenShowsTheMusicPlayingAndTheSoundsSinceTheLastPrint()
+        {
+            string screen = Menu("wait 1.5 DownArrow");
+            Assert.Contains("music: MainMenuMusic, volume 1.00", screen);
+            Assert.Contains("sounds: UISelectorMove", screen);
+            Assert.DoesNotContain("sounds:", runner.Screen());
+        }
+
+        [Fact]
         public void M5_DeletingASlotAsksFirstAndCancelKeepsIt()
         {
             Menu("Return Return Return Return Return wait 1.5");
