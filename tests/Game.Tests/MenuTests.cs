@@ -98,7 +98,7 @@ namespace Game.Tests
             Assert.Contains("[GeneralStorePrompt]", Menu("Return Return Return wait 1.5 near GeneralStore"));
             runner.Do("Return");
             Assert.True(GeneralStoreBuilding.Instance.IsOpen);
-            runner.Do("Escape near");
+            runner.Do("wait 1 Escape near");
             Assert.DoesNotContain("[GeneralStorePrompt]", runner.Screen());
         }
 
