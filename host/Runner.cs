@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 
@@ -83,6 +84,15 @@ namespace Host
                     i += 2;
                     Frames(1);
                 }
+                else if (word == "near" && VillageActionsManager.Instance != null)
+                {
+                    // The avatar's walk: in range of the named building, or of none.
+                    string name = i + 1 < words.Length ? words[i + 1] : null;
+                    VillageBuilding building = Engine.RootObjects.SelectMany(r => r.GetComponentsInChildren<VillageBuilding>()).FirstOrDefault(b => b.name == name);
+                    i += building != null ? 1 : 0;
+                    VillageActionsManager.Instance.BuildingInShopingRange = building;
+                    Frames(1);
+                }
                 else if (word == "pad")
                 {
                     Input.SetJoystickNames("Pad");
@@ -94,7 +104,7 @@ namespace Host
                 }
                 else
                 {
-                    return "Not understood: '" + word + "' (keys: Return, J, DownArrow, JoystickButton0 …; hold KEY, release KEY, axis NAME VALUE, pad, wait SECONDS, quit)";
+                    return "Not understood: '" + word + "' (keys: Return, J, DownArrow, JoystickButton0 …; hold KEY, release KEY, axis NAME VALUE, pad, near BUILDING, wait SECONDS, quit)";
                 }
             }
             return null;
@@ -102,11 +112,14 @@ namespace Host
 
         /// <summary>
         /// The scene's name, the log since the last print, the active texts, the screen's bars that
-        /// are not full, and the creatures.
+        /// are not full, the creatures, the camera and parallax layers, the music playing and the
+        /// sounds played since the last print.
         /// </summary>
         public string Screen()
         {
             StringBuilder screen = new StringBuilder();
+            StringBuilder music = new StringBuilder();
+            List<string> sounds = new List<string>();
             screen.AppendLine("== " + Engine.ActiveScene + " (t=" + Time.time.ToString("F2", CultureInfo.InvariantCulture) + ")");
             foreach (string log in Engine.TakeLog())
             {
@@ -133,6 +146,27 @@ namespace Host
                 {
                     screen.AppendLine("  (" + creature.name + ") at " + creature.Position + ", health " + creature.Attributes.Health.ToString("F0", CultureInfo.InvariantCulture) + "/" + creature.Attributes.MaxHealth.ToString("F0", CultureInfo.InvariantCulture) + ", " + creature.State);
                 }
+                foreach (Behaviour view in root.GetComponentsInChildren<Behaviour>())
+                {
+                    if (view is Camera || view is ParallaxEffect || view is ParallaxEffect2)
+                    {
+                        screen.AppendLine("  " + (view is Camera ? "camera " : "layer ") + view.name + " at " + (Vector2)view.transform.position);
+                    }
+                }
+                foreach (AudioSource source in root.GetComponentsInChildren<AudioSource>(true))
+                {
+                    if (source.isPlaying)
+                    {
+                        music.AppendLine("  music: " + source.clip.name + ", volume " + source.volume.ToString("F2", CultureInfo.InvariantCulture) + (source.loop ? ", loop" : ""));
+                    }
+                    sounds.AddRange(source.oneShots.ConvertAll(c => c.name));
+                    source.oneShots.Clear();
+                }
+            }
+            screen.Append(music);
+            if (sounds.Count > 0)
+            {
+                screen.AppendLine("  sounds: " + string.Join(", ", sounds));
             }
             if (SelectorManager.Instance != null && SelectorManager.Instance.SelectedButtonForSelector != null && SelectorManager.Instance.SelectedButtonForSelector.activeInHierarchy)
             {
