@@ -35,22 +35,9 @@ namespace Host
             }
         }
 
-        private static AudioClip Clip(string name)
-        {
-            return new AudioClip { name = name, length = 1f };
-        }
-
-        private static GameObject Child(GameObject parent, string name, float x, float y)
-        {
-            GameObject child = new GameObject(name);
-            child.transform.SetParent(parent.transform);
-            child.transform.localPosition = new Vector3(x, y, 0);
-            return child;
-        }
-
         private static BoxCollider2D Collider(GameObject parent, string name, float width, float height)
         {
-            BoxCollider2D box = Child(parent, name, 0, 0).AddComponent<BoxCollider2D>();
+            BoxCollider2D box = ArenaScene.At(name, parent, 0, 0).AddComponent<BoxCollider2D>();
             box.size = new Vector2(width, height);
             box.isTrigger = true;
             return box;
@@ -67,8 +54,8 @@ namespace Host
             avatar.Attributes.MaxDamage = 14;
             avatar.Attributes.ShieldDamageBlockPercentageMin = 60;
             avatar.Attributes.ShieldDamageBlockPercentageMax = 80;
-            avatar.Attributes.ShieldMaterial = new[] { Clip("WoodenShieldHit") };
-            avatar.Attributes.InitiateAttackClip = Clip("BattleCry");
+            avatar.Attributes.ShieldMaterial = new[] { Kit.Clip("WoodenShieldHit") };
+            avatar.Attributes.InitiateAttackClip = Kit.Clip("BattleCry");
             avatar.Attributes.WeaponAttackAnimations = new[] { "attack", "attack2" };
 
             AvatarData data = root.AddComponent<AvatarData>();
@@ -84,17 +71,16 @@ namespace Host
             }
 
             AvatarClientObject client = root.AddComponent<AvatarClientObject>();
-            client.VisualsRoot = Child(root, "Visuals", 0, 0);
+            client.VisualsRoot = ArenaScene.At("Visuals", root, 0, 0);
             client.VisualsRoot.AddComponent<MeshRenderer>();
             CreatureAnimationClientObject animations = root.AddComponent<CreatureAnimationClientObject>();
             animations.SkeletonRef = client.VisualsRoot.AddComponent<SkeletonAnimation>();
-            client.HealthBarInstance = Child(root, "HealthBar", 0, 1.8f).AddComponent<HealthBar>();
-            client.HealthBarInstance.Fill = client.HealthBarInstance.gameObject.AddComponent<Image>();
-            GameObject chat = Child(root, "OverheadChat", 0, 2.1f);
+            client.HealthBarInstance = ArenaScene.At("HealthBar", root, 0, 1.8f).AddComponent<HealthBar>();
+            GameObject chat = ArenaScene.At("OverheadChat", root, 0, 2.1f);
             chat.SetActive(false);
             client.OverheadChatInstance = chat.AddComponent<OverheadChat>();
             client.OverheadChatInstance.TextRef = chat.AddComponent<Text>();
-            client.OffensiveChargesUI = Child(root, "OffensiveCharges", 0, 2.4f);
+            client.OffensiveChargesUI = ArenaScene.At("OffensiveCharges", root, 0, 2.4f);
             client.OffensiveChargesUI.SetActive(false);
             return root;
         }
@@ -106,10 +92,10 @@ namespace Host
             Effect<VisualEffectClientObject>("ShieldBashEffect", 0.6f);
             Effect<VisualEffectClientObject>("DefaultShakeEffect", 0.3f);
             GameObject text = Effect<VisualEffectClientObject>("DefaultTextEffect", 1f);
-            Child(text, "Text", 0, 0).AddComponent<Text>();
+            ArenaScene.At("Text", text, 0, 0).AddComponent<Text>();
             GameObject fear = Effect<OverheadIconEffect>("FearEffect", 0f);
             fear.AddComponent<UIAlphaFader>();
-            Child(fear, "Icon", 0, 1.9f).AddComponent<Image>();
+            ArenaScene.At("Icon", fear, 0, 1.9f).AddComponent<Image>();
             BodyPartDismemberEffect gear = Effect<BodyPartDismemberEffect>("BodyDismemberEffect", 0f).GetComponent<BodyPartDismemberEffect>();
             gear.Shield = Part(gear.gameObject, "Shield");
             gear.Weapon = Part(gear.gameObject, "Weapon");
@@ -121,7 +107,7 @@ namespace Host
 
         private static GameObject Part(GameObject effect, string name)
         {
-            GameObject part = Child(effect, name, 0, 0);
+            GameObject part = ArenaScene.At(name, effect, 0, 0);
             part.AddComponent<MeshRenderer>();
             return part;
         }

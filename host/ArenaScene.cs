@@ -123,7 +123,7 @@ namespace Host
             }
         }
 
-        private static GameObject At(string name, GameObject parent, float x, float y, bool active = true)
+        public static GameObject At(string name, GameObject parent, float x, float y, bool active = true)
         {
             GameObject go = Kit.Obj(name, parent, active);
             go.transform.localPosition = new Vector3(x, y, 0);

@@ -110,20 +110,6 @@ namespace Host
             StoreItem(database, AbilityContent.SpearsId, "Throwing Spears", "A spear thrown at the foe in front.", 200);
 
             HeroGladiatorWeaponArmorSkin armour = AddPrefab<HeroGladiatorWeaponArmorSkin>(database, "Items/Armour/Leather", 131874508197317004, "Leather Armour");
-            armour.Textures = new[] { Kit.Tex("LeatherArmour") };
-            armour.AlwaysActiveSkinParts = new HeroGladiatorSubskin { Textures = new[] { Kit.Tex("Sandals") } };
-            armour.Subskins = new[]
-            {
-                new HeroGladiatorGroupSubskin
-                {
-                    GroupId = "Helmet",
-                    SkinParts = new[]
-                    {
-                        new HeroGladiatorSubskin { Textures = new[] { Kit.Tex("NoHelmet") }, IsDefault = true },
-                        new HeroGladiatorSubskin { Textures = new[] { Kit.Tex("LeatherCap") } }
-                    }
-                }
-            };
             armour.Health = 10;
             Armour(database, 132213762449855698, "Murmillo Armour", 40, 300, PlayerProfile.MatchId.GreekMatch3);
             Armour(database, 132213762449955652, "Murmillo Helmet", 60, 500, PlayerProfile.MatchId.GreekMatch6);
@@ -142,12 +128,12 @@ namespace Host
         /// </summary>
         private static void AddMenuContent(PrefabDatabase database)
         {
-            AddPrefab<HeroGladiatorWeaponArmorSkin>(database, "Items/Armour/Champion", 131875117835239710, "Champion Armour").Textures = new[] { Kit.Tex("ChampionArmour") };
+            AddPrefab<HeroGladiatorWeaponArmorSkin>(database, "Items/Armour/Champion", 131875117835239710, "Champion Armour");
             Gear<EquipmentItemData>(database, "Items/Shields/Champion", 131835601596745904, "Champion Shield", "Shield", "RoundShield");
             Gear<WeaponItemData>(database, "Items/Weapons/Champion", 131835601736045265, "Champion Sword", "Weapon", "Gladius");
         }
 
-        private static AbilityData Ability(PrefabDatabase database, long id, string name, string description, int level, HotkeyId key, params AbilityData[] required)
+        public static AbilityData Ability(PrefabDatabase database, long id, string name, string description, int level, HotkeyId key, params AbilityData[] required)
         {
             AbilityData ability = AddPrefab<AbilityData>(database, "Abilities/" + name, id, name);
             ability.BasicDescription = description;
@@ -172,7 +158,6 @@ namespace Host
         private static void Armour(PrefabDatabase database, long id, string name, int health, int cost, PlayerProfile.MatchId unlocksAfter)
         {
             HeroGladiatorWeaponArmorSkin armour = AddPrefab<HeroGladiatorWeaponArmorSkin>(database, "Items/Armour/" + name, id, name);
-            armour.Textures = new[] { Kit.Tex(name) };
             armour.ThumbnailIcon = Kit.Tex(name + "Icon");
             armour.Health = health;
             armour.Cost = cost;
@@ -180,13 +165,17 @@ namespace Host
         }
 
         /// <summary>
-        /// A shield or weapon, equipable: one clothing piece drawn over its slot's attachment.
+        /// A shield or weapon, equipable: with a slot, one clothing piece drawn over the slot's
+        /// attachment.
         /// </summary>
-        private static T Gear<T>(PrefabDatabase database, string path, long id, string name, string slot, string attachment) where T : EquipmentItemData
+        public static T Gear<T>(PrefabDatabase database, string path, long id, string name, string slot = null, string attachment = null) where T : EquipmentItemData
         {
             T gear = AddPrefab<T>(database, path, id, name);
             gear.gameObject.AddComponent<AlsaRa.Server.EquipableItem>();
-            gear.ClothingPieces.Add(new EquipmentItemData.ClothingPiece { Slot = slot, AttachmentName = attachment, Texture = Kit.Tex(attachment) });
+            if (slot != null)
+            {
+                gear.ClothingPieces.Add(new EquipmentItemData.ClothingPiece { Slot = slot, AttachmentName = attachment, Texture = Kit.Tex(attachment) });
+            }
             return gear;
         }
     }

@@ -15,12 +15,14 @@ namespace Host
         public static void AddContent(PrefabDatabase database)
         {
             ArenaScene.Template("Greek/Novice", "Novice", CreatureType.Normal, 20, 2, 4);
+            // Cast on the key; the campaign's trainer does not teach them (their level lies past the
+            // trainer's list).
             for (int i = 0; i < Gods.Length; i++)
             {
-                Skill(database, Ultimates[i], Gods[i], HotkeyId.None);
+                Content.Ability(database, Ultimates[i], Gods[i], Gods[i] + ".", 100, HotkeyId.None).gameObject.AddComponent<Ability>();
             }
-            AbilityData taunt = Skill(database, TauntId, "Taunt", HotkeyId.SecondaryActionButton);
-            taunt.BasicDescription = "Goads the crowd: it rewards a hero it favours and stones one it does not.";
+            AbilityData taunt = Content.Ability(database, TauntId, "Taunt", "Goads the crowd: it rewards a hero it favours and stones one it does not.", 100, HotkeyId.SecondaryActionButton);
+            taunt.gameObject.AddComponent<Ability>();
             taunt.gameObject.AddComponent<TauntScriptData>().CrowdFAvorToLosePer = new[] { 20, 15, 10 };
             taunt.gameObject.AddComponent<TauntScript>();
         }
@@ -40,23 +42,6 @@ namespace Host
                     campaign.MyGladiator.UltimateAbility = new AssetId(Ultimates[god]);
                 }
             }
-        }
-
-        /// <summary>
-        /// An ability cast on the key; the campaign's trainer does not teach it (its level lies past
-        /// the trainer's list).
-        /// </summary>
-        private static AbilityData Skill(PrefabDatabase database, long id, string name, HotkeyId key)
-        {
-            AbilityData ability = Content.AddPrefab<AbilityData>(database, "Abilities/" + name, id, name);
-            ability.gameObject.AddComponent<Ability>();
-            ability.BasicDescription = name + ".";
-            ability.MinimumLevelRequiredToUnlock = 100;
-            ability.Icon = Kit.Tex(name);
-            ability.TriggersWithHotkey_Keyboard = key;
-            ability.TriggersWithHotkeyHistory_Keyboard = new HotkeyId[0];
-            ability.TriggersWithHotkeyHistory_ControllerForPC = new HotkeyId[0];
-            return ability;
         }
     }
 }

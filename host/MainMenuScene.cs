@@ -75,15 +75,14 @@ namespace Host
         }
 
         /// <summary>
-        /// The gladiator shown beside the menu: a skeleton whose parent holds the clothes, with a
-        /// blank skin per race and the slots the starting gear is drawn over.
+        /// The gladiator shown beside the menu: a skeleton whose parent holds the clothes, with
+        /// the slots the starting gear is shown on.
         /// </summary>
         static GameObject PreviewGladiator(GameObject canvas)
         {
             GameObject body = Kit.Obj("PreviewGladiator", canvas);
             body.transform.position = new Vector3(2.5f, -1f, 0f);
             AvatarClothesSystem clothes = body.AddComponent<AvatarClothesSystem>();
-            clothes.RaceSkins = new[] { Kit.Tex("Greek"), Kit.Tex("African"), Kit.Tex("Egyptian"), Kit.Tex("Gaul") };
             foreach (string[] slot in new[] { new[] { "Shield", "shield/RoundShield" }, new[] { "Weapon", "weapon/Gladius" } })
             {
                 AvatarClothesSystem.SlotWithAttachments withAttachments = new AvatarClothesSystem.SlotWithAttachments { Name = slot[0] };

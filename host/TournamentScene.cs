@@ -116,7 +116,7 @@ namespace Host
             Armours(database, 30, 132212343240011299, 132212343240051267, 132212343240061276, 132212343240091264);
             foreach (long id in new[] { 131847370972901102, 131847370972811274, 131847370972861182, 131835601596945783, 131847834633340118 })
             {
-                EquipmentItemData shield = Gear<EquipmentItemData>(database, "Items/Shields/", id, "Shield " + id % 1000);
+                EquipmentItemData shield = Content.Gear<EquipmentItemData>(database, "Items/Shields/" + id, id, "Shield " + id % 1000);
                 shield.ShieldDamageBlockPercentageMin = 40 + (int)(id % 3) * 10;
                 shield.ShieldDamageBlockPercentageMax = shield.ShieldDamageBlockPercentageMin + 20;
             }
@@ -140,9 +140,7 @@ namespace Host
             {
                 if (database.GetPrefab(ids[i]) == null)
                 {
-                    HeroGladiatorWeaponArmorSkin armour = Content.AddPrefab<HeroGladiatorWeaponArmorSkin>(database, "Items/Armour/" + ids[i], ids[i], "Armour " + (i + 1));
-                    armour.Textures = new[] { Kit.Tex("Armour" + ids[i]) };
-                    armour.Health = health + 10 * i;
+                    Content.AddPrefab<HeroGladiatorWeaponArmorSkin>(database, "Items/Armour/" + ids[i], ids[i], "Armour " + (i + 1)).Health = health + 10 * i;
                 }
             }
         }
@@ -151,18 +149,11 @@ namespace Host
         {
             for (int i = 0; i < ids.Length; i++)
             {
-                WeaponItemData weapon = Gear<WeaponItemData>(database, "Items/Weapons/", ids[i], name + " " + (i + 1));
+                WeaponItemData weapon = Content.Gear<WeaponItemData>(database, "Items/Weapons/" + ids[i], ids[i], name + " " + (i + 1));
                 weapon.MinDamage = 8 + 2 * i;
                 weapon.MaxDamage = 12 + 2 * i;
                 weapon.WeaponAttackAnimations = new[] { "attack", "attack2" };
             }
-        }
-
-        private static T Gear<T>(PrefabDatabase database, string folder, long id, string name) where T : EquipmentItemData
-        {
-            T gear = Content.AddPrefab<T>(database, folder + id, id, name);
-            gear.gameObject.AddComponent<EquipableItem>();
-            return gear;
         }
     }
 }

@@ -21,12 +21,6 @@ public class AbstractStorage
     const byte DataClassTag = 102;
     const byte ListTag = 103;
 
-    /// <summary>
-    /// Returned for a value that cannot go into its target (unknown type or enum name); the
-    /// member then keeps its default.
-    /// </summary>
-    static readonly object Skipped = new object();
-
     object Root;
 
     public AbstractStorage(object root)
@@ -43,15 +37,13 @@ public class AbstractStorage
     }
 
     /// <summary>
-    /// Returns a new object of the root type recorded in the bytes, or null when that type no
-    /// longer exists.
+    /// Returns a new object of the root type recorded in the bytes.
     /// </summary>
     public static object Load(byte[] bytes)
     {
         using (BinaryReader reader = new BinaryReader(new MemoryStream(bytes)))
         {
-            object root = ReadValue(reader, typeof(object));
-            return root == Skipped ? null : root;
+            return ReadValue(reader, typeof(object));
         }
     }
 
@@ -143,23 +135,17 @@ public class AbstractStorage
             case NullTag: return null;
             case EnumTag:
                 string name = reader.ReadString();
-                object enumValue;
-                return target != null && target.IsEnum && Enum.TryParse(target, name, out enumValue) ? enumValue : Skipped;
+                return target != null ? Enum.Parse(target, name) : null;
             case AssetIdTag: return new AssetId(reader.ReadInt64());
             case DataClassTag:
-                Type type = FindType(reader.ReadString());
-                return ReadMembers(reader, type == null ? null : Activator.CreateInstance(type, true));
+                return ReadMembers(reader, Activator.CreateInstance(FindType(reader.ReadString()), true));
             case ListTag:
                 int count = reader.ReadInt32();
                 Type element = target == null ? null : target.IsArray ? target.GetElementType() : target.IsGenericType ? target.GetGenericArguments()[0] : null;
                 IList list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(element ?? typeof(object)));
                 for (int i = 0; i < count; i++)
                 {
-                    object item = ReadValue(reader, element);
-                    if (Fits(element, item))
-                    {
-                        list.Add(item);
-                    }
+                    list.Add(ReadValue(reader, element));
                 }
                 if (target != null && target.IsArray)
                 {
@@ -187,12 +173,11 @@ public class AbstractStorage
     }
 
     /// <summary>
-    /// Reads the named members into target; with a null target (a type that no longer exists) they
-    /// are only read past and Skipped is returned.
+    /// Reads the named members into target; a member it no longer has is only read past.
     /// </summary>
     static object ReadMembers(BinaryReader reader, object target)
     {
-        List<MemberInfo> members = target == null ? new List<MemberInfo>() : GetStoredMembers(target.GetType());
+        List<MemberInfo> members = GetStoredMembers(target.GetType());
         int count = reader.ReadInt32();
         for (int i = 0; i < count; i++)
         {
@@ -202,21 +187,16 @@ public class AbstractStorage
             PropertyInfo property = member as PropertyInfo;
             Type type = field != null ? field.FieldType : property != null ? property.PropertyType : null;
             object value = ReadValue(reader, type);
-            if (field != null && Fits(type, value))
+            if (field != null)
             {
                 field.SetValue(target, value);
             }
-            else if (property != null && property.CanWrite && Fits(type, value))
+            else if (property != null && property.CanWrite)
             {
                 property.SetValue(target, value);
             }
         }
-        return target ?? Skipped;
-    }
-
-    static bool Fits(Type type, object value)
-    {
-        return type != null && value != Skipped && (value == null ? !type.IsValueType : type.IsInstanceOfType(value));
+        return target;
     }
 
     static Type FindType(string fullName)

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using AlsaRa.Server;
+using AlsaRa.Server.Triggers;
 
 
 public class AchievementManager : SingletonMonoBehaviour<AchievementManager>

@@ -14,9 +14,7 @@ public class ArenaAudioManager : SingletonMonoBehaviour<ArenaAudioManager>
     public AudioClip[] CheerDown;
     public AudioClip[] RollDodge;
     public AudioClip[] ShieldBash;
-    public AudioClip[] SwordSwing;
     public AudioClip[] SwordHitFlesh;
-    public AudioClip[] AnimalAttack;
     public AudioClip[] GladiatorHurtVocals;
     public AudioClip[] AnimalHurtVocals;
 
@@ -38,11 +36,6 @@ public class ArenaAudioManager : SingletonMonoBehaviour<ArenaAudioManager>
     public void PlayShieldBash()
     {
         AudioManager.Instance.PlaySfx(ShieldBash);
-    }
-
-    public void PlaySwordSwing(AttackAudioType type)
-    {
-        AudioManager.Instance.PlaySfx(type == AttackAudioType.GenericAnimal ? AnimalAttack : SwordSwing);
     }
 
     public void PlaySwordHitFlesh()

@@ -27,11 +27,6 @@ public class AvatarClothesSystem : MonoBehaviour
 
     public List<SlotWithAttachments> Slots = new List<SlotWithAttachments>();
 
-    /// <summary>
-    /// The body skins, each named after its race.
-    /// </summary>
-    public Texture2D[] RaceSkins;
-
     public int AtlasWidth = 2048;
     public int AtlasHeight = 1024;
 
@@ -39,12 +34,6 @@ public class AvatarClothesSystem : MonoBehaviour
     public Texture2D DynamicAtlas;
     [NonSerialized]
     public RenderTexture RenderAtlas;
-
-    /// <summary>
-    /// What was drawn into the dynamic atlas since it was cleared, in order, with where.
-    /// </summary>
-    [NonSerialized]
-    public List<KeyValuePair<Texture2D, Vector2>> AtlasContent = new List<KeyValuePair<Texture2D, Vector2>>();
 
     public static TextureFormat GetPlatformFormatForDynamicTexture()
     {
@@ -61,11 +50,6 @@ public class AvatarClothesSystem : MonoBehaviour
             ? new Texture2D(texture.width, texture.height, format, false)
             : new Texture2D(AtlasWidth, AtlasHeight, format, false);
         DynamicAtlas.name = name + " atlas";
-        AtlasContent.Clear();
-        if (texture != null)
-        {
-            AtlasContent.Add(new KeyValuePair<Texture2D, Vector2>(texture, Vector2.zero));
-        }
         SetMaterialTexture(DynamicAtlas);
     }
 
@@ -91,31 +75,6 @@ public class AvatarClothesSystem : MonoBehaviour
         {
             meshRenderer.material = new Material(meshRenderer.material.shader) { mainTexture = texture };
         }
-    }
-
-    public void ClearAtlas()
-    {
-        AtlasContent.Clear();
-    }
-
-    public void DrawIntoAtlas(Texture2D texture, Vector2 uv)
-    {
-        if (texture != null)
-        {
-            AtlasContent.Add(new KeyValuePair<Texture2D, Vector2>(texture, uv));
-        }
-    }
-
-    public Texture2D GetSkinForRace(GladiatorRaceId race)
-    {
-        for (int i = 0; RaceSkins != null && i < RaceSkins.Length; i++)
-        {
-            if (RaceSkins[i].name == race.ToString())
-            {
-                return RaceSkins[i];
-            }
-        }
-        return null;
     }
 
     public SlotWithAttachments GetSlot(string slotName)

@@ -6,6 +6,4 @@ using System;
 [Serializable]
 public struct GridCell
 {
-    public int X;
-    public int Y;
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using AlsaRa.Server;
@@ -23,9 +24,9 @@ public class InputManager : SingletonMonoBehaviour<InputManager>
     bool WasMoving;
 
     GamepadInput ListenedPad;
-    readonly System.Collections.Generic.HashSet<HotkeyId> PadDown = new System.Collections.Generic.HashSet<HotkeyId>();
-    readonly System.Collections.Generic.HashSet<HotkeyId> PadHeld = new System.Collections.Generic.HashSet<HotkeyId>();
-    readonly System.Collections.Generic.HashSet<HotkeyId> PadUp = new System.Collections.Generic.HashSet<HotkeyId>();
+    readonly HashSet<HotkeyId> PadDown = new HashSet<HotkeyId>();
+    readonly HashSet<HotkeyId> PadHeld = new HashSet<HotkeyId>();
+    readonly HashSet<HotkeyId> PadUp = new HashSet<HotkeyId>();
 
     /// <summary>
     /// Points the camera at the position: at once when instant, else it glides there.

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 
 /// <summary>
 /// Data of a world object that gives resources when harvested.
@@ -7,6 +6,4 @@ using System.Collections.Generic;
 [Serializable]
 public class ResourceProviderData : WorldObjectData
 {
-    [AbstractStorageField]
-    public List<SingleResourceData> Resources = new List<SingleResourceData>();
 }

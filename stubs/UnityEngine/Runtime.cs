@@ -32,11 +32,6 @@ namespace UnityEngine
     {
         private static System.Random generator = new System.Random();
 
-        public static void InitState(int seed)
-        {
-            generator = new System.Random(seed);
-        }
-
         /// <summary>The top is excluded; when max is not above min, min is returned.</summary>
         public static int Range(int minInclusive, int maxExclusive)
         {

@@ -15,7 +15,6 @@ namespace Spine
     public class TrackEntry
     {
         public string Animation;
-        public bool Loop;
     }
 
     public class AnimationState
@@ -24,7 +23,7 @@ namespace Spine
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            Current = new TrackEntry { Animation = animationName, Loop = loop };
+            Current = new TrackEntry { Animation = animationName };
             return Current;
         }
     }

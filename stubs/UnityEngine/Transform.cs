@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine: Transform and RectTransform (parent and children, local and
 // world position, rotation and scale, anchored position and size).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [System.NonSerialized] internal Transform parentTransform;
         [System.NonSerialized] internal List<Transform> children = new List<Transform>();
@@ -33,11 +32,6 @@ namespace UnityEngine
         public Transform GetChild(int index)
         {
             return children[index];
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return new List<Transform>(children).GetEnumerator();
         }
 
         public Vector3 lossyScale

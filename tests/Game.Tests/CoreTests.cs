@@ -32,7 +32,7 @@ namespace Game.Tests
 
         private static void Run(float seconds)
         {
-            for (int frame = Mathf.RoundToInt(seconds / Step); frame > 0; frame--)
+            for (int frame = (int)System.Math.Round(seconds / Step); frame > 0; frame--)
             {
                 Engine.RunFrame(Step);
             }
@@ -220,20 +220,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void R3_CastsMakeAFreshAbilityAndPassivesEnableThemselves()
+        public void R3_ACastMakesAFreshAbilityWithItsOwnerLevelAndTheStatesBeforeIt()
         {
             Avatar hero = Spawn(Arena.Heroes, 0);
-            Avatar enemy = Spawn(Arena.Enemies, 1, CreatureForwardDirectionId.Left);
-            hero.CreateAbilityOnFirstAvailableMemorySlot(AbilityPrefab<PassiveModifiersScript, PassiveModifiersScriptData>(true, d => d.StunAfterAttack = 1f), 0);
             hero.CreateAbilityOnFirstAvailableMemorySlot(AbilityPrefab<RollDodgeScript, RollDodgeScriptData>(false, d => { d.Distance = 1; d.RunDistance = 3; d.Speed = new[] { 1f, 2f }; }), 1);
             Engine.RunFrame(Step);
-            Strike(hero);
-            Assert.Equal(StateId.Stunned, enemy.State);
 
             List<UseAbilityEventData> casts = new List<UseAbilityEventData>();
             hero.SubscribeEvent(GameServerObjectEventId.CreatureIsAboutToUseAbility, (who, args) => casts.Add((UseAbilityEventData)args));
             hero.AddModifiedState(ModifiedStateId.IsRunning);
-            hero.UseAbility(1, null);
+            hero.UseAbility(0, null);
             hero.RemoveModifiedState(ModifiedStateId.IsRunning);
             Ability roll = Assert.Single(casts).AbilityRef;
             Assert.True(roll.CreatureOwnerRef == hero && roll.Level == 1 && casts[0].CastState.Contains(ModifiedStateId.IsRunning));

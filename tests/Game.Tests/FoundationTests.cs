@@ -115,21 +115,5 @@ namespace Game.Tests
             Assert.Equal(CameraClearFlags.Nothing, render.RTCamera.clearFlags);
             Assert.Equal(new[] { "failed find slot:Cape" }, Engine.TakeLog());
         }
-
-        [Fact]
-        public void R17_ParallaxEffect2FollowsTheCameraByStrength()
-        {
-            GameObject camera = new GameObject("Camera");
-            GameObject layer = new GameObject("Hills");
-            layer.transform.position = new Vector3(10, 2, 0);
-            ParallaxEffect2 parallax = layer.AddComponent<ParallaxEffect2>();
-            parallax.Strength = 0.5f;
-            parallax.AlternativeCamera = camera.transform;
-
-            Engine.RunFrame(1f / 60f);
-            camera.transform.position = new Vector3(-4, 0, 0);
-            Engine.RunFrame(1f / 60f);
-            Assert.Equal(new Vector3(8, 2, 0), layer.transform.position);
-        }
     }
 }

@@ -170,22 +170,5 @@ namespace Game.Tests
             Assert.Null(slots[1].IconRef.material);
             Assert.True(slots[1].IconRef.GetComponent<Shadow>().enabled);
         }
-
-        [Fact]
-        public void Village_RefreshMyGladiatorDressesTheGear()
-        {
-            Open("GeneralStore", c => { });
-            AvatarClothesSystem clothes = new GameObject("Gladiator").AddComponent<AvatarClothesSystem>();
-            Spine.Attachment gladius = new Spine.Attachment("Weapon/Gladius");
-            clothes.Slots.Add(new AvatarClothesSystem.SlotWithAttachments { Name = "Weapon", Attachments = { new Spine.Attachment("Weapon/Spear"), gladius }, UVs = { Vector2.zero, new Vector2(0.5f, 0.25f) } });
-            clothes.CreateMaterial_FromDynamic(AvatarClothesSystem.GetPlatformFormatForDynamicTexture(), null);
-
-            VillageActionsManager.RefreshMyGladiator(clothes, 131874508197317004, 131733356995752264, 131733357027471198,
-                new System.Collections.Generic.List<GladiatorDataStruct.GroupSubskins> { new GladiatorDataStruct.GroupSubskins { GroupId = "Helmet", SkinIndex = 1 } }, GladiatorRaceId.Greek);
-
-            Assert.Same(gladius, clothes.GetSlot("Weapon").ShownAttachment);
-            Assert.Equal(new[] { "LeatherArmour", "Sandals", "LeatherCap", "Gladius" }, clothes.AtlasContent.Select(c => c.Key.name));
-            Assert.Equal(new Vector2(0.5f, 0.25f), clothes.AtlasContent.Last().Value);
-        }
     }
 }

@@ -9,7 +9,8 @@ namespace AlsaRa.Server
     [Serializable]
     public class Avatar : Creature
     {
-        [NonSerialized] public ServerPlayer PlayerRef;
+        [NonSerialized]
+        public ServerPlayer PlayerRef;
 
         public AvatarHairId HairType;
         public AvatarFaciaHairId FacialHairType;
@@ -17,7 +18,8 @@ namespace AlsaRa.Server
         /// <summary>
         /// The slot of the ultimate, outside the memorized abilities; it is cast once a match.
         /// </summary>
-        [NonSerialized] public MemorizedAbility UltimateAbility = new MemorizedAbility();
+        [NonSerialized]
+        public MemorizedAbility UltimateAbility = new MemorizedAbility();
 
         /// <summary>
         /// Walks the way of the stick, within the arena's bounds, while free to move, facing that

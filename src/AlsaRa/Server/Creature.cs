@@ -49,42 +49,58 @@ namespace AlsaRa.Server
         public CreatureAttributes Attributes = new CreatureAttributes();
         public CreatureForwardDirectionId ForwardDirection = CreatureForwardDirectionId.Right;
 
-        [NonSerialized] public CreatureData CreatureDataRef;
-        [NonSerialized] public GladiatorDataStruct MyActiveGladiatorData;
-        [NonSerialized] public List<GameObject> MyPets = new List<GameObject>();
-        [NonSerialized] public List<MemorizedAbility> MemorizedAbilities = new List<MemorizedAbility>();
+        [NonSerialized]
+        public CreatureData CreatureDataRef;
+        [NonSerialized]
+        public GladiatorDataStruct MyActiveGladiatorData;
+        [NonSerialized]
+        public List<GameObject> MyPets = new List<GameObject>();
+        [NonSerialized]
+        public List<MemorizedAbility> MemorizedAbilities = new List<MemorizedAbility>();
 
-        [NonSerialized] public List<MovementBonusModifierData> ExtraMovementBonus = new List<MovementBonusModifierData>();
+        [NonSerialized]
+        public List<MovementBonusModifierData> ExtraMovementBonus = new List<MovementBonusModifierData>();
         /// <summary>
         /// While any is listed, the speed is at least the largest of them.
         /// </summary>
-        [NonSerialized] public List<MovementBonusModifierData> MinMovementSpeedRequiredClamps = new List<MovementBonusModifierData>();
+        [NonSerialized]
+        public List<MovementBonusModifierData> MinMovementSpeedRequiredClamps = new List<MovementBonusModifierData>();
         /// <summary>
         /// While any is listed, the speed is at most the smallest of them.
         /// </summary>
-        [NonSerialized] public List<MovementBonusModifierData> MaxMovementSpeedRequiredClamps = new List<MovementBonusModifierData>();
-        [NonSerialized] public MovementController MovementController = new MovementController();
-        [NonSerialized] public DirectionMovement DirectionMovement = new DirectionMovement();
+        [NonSerialized]
+        public List<MovementBonusModifierData> MaxMovementSpeedRequiredClamps = new List<MovementBonusModifierData>();
+        [NonSerialized]
+        public MovementController MovementController = new MovementController();
+        [NonSerialized]
+        public DirectionMovement DirectionMovement = new DirectionMovement();
 
         /// <summary>
         /// Effects left in the arena by this creature's death.
         /// </summary>
-        [NonSerialized] public GameObject ShieldWeaponDropFx;
-        [NonSerialized] public GameObject BloodDropFxForever;
+        [NonSerialized]
+        public GameObject ShieldWeaponDropFx;
+        [NonSerialized]
+        public GameObject BloodDropFxForever;
 
-        [NonSerialized] public bool FlyFallHasLanded;
-        [NonSerialized] public bool UsedUltimate;
+        [NonSerialized]
+        public bool FlyFallHasLanded;
+        [NonSerialized]
+        public bool UsedUltimate;
 
         /// <summary>
         /// The hero's score for the match before stars, favour and health are counted.
         /// </summary>
-        [NonSerialized] public int ScoreBonus;
+        [NonSerialized]
+        public int ScoreBonus;
 
         /// <summary>
         /// The ability object of the last cast and the slot it was cast from.
         /// </summary>
-        [NonSerialized] public Ability LastAbilityCasted;
-        [NonSerialized] public MemorizedAbility SpellToCast_MemorySlot;
+        [NonSerialized]
+        public Ability LastAbilityCasted;
+        [NonSerialized]
+        public MemorizedAbility SpellToCast_MemorySlot;
 
         public global::StateId State { get; private set; }
         public CreatureSubStateId SubState { get; private set; }
@@ -435,7 +451,6 @@ namespace AlsaRa.Server
             AttackHitDone = false;
             ChangeState(global::StateId.Attack, AnimationLength(animationName));
             Animations.PlayAnimation(animationName);
-            ArenaAudioManager.Instance.PlaySwordSwing(CreatureDataRef.AttackAudioTypeSound);
         }
 
         /// <summary>
