@@ -117,12 +117,12 @@ public class AIBaseGladiator : MonoBehaviour
         if (block)
         {
             me.FaceDirection(FacingTo(enemy));
+            if (!me.IsInModifiedState(ModifiedStateId.Blocking))
+            {
+                me.AddModifiedState(ModifiedStateId.Blocking);
+            }
         }
-        if (block && !me.IsInModifiedState(ModifiedStateId.Blocking))
-        {
-            me.AddModifiedState(ModifiedStateId.Blocking);
-        }
-        else if (!block && me.IsInModifiedState(ModifiedStateId.Blocking))
+        else if (me.IsInModifiedState(ModifiedStateId.Blocking))
         {
             me.RemoveModifiedState(ModifiedStateId.Blocking);
         }

@@ -104,7 +104,10 @@ namespace UnityEngine
         public float length;
     }
 
-    /// <summary>Remembers what it plays, its volume and whether it loops, and the one-shots played (for the host to take).</summary>
+    /// <summary>
+    /// Remembers what it plays, its volume and whether it loops, and the one-shots played (for
+    /// the host to take).
+    /// </summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;

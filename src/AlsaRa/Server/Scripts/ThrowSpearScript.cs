@@ -17,7 +17,7 @@ namespace AlsaRa.Server.Scripts
                 Creature caster = (eventArgs as UseAbilityEventData).CasterRef;
                 ThrowSpearScriptData data = DataRef as ThrowSpearScriptData;
                 List<GameObject> targets = new List<GameObject>();
-                Creature nearest = ZoneManager.Instance.FindNearestEnemyInRangeThatCanBeAttacked(caster, data.Range);
+                Creature nearest = data.ThrowType == ProjectileType.HitTargets ? ZoneManager.Instance.FindNearestEnemyInRangeThatCanBeAttacked(caster, data.Range) : null;
                 if (nearest != null)
                 {
                     targets.Add(nearest.gameObject);
@@ -25,7 +25,7 @@ namespace AlsaRa.Server.Scripts
 
                 float damage = data.DamageFlat != 0 ? data.DamageFlat : Helper.Percent(Random.Range(caster.Attributes.MinDamage, caster.Attributes.MaxDamage), data.DamagePercent);
                 Projectile projectile = ZoneManager.Instance.CreateFromPrefab(data.ProjectilePrefab).GetComponent<Projectile>();
-                projectile.Type = data.ThrowType == ProjectileType.HitTargets && nearest != null ? ProjectileType.HitTargets : ProjectileType.StraightLine;
+                projectile.Type = nearest != null ? ProjectileType.HitTargets : ProjectileType.StraightLine;
                 projectile.Launch(caster, caster.ForwardDirection == CreatureForwardDirectionId.Right ? Vector2.right : Vector2.left, targets, damage);
                 Object.Destroy(gameObject);
             }
