@@ -104,9 +104,9 @@ namespace Host
             Ability(database, 131860358382788768, "Stun", "A blow that leaves the enemy dazed.", 3, HotkeyId.ThirdActionButton, push);
             Ability(database, 131744273026683109, "Adrenaline", "Fights harder when hurt.", 5, HotkeyId.Undefined);
 
-            StoreItem(database, 132064020524012284, "Apples", "Heals a little when eaten.", 50);
-            StoreItem(database, 132064020524052257, "Throwing Net", "Entangles an enemy.", 120);
-            StoreItem(database, 132064020523922280, "Zeus Statue", "The crowd's favour, in a bag.", 400);
+            StoreItem(database, 132064020524012284, "Apples", "", 50);
+            StoreItem(database, 132064020524052257, "Throwing Net", "", 120);
+            StoreItem(database, 132064020523922280, "Zeus Statue", "", 400);
             StoreItem(database, AbilityContent.SpearsId, "Throwing Spears", "A spear thrown at the foe in front.", 200);
 
             HeroGladiatorWeaponArmorSkin armour = AddPrefab<HeroGladiatorWeaponArmorSkin>(database, "Items/Armour/Leather", 131874508197317004, "Leather Armour");
