@@ -225,8 +225,9 @@ namespace Host
         }
 
         /// <summary>
-        /// Comma-separated names of what the hero brings to the match: a pet by its template, or
-        /// abilities, learned once more each (e.g. "Pet2,Run,Impale").
+        /// Comma-separated names of what the hero brings to the match: a god whose ultimate it
+        /// holds, a pet by its template, or abilities, learned once more each (e.g.
+        /// "Pet2,Run,Impale,Ares").
         /// </summary>
         private static void Bring(string names)
         {
@@ -234,7 +235,12 @@ namespace Host
             foreach (string name in (names ?? "").Split(','))
             {
                 PrefabDatabase.WorldPrefabData ability = VillageScene.Manager<GameDataManager>().PrefabDatabaseRef.Prefabs.Find(p => p.PrefabName == name && p.LoadComponentFromGameObject<AbilityData>() != null);
-                if (Resources.Load<GladiatorTemplateData>("Gladiators/Animals/" + name) != null)
+                if (CrowdContent.Ultimate(name) != 0)
+                {
+                    // The temple, where the god is chosen, is not part of the scripts.
+                    campaign.MyGladiator.UltimateAbility = new AssetId(CrowdContent.Ultimate(name));
+                }
+                else if (Resources.Load<GladiatorTemplateData>("Gladiators/Animals/" + name) != null)
                 {
                     campaign.Pet = name;
                 }

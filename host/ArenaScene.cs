@@ -67,7 +67,6 @@ namespace Host
         {
             Managers.Ensure();
             VillageScene.UseCampaign();
-            CrowdContent.UseArgument(VillageScene.Manager<PlayerProfile>().ActiveCampaign);
             ArenaBattleGenerator battles = VillageScene.Manager<ArenaBattleGenerator>();
             if (battles.ActiveMatch == null)
             {

@@ -28,20 +28,12 @@ namespace Host
         }
 
         /// <summary>
-        /// A god named among the Arena scene's comma-separated argument gives the campaign's
-        /// gladiator that god's ultimate (the temple, where it is chosen, is not part of the
-        /// scripts).
+        /// The asset id of the named god's ultimate, or 0 when the name is no god's.
         /// </summary>
-        public static void UseArgument(PlayerProfile.CampaignData campaign)
+        public static long Ultimate(string name)
         {
-            foreach (string name in (Runner.SceneArgument ?? "").Split(','))
-            {
-                int god = System.Array.IndexOf(Gods, name);
-                if (god >= 0)
-                {
-                    campaign.MyGladiator.UltimateAbility = new AssetId(Ultimates[god]);
-                }
-            }
+            int god = System.Array.IndexOf(Gods, name);
+            return god >= 0 ? Ultimates[god] : 0;
         }
     }
 }
