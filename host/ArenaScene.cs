@@ -1,8 +1,8 @@
 // The arena as a campaign match: the kept managers, the profile's active campaign (a new one when
 // there is none) and its match (the first not yet won, else the last), the zone with the
 // triggers, entrances and waypoints, the cameras and parallax layers, the crowd, and the game's
-// screens (game panel, portrait, crowd bar, results). The gladiator templates of the waves and the hero's faction are content of the kept
-// prefab database.
+// screens (game panel, portrait, crowd bar, results). The gladiator templates of the waves and
+// the hero's faction are content of the kept prefab database.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -314,10 +314,7 @@ namespace Host
         }
 
         /// <summary>
-        /// The zone: its roots, bounds, waypoints and the crowd's throwing spots (Ground); the triggers: the
-        /// hero's start and the point it walks to, the wave manager with its two entrances (right
-        /// first, then left, as the manager reads them), the victory and defeat triggers and the
-        /// hero's gate.
+        /// The zone: its roots, bounds, waypoints and the crowd's throwing spots.
         /// </summary>
         public static ZoneManager Ground()
         {
@@ -353,6 +350,11 @@ namespace Host
             return zone;
         }
 
+        /// <summary>
+        /// The zone with the triggers: the hero's start and the point it walks to, the wave manager
+        /// with its two entrances (right first, then left, as the manager reads them), the victory
+        /// and defeat triggers and the hero's gate.
+        /// </summary>
         public static ZoneManager Zone()
         {
             ZoneManager zone = Ground();
