@@ -144,8 +144,10 @@ namespace Game.Tests
             Assert.False(foe.GetComponent<CreatureClientObject>().VisualsRoot.activeSelf);
         }
 
-        [Fact]
-        public void R10_ThrowingSpearsFlyOnTheStoreItemsKeysHurtTheFirstFoeAndAreStoppedByAShield()
+        /// <summary>
+        /// The hero brings two throwing spears, and no wave comes.
+        /// </summary>
+        private Avatar PlayWithSpears()
         {
             Avatar hero = Play(null, () =>
             {
@@ -153,6 +155,13 @@ namespace Game.Tests
                 PlayerProfile.Instance.ActiveCampaign.MyGladiator.GeneralStoreItemCharges = 2;
             });
             NoMoreWaves();
+            return hero;
+        }
+
+        [Fact]
+        public void R10_ThrowingSpearsFlyOnTheStoreItemsKeysHurtTheFirstFoeAndAreStoppedByAShield()
+        {
+            Avatar hero = PlayWithSpears();
             Assert.Equal(2, hero.MemorizedAbilities[0].Charges);
             Creature first = Foe(2f);
             Creature behind = Foe(4f);
@@ -223,15 +232,49 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void R10_AnAimedSpearHitsAFoeOffTheThrowersRowAndOneWithNoThrowerKnocksItDown()
+        {
+            Avatar hero = PlayWithSpears();
+            ThrowSpearScriptData data = GameDataManager.Instance.PrefabDatabaseRef.GetPrefab(AbilityContent.SpearsId).LoadComponentFromGameObject<ThrowSpearScriptData>();
+            data.ThrowType = ProjectileType.HitTargets;
+            data.Range = 5f;
+            Creature foe = Foe(hero.Position.x + 2f, hero.Position.y + 1f);
+            runner.Do("hold S Q release S wait 0.6");
+            Assert.True(foe.Attributes.Health < 30f);
+
+            Creature fallen = Foe(2f);
+            Projectile spear = ZoneManager.Instance.CreateFromPrefab(data.ProjectilePrefab).GetComponent<Projectile>();
+            spear.EnemiesFallOnGroundOnImpact = true;
+            spear.Position = new Vector2(0f, fallen.Position.y);
+            Engine.TakeLog();
+            spear.Launch(null, Vector2.right, new List<GameObject>(), 5f);
+            runner.Wait(0.3f);
+            Assert.Equal(StateId.FlyFall, fallen.State);
+            Assert.DoesNotContain(Engine.TakeLog(), line => line.StartsWith("Exception"));
+        }
+
+        /// <summary>
+        /// The percent the hero's blows are raised by just before they land.
+        /// </summary>
+        private static float Amplified(Creature creature)
+        {
+            DamageSourceEventArgs args = new DamageSourceEventArgs(10f);
+            creature.RaiseEvent(GameServerObjectEventId.OnBeforeIApplyDamageSourceToEnemy, args);
+            return args.PercentDamageModifier;
+        }
+
+        [Fact]
         public void R12_Morale_KillsInARowRaiseItUntilItsTimeRunsOut()
         {
             Avatar hero = Play();
             Learn(hero, 131744272998138553);
+            Assert.Equal(0f, Amplified(hero));
             Foe(-2f).Attributes.Health = 1;
             Foe(-2.2f).Attributes.Health = 1;
             Strike(hero);
             Assert.True(hero.IsInModifiedState(ModifiedStateId.HighMorale));
             Assert.True(Shown("High Morale"));
+            Assert.Equal(20f, Amplified(hero));
             runner.Wait(5f);
             Assert.False(hero.IsInModifiedState(ModifiedStateId.HighMorale));
         }

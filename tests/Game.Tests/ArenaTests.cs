@@ -184,6 +184,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void R4_AlliedFightersOfAWaveNeitherCountTowardItNorHoldItBack()
+        {
+            ArenaScene.Template("Greek/NeutralGladiator", "Neutral", CreatureType.Normal, 30, 2, 4);
+            Scenes.Register();
+            Engine.Reset();
+            Engine.LoadScene("Arena");
+            ArenaBattleGenerator.MatchGenerationData.WaveData wave = ArenaBattleGenerator.Instance.ActiveMatch.Waves[0];
+            wave.GladiatorsToAppearThisWave.Add(new ArenaBattleGenerator.MatchGenerationData.GladiatorDataPerWave { GladiatorTemplateId = "Greek/NeutralGladiator", MaxGladiatorsToSpawnThisWave = 1 });
+            wave.Formation.Add(new ArenaBattleGenerator.MatchGenerationData.GladiatorDataPerWave { GladiatorTemplateId = "Greek/Recruit", MaxGladiatorsToSpawnThisWave = 1, OvverideFaction = Arena.Heroes });
+            runner.Wait(3.5f);
+            Avatar hero = InputManager.Instance.PlayerRef.MyAvatar;
+            GladiatorWaveManagerTrigger waves = ZoneManager.Instance.GetTrigger<GladiatorWaveManagerTrigger>();
+            // Each foe is killed as it comes in; the ally is left alone.
+            WaitFor(() =>
+            {
+                foreach (Creature foe in ZoneManager.Instance.CreaturesRoot.GetComponentsInChildren<Creature>().Where(c => c.CreatureDataRef.FactionReference == Arena.Enemies))
+                {
+                    foe.Die(hero, DeathType.Killed);
+                }
+                return waves.Wave == 1;
+            });
+            Assert.Equal(1, waves.Wave);
+        }
+
+        [Fact]
         public void R4_TheHopliteBashesBeforeItsAttackAndBlocksBlowsFromTheFrontWhileResting()
         {
             Avatar hero = PlayMatch(PlayerProfile.MatchId.GreekMatch3);

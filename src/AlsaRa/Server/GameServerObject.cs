@@ -85,18 +85,19 @@ namespace AlsaRa.Server
         #endregion
 
         /// <summary>
-        /// The object's own handler runs before external listeners. A listener that unsubscribes
-        /// during the loop shifts indices and can cause the next listener to be skipped.
+        /// The object's own handler runs before external listeners. The listeners are those
+        /// subscribed when the event is raised; one unsubscribed during the loop is not called.
         /// </summary>
         public void RaiseEvent(GameServerObjectEventId eventId, GameObjectEventArgs eventArgs = null)
         {
             OnEventTriggered(eventId, eventArgs);
 
-            for (int i = 0; i < EventListeners.Count; i++)
+            EventListenerData[] listeners = EventListeners.ToArray();
+            for (int i = 0; i < listeners.Length; i++)
             {
-                if (EventListeners[i].EventId == eventId)
+                if (listeners[i].EventId == eventId && listeners[i].Callback != null)
                 {
-                    EventListeners[i].Callback(this, eventArgs);
+                    listeners[i].Callback(this, eventArgs);
                 }
             } 
         }

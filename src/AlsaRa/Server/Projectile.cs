@@ -7,14 +7,13 @@ namespace AlsaRa.Server
 {
     /// <summary>
     /// Thrown weapon that travels in a line, spins, loses height over time and damages or is
-    /// blocked by hostile creatures whose vertical band contains its launch point.
+    /// blocked by hostile creatures whose vertical band contains its ground point.
     /// </summary>
     [Serializable]
 	public class Projectile : WorldServerObject
     {
         /// <summary>
-        /// Ground-plane origin of the throw; collision uses its y, so the hit band is fixed at
-        /// launch even though Position moves.
+        /// Ground-plane origin of the throw; a HitTargets throw aims from it every frame.
         /// </summary>
         protected Vector2 StartingPositionWithoutHeightAdjustment;
         [NonSerialized]
@@ -103,11 +102,15 @@ namespace AlsaRa.Server
 
 
 
-            // Flips the sprite only for rightward throws; repeated rightward throws flip it back
-            // each time since the scale is negated, not set.
+            // The sprite is mirrored for rightward throws and unmirrored for any other, whatever
+            // an earlier throw left.
             if (this.Direction.x > 0)
             {
-                Renderer.transform.localScale = new Vector3(Renderer.transform.localScale.x * -1, Renderer.transform.localScale.y, Renderer.transform.localScale.z);
+                Renderer.transform.localScale = new Vector3(-Mathf.Abs(Renderer.transform.localScale.x), Renderer.transform.localScale.y, Renderer.transform.localScale.z);
+            }
+            else
+            {
+                Renderer.transform.localScale = new Vector3(Mathf.Abs(Renderer.transform.localScale.x), Renderer.transform.localScale.y, Renderer.transform.localScale.z);
             }
         }
 
@@ -160,7 +163,9 @@ namespace AlsaRa.Server
 
                 if (damagedCreatures != null)
                 {
-                    for (int i = 0; i < damagedCreatures.Count; i++)
+                    // A block, or a first hit when only the first enemy is hit, ends the flight and
+                    // the creatures after it in this frame's list.
+                    for (int i = 0; i < damagedCreatures.Count && this.IsLaunched; i++)
                     {
                         // Each creature is damaged at most once per throw, though several can be
                         // hit in one frame.
@@ -178,7 +183,7 @@ namespace AlsaRa.Server
                                 GameObject shieldImpact = BaseScript.PlayVisualEffect("ShieldBlockImpactFx", damagedCreatures[i]);
 
                                 // Mirrors the effect so it faces the blocker's side.
-                                if(damagedCreatures[i].ForwardDirection == CreatureForwardDirectionId.Right)
+                                if(shieldImpact != null && damagedCreatures[i].ForwardDirection == CreatureForwardDirectionId.Right)
                                 {
                                     shieldImpact.transform.localScale = new Vector3(-shieldImpact.transform.localScale.x, shieldImpact.transform.localScale.y, shieldImpact.transform.localScale.z);
                                 }
@@ -193,8 +198,10 @@ namespace AlsaRa.Server
                                     if(damagedCreatures[i].State != StateId.Dead)
                                     {
                                         // Knockback is purely horizontal, reduced to -1 or 1 along
-                                        // x by which side of the launcher the creature is on.
-                                        Vector2 directionToFalloff = (damagedCreatures[i].Position - this.ProjectileLauncher.Position).normalized;
+                                        // x by which side of the launcher (or, with none, of the
+                                        // launch point) the creature is on.
+                                        Vector2 launchPoint = this.ProjectileLauncher != null ? this.ProjectileLauncher.Position : this.StartingPositionWithoutHeightAdjustment;
+                                        Vector2 directionToFalloff = (damagedCreatures[i].Position - launchPoint).normalized;
 
                                         directionToFalloff.y = 0;
                                         if (directionToFalloff.x < 0)
@@ -206,7 +213,7 @@ namespace AlsaRa.Server
                                             directionToFalloff.x = 1;
                                         }
 
-                                        damagedCreatures[i].FaceDirectionBasedOnPoint(this.ProjectileLauncher.Position);
+                                        damagedCreatures[i].FaceDirectionBasedOnPoint(launchPoint);
                                         damagedCreatures[i].FlyFall(this.ProjectileLauncher, 1f, directionToFalloff, 5, 2, 0);
                                     }
                                 }
@@ -217,8 +224,7 @@ namespace AlsaRa.Server
 
                                 ArenaAudioManager.Instance.PlaySwordHitFlesh();
 
-                                // Stops after the first damaging hit; other creatures in the same
-                                // frame's list are still processed.
+                                // Stops after the first damaging hit.
                                 if(this.HitFirstEnemyOnly)
                                 {
                                     IsFallingDownVertical = true;
@@ -274,8 +280,8 @@ namespace AlsaRa.Server
             {
                 Creature creature = container.transform.GetChild(i).GetComponent<Creature>();
 
-                // Dead, inactive or roll-dodging creatures cannot be hit.
-                if (creature == null || 
+                // Dead, inactive or roll-dodging creatures cannot be hit, nor the launcher itself.
+                if (creature == null || creature == this.ProjectileLauncher ||
                     creature.gameObject.activeInHierarchy == false ||
                     creature.State == StateId.Dead || 
                     creature.IsInModifiedState(ModifiedStateId.RollDodge))
@@ -294,7 +300,7 @@ namespace AlsaRa.Server
                     float creatureYBounds1 = creature.Position.y - (creature.CreatureDataRef.HitboxForVertical.size.y / 2);
                     float creatureYBounds2 = creature.Position.y + (creature.CreatureDataRef.HitboxForVertical.size.y / 2);
 
-                    if (this.StartingPositionWithoutHeightAdjustment.y < creatureYBounds2 && this.StartingPositionWithoutHeightAdjustment.y > creatureYBounds1)
+                    if (this.Position.y < creatureYBounds2 && this.Position.y > creatureYBounds1)
                     {
                         // Horizontal overlap uses the spear's length centred on the current
                         // position; touching edges count as a hit.

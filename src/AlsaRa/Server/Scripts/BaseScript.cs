@@ -136,6 +136,8 @@ namespace AlsaRa.Server.Scripts
         protected virtual void BreakInvisibility(GameServerObject whoRaisedTheEvent, GameObjectEventArgs eventArgs)
         {
             (whoRaisedTheEvent as Creature).RemoveModifiedState(ModifiedStateId.Invisible);
+            whoRaisedTheEvent.UnsubscribeEvent(GameServerObjectEventId.OnBeforePerformBasicAttack, BreakInvisibility);
+            whoRaisedTheEvent.UnsubscribeEvent(GameServerObjectEventId.OnUseAbility, BreakInvisibility);
         }
 
         /// <summary>
@@ -190,7 +192,7 @@ namespace AlsaRa.Server.Scripts
 
         /// <summary>
         /// Same filters as above, plus distance to centerPosition at most maxRange (inclusive), and
-        /// hostile to the caster's faction or marked enemy to all.
+        /// hostile to the caster's faction or marked enemy to all; never the caster itself.
         /// </summary>
         protected List<Creature> GetAllEnemiesThatCanBeHarmedByMagic(Creature caster, Vector2 centerPosition, float maxRange)
         {
@@ -199,7 +201,7 @@ namespace AlsaRa.Server.Scripts
             for (int i = 0; i < allCreatures.Count; i++)
             {
                 Creature creature = allCreatures[i];
-                if (creature != null)
+                if (creature != null && creature != caster)
                 {
                     if (creature.gameObject.activeSelf)
                     {
@@ -259,6 +261,10 @@ namespace AlsaRa.Server.Scripts
         public static GameObject PlayVisualEffectBindAndFace(string effectName, Creature creature)
         {
             GameObject clientObject = PlayVisualEffect(effectName, creature);
+            if (clientObject == null)
+            {
+                return null;
+            }
             clientObject.GetComponent<VisualEffectClientObject>().BindTo = creature.gameObject;
             // Facing left mirrors the effect with a negative x scale; facing right keeps the
             // normal scale.
@@ -276,6 +282,10 @@ namespace AlsaRa.Server.Scripts
         public static void PlayHeadRoll(Creature creature, CreatureForwardDirectionId direction)
         {
             GameObject clientObject = PlayVisualEffect("DecapitateHeadRoll", creature);
+            if (clientObject == null)
+            {
+                return;
+            }
             clientObject.GetComponent<HeadRollEffect>().ForwardDirection = direction;
             clientObject.GetComponent<HeadRollEffect>().HandleSpineMesh(creature.gameObject);
             clientObject.GetComponent<HeadRollEffect>().ManualAfterPlay();
@@ -284,6 +294,10 @@ namespace AlsaRa.Server.Scripts
         public static void PlayDropShieldAndWeapon(Creature creature, CreatureForwardDirectionId direction)
         {
             GameObject clientObject = PlayVisualEffect("BodyDismemberEffect", creature);
+            if (clientObject == null)
+            {
+                return;
+            }
             clientObject.GetComponent<BodyPartDismemberEffect>().ActivateShieldAndWeapon();
             clientObject.GetComponent<BodyPartDismemberEffect>().ForwardDirection = direction;
             clientObject.GetComponent<BodyPartDismemberEffect>().HandleSpineMesh(creature.gameObject);
@@ -295,6 +309,10 @@ namespace AlsaRa.Server.Scripts
         public static void PlayDropHelmet(Creature creature, CreatureForwardDirectionId direction)
         {
             GameObject clientObject = PlayVisualEffect("BodyDismemberEffect", creature);
+            if (clientObject == null)
+            {
+                return;
+            }
             clientObject.GetComponent<BodyPartDismemberEffect>().ForwardDirection = direction;
             clientObject.GetComponent<BodyPartDismemberEffect>().ActivateHelmetOnly();
             clientObject.GetComponent<BodyPartDismemberEffect>().HandleSpineMesh(creature.gameObject);
@@ -447,8 +465,9 @@ namespace AlsaRa.Server.Scripts
         }
 
     /// <summary>
-    /// Nearest hostile creature by straight-line distance; on a tie the first one found is kept,
-    /// and null is returned when none qualifies. CanAttack is not checked here.
+    /// Nearest hostile creature by straight-line distance, never the attacker itself; on a tie
+    /// the first one found is kept, and null is returned when none qualifies. CanAttack is not
+    /// checked here.
     /// </summary>
     public static Creature FindClosestEnemyToAttack(Creature attacker)
     {
@@ -458,7 +477,7 @@ namespace AlsaRa.Server.Scripts
         for (int i = 0; i < creaturesRoot.childCount; i++)
         {
             Creature creature = ((Transform)creaturesRoot.transform.GetChild(i)).GetComponent<Creature>();
-            if (creature != null)
+            if (creature != null && creature != attacker)
             {
                 if (creature.gameObject.activeInHierarchy && creature.State != StateId.Dead)
                 {

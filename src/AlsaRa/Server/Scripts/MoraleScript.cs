@@ -60,7 +60,7 @@ namespace AlsaRa.Server.Scripts
             var data = DataRef as MoraleScriptData;
             var args = eventArgs as DamageSourceEventArgs;
 
-            if (CreatureRef.IsInModifiedState(ModifiedStateId.HighMorale))
+            if (!CreatureRef.IsInModifiedState(ModifiedStateId.HighMorale))
                 return;
 
             args.PercentDamageModifier += data.DamagePercentAmplify;

@@ -135,6 +135,8 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
         // The death counter is set to the whole-match total, which is at least any single wave's
         // total. This makes AreAllGladiatorsDead hold as well.
         this.GladiatorsDied = this.TotalGladiatorsToFight;
+        // No fighter of the ended wave is sent in any more.
+        this.MaxGladiatorsToBeSpawnedThisWave = this.GladiatorsSpawnedThisWave;
     }
     protected override void OnEventTriggered(GameServerObjectEventId eventId, GameObjectEventArgs eventArgs)
     {
@@ -306,9 +308,7 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
         {
             var gladiatorData = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].GladiatorsToAppearThisWave[i];
             this.MaxGladiatorsToBeSpawnedThisWave += gladiatorData.MaxGladiatorsToSpawnThisWave;
-            // This compares the override faction, not the resolved one. Entries whose only allied
-            // marking is a "NeutralGladiator" template id are counted here.
-            if (gladiatorData.OvverideFaction != this.AlliesFaction) //This should be an "ALLIES" faction and should not count towards the wave size
+            if (!this.IsAllied(gladiatorData)) //This should be an "ALLIES" faction and should not count towards the wave size
             {
                 this.TotalGladiatorsToFightForThisWave += gladiatorData.MaxGladiatorsToSpawnThisWave;
             }
@@ -320,7 +320,7 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
         {
             foreach (var gladiatorData in SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].ManualWaves[i].GladiatorsToAppearThisWave)
             {
-                if (gladiatorData.OvverideFaction != this.AlliesFaction) //This should be an "ALLIES" faction and should not count towards the wave size
+                if (!this.IsAllied(gladiatorData)) //This should be an "ALLIES" faction and should not count towards the wave size
                 {
                     this.TotalGladiatorsToFightForThisWave += gladiatorData.MaxGladiatorsToSpawnThisWave;
                 }
@@ -330,22 +330,38 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
         for (int k = 0; k < SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].GroupTeams.Count; k++)
         {
             this.MaxGladiatorsToBeSpawnedThisWave += SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].GroupTeams[k].MaxGladiatorsToSpawnThisWave;
-            if (SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].GroupTeams[k].OvverideFaction != this.AlliesFaction) //This should be an "ALLIES" faction and should not count towards the wave size
+            if (!this.IsAllied(SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].GroupTeams[k])) //This should be an "ALLIES" faction and should not count towards the wave size
             {
                 this.TotalGladiatorsToFightForThisWave += SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].GroupTeams[k].MaxGladiatorsToSpawnThisWave;
             }
         }
-        // Formation fighters count toward the kill target whatever their faction. They are not
-        // added to the spawn cap, because DelayShowWave releases them all at once.
+        // Formation fighters count toward the kill target unless allied. They are not added to
+        // the spawn cap, because DelayShowWave releases them all at once.
         for (int l = 0; l < SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].Formation.Count; l++)
         {
             var gladiatorData = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].Formation[l];
-            TotalGladiatorsToFightForThisWave += gladiatorData.MaxGladiatorsToSpawnThisWave;
+            if (!this.IsAllied(gladiatorData))
+            {
+                TotalGladiatorsToFightForThisWave += gladiatorData.MaxGladiatorsToSpawnThisWave;
+            }
         }
 
         // Update waits out this pause before any regular spawning of the new wave starts.
         this.WavePauseTimer = new float?(this.MaxWavePauseTime);
         base.StartCoroutine(this.DelayShowWave());
+    }
+
+    /// <summary>
+    /// True when the entry's fighters join the allies, by the faction OnActorForSceneInitialized
+    /// gives them: the override first, then allies for neutral templates, then the enemy faction.
+    /// </summary>
+    private bool IsAllied(ArenaBattleGenerator.MatchGenerationData.GladiatorDataPerWave gladiatorData)
+    {
+        if (gladiatorData.OvverideFaction != null)
+        {
+            return gladiatorData.OvverideFaction == this.AlliesFaction;
+        }
+        return gladiatorData.GladiatorTemplateId.Contains("NeutralGladiator") || this.FactionRef == this.AlliesFaction;
     }
 
     public void ReleaseManualWave(int waveIndex)
@@ -364,7 +380,8 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
             ArenaBattleGenerator.MatchGenerationData.GladiatorDataPerWave gladiatorDataPerWave = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].ManualWaves[waveIndex].GladiatorsToAppearThisWave[k];
             count += gladiatorDataPerWave.MaxGladiatorsToSpawnThisWave;
         }
-        while (count > 0)
+        // A battle ended meanwhile (ManuallyEndBattle) sends no one more.
+        while (count > 0 && !this.IsGameFinished())
         {
             this.SpawnGladiatorFromPool(this.GladiatorPool[Wave].ManualWaves[waveIndex], this.GladiatorPool[Wave].ExitPerGladiatorManualWave[waveIndex]);
             count--;
