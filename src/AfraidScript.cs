@@ -90,6 +90,7 @@ public class AfraidScript : MonoBehaviour
             FearEffectRef = null;
         }
         CreatureRef.RemoveModifiedState(ModifiedStateId.CannotBeIssuedCommandsFromPlayerOrAI);
+        CreatureRef.RemoveModifiedState(ModifiedStateId.IsRunning);
         Destroy(this);
     }
 }

@@ -34,24 +34,22 @@ public class AmplifyDamageScriptData : BaseScriptData
     public override string GetTooltipDescription()
     {
         string text = string.Empty;
-        // When both amounts are set, the raw amount replaces the percent text, e.g. 10 and 5 give
-        // "+5".
+        // When both amounts are set, both are shown, e.g. 10 and 5 give "+10% +5".
         if (AmountInPercent != 0)
         {
-            text = "+" + AmountInPercent + "%";
+            text = "+" + AmountInPercent + "% ";
         }
         if (AmountInRawDamage != 0)
         {
-            text = "+" + AmountInRawDamage;
+            text += "+" + AmountInRawDamage + " ";
         }
         if (DamageType == null || DamageType.Length == 0)
         {
-            text += " damage amplification";
+            text += "damage amplification";
         }
         else
         {
-            // Types are appended right after the amount without a space, e.g. "+5Fire, Ice
-            // amplification".
+            // Types follow the amounts, e.g. "+5 Fire, Ice amplification".
             for (int i = 0; i < DamageType.Length; i++)
             {
                 text += DamageType[i];

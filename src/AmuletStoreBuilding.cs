@@ -56,9 +56,8 @@ public class AmuletStoreBuilding : VillageBuilding
     }
 
 	/// <summary>
-	/// Returns true as soon as any one active slot's level reaches its MaxLevels; it does not need
-	/// every slot at max. Inactive slots are skipped. The level here is not clamped, so the check
-	/// uses &gt;=.
+	/// Returns true only when every active slot's level reaches its MaxLevels; inactive slots are
+	/// skipped. The level here is not clamped, so the check uses &lt;.
 	/// </summary>
 	public bool DoesOwnAllAmulets()
 	{
@@ -85,10 +84,10 @@ public class AmuletStoreBuilding : VillageBuilding
 			if ((actualStars - minimumStars) > 0)
 				actualLevel += (actualStars - minimumStars) / GetStarsPerLevelForAmulet(slots[i].Id);
 			
-			if (actualLevel >= slots[i].MaxLevels)
-				return true;
+			if (actualLevel < slots[i].MaxLevels)
+				return false;
 		}
-		return false;
+		return true;
 	}
 
 	void SetActiveItem()

@@ -87,7 +87,7 @@ public class GamepadInput : MonoBehaviour
         string[] allAxis = GetAllAxisForPlayer(GamepadPlayerIndex);
         for (int i=0;i<allAxis.Length;++i)
         {
-            float value = GetAxisValue(i);
+            float value = GetAxisValue(i + 1);
 
             if (value != 0.0f)
             {
@@ -97,11 +97,16 @@ public class GamepadInput : MonoBehaviour
 
     }
 
+    /// <summary>
+    /// Calls the handlers listening when the press comes; one added or removed meanwhile (as the
+    /// pad's activation does) neither is called twice nor makes the next one be skipped.
+    /// </summary>
     protected virtual void OnButtonDown(GamepadButtonId id, KeyCode hardwareKey, GamepadButtonSpecialId specialId = GamepadButtonSpecialId.None)
     {
-        for (int i = 0; i < OnButtonDownEvent.Count; ++i)
+        OnGamepadButtonEvent[] handlers = OnButtonDownEvent.ToArray();
+        for (int i = 0; i < handlers.Length; ++i)
         {
-            OnButtonDownEvent[i].Invoke(id, this, specialId);
+            handlers[i].Invoke(id, this, specialId);
         }
     }
 

@@ -23,14 +23,14 @@ public class ParallaxEffect : MonoBehaviour {
         
         if(AlternativeCamera != null)
         {
-            cameraDelta = AlternativeCamera.position.x - thisPosition.x;
+            cameraDelta = AlternativeCamera.position.x - SavedPosition.x;
         }
         else
         {
-            cameraDelta = SingletonMonoBehaviour<WorldCameraManager>.Instance.CameraRef.transform.position.x - thisPosition.x;
+            cameraDelta = SingletonMonoBehaviour<WorldCameraManager>.Instance.CameraRef.transform.position.x - SavedPosition.x;
         }
-        // The gap is measured from the layer's current x, which it set itself last frame, so the
-        // result also depends on the previous frame.
+        // The gap is measured from the layer's starting x, so it does not feed on where the layer
+        // was moved last frame.
         thisPosition.x = SavedPosition.x + (cameraDelta * Strength);
         this.transform.position = thisPosition;
     }

@@ -273,6 +273,9 @@ public class PetAI : MonoBehaviour
                         {
                             MyState = PetStateId.Attack;
                             StartCoroutine(FindSomeoneToAttack(GetComponent<Creature>(), QueTargetToAttack));
+                            QueTargetToAttack = null;
+                            // The attack owns the pet now: no following or taunt this frame.
+                            break;
                         }
                         QueTargetToAttack = null;
                     }
@@ -318,13 +321,14 @@ public class PetAI : MonoBehaviour
                     break;
                 }
         }
-        // Random attacks only fire from Idle or following; the timer is not reset here but by the
-        // pet's next basic attack.
+        // Random attacks only fire from Idle or following; the timer starts again when one fires
+        // (finding no enemy or not) and at the pet's next basic attack.
         if (MyStrategy == PetStrategyId.AttackRandomlyAround && (MyState == PetStateId.Idle || MyState == PetStateId.MovingAroundMyMasterPosition))
         {
             TimerToNextRandomAttack -= Time.deltaTime;
             if (TimerToNextRandomAttack <= 0f)
             {
+                TimerToNextRandomAttack = Random.Range(MinTimeToRandomlyAttackAround, MaxTimeToRandomAttackAround);
                 MyState = PetStateId.Attack;
                 StartCoroutine(FindSomeoneToAttack(GetComponent<Creature>(), null));
             }

@@ -68,7 +68,7 @@ public class RenderClothesToTexture : MonoBehaviour {
                 MeshQuadToRender.material.mainTexture = clothingTexture;
                 MeshQuadToRender.transform.localScale = new Vector3(clothingTexture.width / 1000.0f, clothingTexture.height / 1000.0f, 1.0f);
                 MeshQuadToRender.transform.position = new Vector3(0, 0, 0);
-                
+                RTCamera.Render();
             }
         }
     }

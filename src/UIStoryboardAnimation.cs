@@ -14,8 +14,7 @@ public class UIStoryboardAnimation : MonoBehaviour
         public GameObject[] ThingsToShow;
 
         /// <summary>
-        /// Deactivates both the hide and show lists. Apply only sets the text and never activates
-        /// ThingsToShow.
+        /// Deactivates both the hide and show lists; Apply then shows this sub-event's things.
         /// </summary>
         public void HideAll()
         {
@@ -31,11 +30,21 @@ public class UIStoryboardAnimation : MonoBehaviour
         }
 
         /// <summary>
-        /// Only TextToShow is written to the shared text object.
+        /// Writes TextToShow to the shared text object, hides ThingsToHide and shows ThingsToShow.
         /// </summary>
         public void Apply(UIStoryboardAnimation storyBoard)
         {
             storyBoard.SharedIntroTextUI.GetComponent<TextMeshProUGUI>().text = TextToShow;
+
+            for (int x = 0; x < ThingsToHide.Length; x++)
+            {
+                ThingsToHide[x].SetActive(false);
+            }
+
+            for (int x = 0; x < ThingsToShow.Length; x++)
+            {
+                ThingsToShow[x].SetActive(true);
+            }
         }
     }
 

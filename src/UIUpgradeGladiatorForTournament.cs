@@ -210,7 +210,7 @@ public class UIUpgradeGladiatorForTournament : SingletonMonoBehaviour<UIUpgradeG
 
 
             // The menu order is weapon, armour, shield, throwable, then pets, then skills. Other
-            // methods find pets at fixed indices 4 and 5 in this array.
+            // methods find the first pet at index 4 and the second after it.
             GetMenuObjects = MenuOptions.ToArray();
 
             var sizeDelta = ScrollContent[0].GetComponent<RectTransform>().sizeDelta;
@@ -225,9 +225,11 @@ public class UIUpgradeGladiatorForTournament : SingletonMonoBehaviour<UIUpgradeG
             PointsRemaining[i].GetComponent<Text>().text = "技 能 点 ： " + PointsToSpend[i].ToString();
         }
 
-        // This line runs after the null check above has closed, so it reads from the tournament
-        // trigger even when that trigger was not found.
-        ClassText[0].GetComponent<Text>().text = tournament.GladiatorClasses[(int)TournamentManagerTrigger.PrimaryHeroClassId].DisplayName;
+        // With no tournament trigger the class name is left as it was.
+        if (tournament != null)
+        {
+            ClassText[0].GetComponent<Text>().text = tournament.GladiatorClasses[(int)TournamentManagerTrigger.PrimaryHeroClassId].DisplayName;
+        }
     }
 
     public void Show()
@@ -461,7 +463,7 @@ public class UIUpgradeGladiatorForTournament : SingletonMonoBehaviour<UIUpgradeG
                 }
                 else if (
                 !string.IsNullOrEmpty(gladiatorClass.Pet2) && 
-                           SingletonMonoBehaviour<SelectorManager>.Instance.SelectedButtonForSelector == GetMenuObjects[5])
+                           SingletonMonoBehaviour<SelectorManager>.Instance.SelectedButtonForSelector == GetMenuObjects[string.IsNullOrEmpty(gladiatorClass.Pet1) ? 4 : 5])
                 {
                     if (gladiatorClass.Pet2Level < 4) {
                         PointsToSpend[0]--;
@@ -562,7 +564,7 @@ public class UIUpgradeGladiatorForTournament : SingletonMonoBehaviour<UIUpgradeG
                 return;
             }
             else if (!string.IsNullOrEmpty(gladiatorClass.Pet2) && 
-                SingletonMonoBehaviour<SelectorManager>.Instance.SelectedButtonForSelector == GetMenuObjects[5]) {
+                SingletonMonoBehaviour<SelectorManager>.Instance.SelectedButtonForSelector == GetMenuObjects[string.IsNullOrEmpty(gladiatorClass.Pet1) ? 4 : 5]) {
                 GladiatorTemplateData data = Resources.Load<GladiatorTemplateData>("Gladiators/Animals/" + gladiatorClass.Pet2);
                 ShowTooltipForPet(data);
                 return;

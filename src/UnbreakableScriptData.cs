@@ -8,10 +8,13 @@ public class UnbreakableScriptData : BaseScriptData
     /// </summary>
     [AbstractStorageField]
     public float[] TimeLength;
+    [AbstractStorageField]
     public int TimesToHurt;
 
+    [AbstractStorageField]
     public float TimeBetweenHurtsBeforeToReset;
 
+    [AbstractStorageField]
     public float[] DamageReductionPercentPerLevel;
 
 

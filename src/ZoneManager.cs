@@ -153,14 +153,12 @@ public class ZoneManager : SingletonMonoBehaviour<ZoneManager>
                     is_occupied = true;
                     break;
                 }
+            }
 
-                // The blocked check runs inside the creature loop, so it only applies when at
-                // least one other living creature is present.
-                if (SingletonMonoBehaviour<PathfindingEngine>.Instance != null && SingletonMonoBehaviour<PathfindingEngine>.Instance.IsPositionBlocked(wayPoint))
-                {
-                    is_occupied = true;
-                    break;
-                }
+            // A waypoint the pathfinder marks as blocked is never free, whoever else is about.
+            if (SingletonMonoBehaviour<PathfindingEngine>.Instance != null && SingletonMonoBehaviour<PathfindingEngine>.Instance.IsPositionBlocked(wayPoint))
+            {
+                is_occupied = true;
             }
 
             if (is_occupied == false)

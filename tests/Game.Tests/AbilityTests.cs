@@ -232,6 +232,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void R11_APetAttackingAtRandomWithNoFoeAboutStillFollowsItsMaster()
+        {
+            Avatar hero = Play("Pet3");
+            NoMoreWaves();
+            Creature pet = hero.MyPets[0].GetComponent<Creature>();
+            runner.Wait(5f);
+            runner.Do("hold D wait 1.5 release D wait 2");
+            Assert.InRange(Vector2.Distance(pet.Position, hero.Position), 0f, 3f);
+        }
+
+        [Fact]
         public void R10_AnAimedSpearHitsAFoeOffTheThrowersRowAndOneWithNoThrowerKnocksItDown()
         {
             Avatar hero = PlayWithSpears();

@@ -388,6 +388,7 @@ namespace Game.Tests
             Vector2 camera = WorldCameraManager.Instance.CameraRef.transform.position;
             string screen = runner.Screen();
             Assert.Contains("camera MainCamera at " + camera, screen);
+            Assert.Contains("layer Stands at (" + (camera.x * 0.5f).ToString("F2"), screen);
             Assert.Contains("layer Sky at (" + (camera.x * 0.9f).ToString("F2"), screen);
             Assert.True(Mathf.Abs(InputManager.Instance.PlayerRef.MyAvatar.Position.x - camera.x) < 1f);
         }

@@ -315,7 +315,7 @@ namespace Game.Tests
             Assert.Equal("+10% damage amplification", amplify.GetTooltipDescription());
             amplify.AmountInRawDamage = 5;
             amplify.DamageType = new[] { DamageType.Physical, DamageType.Divine };
-            Assert.Equal("+5Physical, Divine amplification", amplify.GetTooltipDescription());
+            Assert.Equal("+10% +5 Physical, Divine amplification", amplify.GetTooltipDescription());
             ThrowSpearScriptData spear = go.AddComponent<ThrowSpearScriptData>();
             Assert.Equal("\n武 器 伤 害 ： 100%", spear.GetTooltipDescription());
             spear.DamageFlat = 7;

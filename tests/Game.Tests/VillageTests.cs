@@ -74,6 +74,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void V1_OnlyEveryAmuletAtItsHighestLevelEarnsTheGodsFavour()
+        {
+            PlayerProfile.MatchId[] matches = Enum.GetValues(typeof(PlayerProfile.MatchId)).Cast<PlayerProfile.MatchId>().ToArray();
+            // 66 stars raise the skill point amulet to its highest level, and no other.
+            PlayerProfile.CampaignData campaign = Open("AmuletStore", c => c.AttemptedMatches.AddRange(matches.Take(22).Select(id => new PlayerProfile.CompletedMatchData { Id = id, StarRating = 3, TimesVictorious = 1 })));
+            Assert.DoesNotContain(Achievement.FAVORGODS_ACH, SteamAchievements.Instance.Unlocked);
+
+            runner.Do("Escape");
+            campaign.AttemptedMatches.AddRange(matches.Skip(22).Select(id => new PlayerProfile.CompletedMatchData { Id = id, StarRating = 3, TimesVictorious = 1 }));
+            runner.Do("Return wait 0.5");
+            Assert.Contains(Achievement.FAVORGODS_ACH, SteamAchievements.Instance.Unlocked);
+        }
+
+        [Fact]
         public void V1_LockedAmuletStoreDoesNotOpen()
         {
             Open("AmuletStore", c => { });
