@@ -16,8 +16,8 @@ public class ParallaxEffect : MonoBehaviour {
 
     void LateUpdate()
     {
-        // Look at the difference we have between the camera and ourselves on the X axis and then
-        // go move a certain amount away based on how close the layer is
+        // Look at the difference we have between the camera and our starting point on the X axis
+        // and then go move a certain amount away based on how close the layer is
         Vector3 thisPosition = this.transform.position;
         float cameraDelta = 0;
         
