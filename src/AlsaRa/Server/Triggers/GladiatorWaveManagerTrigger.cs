@@ -155,21 +155,11 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
                     ArenaBattleGenerator.MatchGenerationData.GladiatorDataPerWave gladiatorDataPerWave = waveData.GladiatorsToAppearThisWave[l];
                     for (int m = 0; m < gladiatorDataPerWave.MaxGladiatorsToSpawnThisWave; m++)
                     {
-                        // The template id must name an asset under Resources/Gladiators. The id
-                        // itself is also searched for "NeutralGladiator" to pick the faction.
+                        // The template id must name an asset under Resources/Gladiators; FactionFor
+                        // also searches it for "NeutralGladiator".
                         GladiatorTemplateData gladiatorTemplateData = Resources.Load<GladiatorTemplateData>("Gladiators/" + gladiatorDataPerWave.GladiatorTemplateId);
 
-	                    // Faction precedence is: the per-entry override first, then allies for
-	                    // neutral templates, then the enemy faction.
-	                    var myFactionToUse = this.FactionRef;
-	                    if (gladiatorDataPerWave.GladiatorTemplateId.Contains("NeutralGladiator"))
-	                    {
-		                    myFactionToUse = AlliesFaction;
-	                    }
-	                    if (gladiatorDataPerWave.OvverideFaction != null)
-	                    {
-		                    myFactionToUse = gladiatorDataPerWave.OvverideFaction;
-	                    }
+	                    var myFactionToUse = this.FactionFor(gladiatorDataPerWave);
 	                    // Fighters are spawned far off the arena and then deactivated. This way
 	                    // they cost nothing until an entrance places them.
 	                    GameObject gameObject = SpawnGladiatorTrigger.Spawn(gladiatorTemplateData, new Vector3(-10000f, 0f, 0f), gladiatorTemplateData.Tactics, myFactionToUse);
@@ -198,15 +188,7 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
                     {
                         GladiatorTemplateData gladiatorTemplateData2 = Resources.Load<GladiatorTemplateData>("Gladiators/" + gladiatorDataPerWave2.GladiatorTemplateId);
 
-	                    var myFactionToUse = this.FactionRef;
-	                    if (gladiatorDataPerWave2.GladiatorTemplateId.Contains("NeutralGladiator"))
-	                    {
-		                    myFactionToUse = AlliesFaction;
-	                    }
-	                    if (gladiatorDataPerWave2.OvverideFaction != null)
-	                    {
-		                    myFactionToUse = gladiatorDataPerWave2.OvverideFaction;
-	                    }
+	                    var myFactionToUse = this.FactionFor(gladiatorDataPerWave2);
 	                    GameObject gameObject = SpawnGladiatorTrigger.Spawn(gladiatorTemplateData2, new Vector3(-10000f, 0f, 0f), gladiatorTemplateData2.Tactics, myFactionToUse);
                         this.GladiatorPool[k].Wave.Add(gameObject);
                         this.GladiatorPool[k].ExitPerGladiator.Add(gladiatorDataPerWave2.PreferExit);
@@ -228,15 +210,7 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
                     {
                         GladiatorTemplateData gladiatorTemplateData3 = Resources.Load<GladiatorTemplateData>("Gladiators/" + gladiatorDataPerWave3.GladiatorTemplateId);
 
-	                    var myFactionToUse = this.FactionRef;
-	                    if (gladiatorDataPerWave3.GladiatorTemplateId.Contains("NeutralGladiator"))
-	                    {
-		                    myFactionToUse = AlliesFaction;
-	                    }
-	                    if (gladiatorDataPerWave3.OvverideFaction != null)
-	                    {
-		                    myFactionToUse = gladiatorDataPerWave3.OvverideFaction;
-	                    }
+	                    var myFactionToUse = this.FactionFor(gladiatorDataPerWave3);
 	                    GameObject gameObject = SpawnGladiatorTrigger.Spawn(gladiatorTemplateData3, new Vector3(-10000f, 0f, 0f), gladiatorTemplateData3.Tactics, myFactionToUse);
                         this.GladiatorPool[k].Formation.Add(gameObject);
                         this.GladiatorPool[k].ExitPerGladiator.Add(gladiatorDataPerWave3.PreferExit);
@@ -265,15 +239,7 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
                         {
                             GladiatorTemplateData gladiatorTemplateData4 = Resources.Load<GladiatorTemplateData>("Gladiators/" + gladiatorDataPerWave4.GladiatorTemplateId);
 
-	                        var myFactionToUse = this.FactionRef;
-	                        if (gladiatorDataPerWave4.GladiatorTemplateId.Contains("NeutralGladiator"))
-	                        {
-		                        myFactionToUse = AlliesFaction;
-	                        }
-	                        if (gladiatorDataPerWave4.OvverideFaction != null)
-	                        {
-		                        myFactionToUse = gladiatorDataPerWave4.OvverideFaction;
-	                        }
+	                        var myFactionToUse = this.FactionFor(gladiatorDataPerWave4);
 	                        GameObject gameObject = SpawnGladiatorTrigger.Spawn(gladiatorTemplateData4, new Vector3(-10000f, 0f, 0f), gladiatorTemplateData4.Tactics, myFactionToUse);
                             this.GladiatorPool[k].ManualWaves[num4].Add(gameObject);
                             this.GladiatorPool[k].ExitPerGladiatorManualWave[num4].Add(gladiatorDataPerWave4.PreferExit);
@@ -308,7 +274,7 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
         {
             var gladiatorData = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].GladiatorsToAppearThisWave[i];
             this.MaxGladiatorsToBeSpawnedThisWave += gladiatorData.MaxGladiatorsToSpawnThisWave;
-            if (!this.IsAllied(gladiatorData)) //This should be an "ALLIES" faction and should not count towards the wave size
+            if (this.FactionFor(gladiatorData) != this.AlliesFaction) //This should be an "ALLIES" faction and should not count towards the wave size
             {
                 this.TotalGladiatorsToFightForThisWave += gladiatorData.MaxGladiatorsToSpawnThisWave;
             }
@@ -320,7 +286,7 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
         {
             foreach (var gladiatorData in SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].ManualWaves[i].GladiatorsToAppearThisWave)
             {
-                if (!this.IsAllied(gladiatorData)) //This should be an "ALLIES" faction and should not count towards the wave size
+                if (this.FactionFor(gladiatorData) != this.AlliesFaction) //This should be an "ALLIES" faction and should not count towards the wave size
                 {
                     this.TotalGladiatorsToFightForThisWave += gladiatorData.MaxGladiatorsToSpawnThisWave;
                 }
@@ -330,7 +296,7 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
         for (int k = 0; k < SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].GroupTeams.Count; k++)
         {
             this.MaxGladiatorsToBeSpawnedThisWave += SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].GroupTeams[k].MaxGladiatorsToSpawnThisWave;
-            if (!this.IsAllied(SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].GroupTeams[k])) //This should be an "ALLIES" faction and should not count towards the wave size
+            if (this.FactionFor(SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].GroupTeams[k]) != this.AlliesFaction) //This should be an "ALLIES" faction and should not count towards the wave size
             {
                 this.TotalGladiatorsToFightForThisWave += SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].GroupTeams[k].MaxGladiatorsToSpawnThisWave;
             }
@@ -340,7 +306,7 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
         for (int l = 0; l < SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].Formation.Count; l++)
         {
             var gladiatorData = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].Formation[l];
-            if (!this.IsAllied(gladiatorData))
+            if (this.FactionFor(gladiatorData) != this.AlliesFaction)
             {
                 TotalGladiatorsToFightForThisWave += gladiatorData.MaxGladiatorsToSpawnThisWave;
             }
@@ -352,16 +318,21 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
     }
 
     /// <summary>
-    /// True when the entry's fighters join the allies, by the faction OnActorForSceneInitialized
-    /// gives them: the override first, then allies for neutral templates, then the enemy faction.
+    /// The faction an entry's fighters are spawned in: the per-entry override first, then allies
+    /// for "NeutralGladiator" templates, then the enemy faction. The pools and the wave's kill
+    /// target both go by it.
     /// </summary>
-    private bool IsAllied(ArenaBattleGenerator.MatchGenerationData.GladiatorDataPerWave gladiatorData)
+    private FactionData FactionFor(ArenaBattleGenerator.MatchGenerationData.GladiatorDataPerWave gladiatorData)
     {
         if (gladiatorData.OvverideFaction != null)
         {
-            return gladiatorData.OvverideFaction == this.AlliesFaction;
+            return gladiatorData.OvverideFaction;
         }
-        return gladiatorData.GladiatorTemplateId.Contains("NeutralGladiator") || this.FactionRef == this.AlliesFaction;
+        if (gladiatorData.GladiatorTemplateId.Contains("NeutralGladiator"))
+        {
+            return this.AlliesFaction;
+        }
+        return this.FactionRef;
     }
 
     public void ReleaseManualWave(int waveIndex)
