@@ -271,8 +271,8 @@ namespace Game.Tests
             Assert.Empty(list);
 
             Assert.Equal(new Vector2(1.84f, 0), GameServerHelpers.GetGridCellWorldCoordinates(1, 1));
-            Assert.True(GameServerHelpers.IsWithinBounds(3, new int[3]));
-            Assert.False(GameServerHelpers.IsWithinBounds(-1, new List<int>()));
+            Assert.True(GameServerHelpers.IsOutOfBounds(3, new int[3]));
+            Assert.False(GameServerHelpers.IsOutOfBounds(-1, new List<int>()));
 
             PrefabDatabase database = GameDataManager.Instance.PrefabDatabaseRef;
             Assert.Same(database.GetPrefab(Arena.GladiatorPrefabId), database.GetPrefab(new AssetId(Arena.GladiatorPrefabId)));

@@ -35,7 +35,7 @@ namespace AlsaRa.Server
         /// <summary>
         /// Returns true when the index is at or past the end; a negative index returns false.
         /// </summary>
-        public static bool IsWithinBounds(int index, IList array)
+        public static bool IsOutOfBounds(int index, IList array)
         {
             if (array.Count < 0 || index >= array.Count)
             {
@@ -45,7 +45,7 @@ namespace AlsaRa.Server
             return false;
         }
 
-        public static bool IsWithinBounds(int index, Array array)
+        public static bool IsOutOfBounds(int index, Array array)
         {
             if (array.Length < 0 || index >= array.Length)
             {
