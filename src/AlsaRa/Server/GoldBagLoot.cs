@@ -107,13 +107,13 @@ namespace AlsaRa.Server
                             SingletonMonoBehaviour<AudioManager>.Instance.PlaySfx(
                                 SingletonMonoBehaviour<ArenaAudioManager>.Instance.CastUltimate);
 
-                            var u = SingletonMonoBehaviour<ZoneManager>.Instance
+                            var ability = SingletonMonoBehaviour<ZoneManager>.Instance
                                 .CreateFromPrefabAndGetComponent<Ability>(this.StatueAbility.gameObject);
-                            u.RaiseEvent(GameServerObjectEventId.OnUseAbility,
+                            ability.RaiseEvent(GameServerObjectEventId.OnUseAbility,
                                 new UseAbilityEventData()
                                 {
                                     CasterRef = SingletonMonoBehaviour<InputManager>.Instance.PlayerRef.MyAvatar,
-                                    AbilityRef = u,
+                                    AbilityRef = ability,
                                     Targets = new ServerAbilityCastTargetData()
                                     {
                                         Caster = SingletonMonoBehaviour<InputManager>.Instance.PlayerRef.MyAvatar
@@ -140,21 +140,21 @@ namespace AlsaRa.Server
         {
             for (int i = 0; i < SingletonMonoBehaviour<ZoneManager>.Instance.GroundItemsRoot.transform.childCount; i++)
             {
-                var b = SingletonMonoBehaviour<ZoneManager>.Instance.GroundItemsRoot.transform.GetChild(i)
+                var otherItem = SingletonMonoBehaviour<ZoneManager>.Instance.GroundItemsRoot.transform.GetChild(i)
                     .GetComponent<GoldBagLoot>();
 
                 // Skips children that are not thrown items, and itself.
-                if (b == null || b == this)
+                if (otherItem == null || otherItem == this)
                 {
                     continue;
                 }
 
                 for (int j = 0; j < Items.Length; j++)
                 {
-                    Physics2D.IgnoreCollision(Items[j].GetComponent<Collider2D>(), b.FloorCollider.GetComponent<Collider2D>());
-                    for (int k = 0; k < b.Items.Length; k++)
+                    Physics2D.IgnoreCollision(Items[j].GetComponent<Collider2D>(), otherItem.FloorCollider.GetComponent<Collider2D>());
+                    for (int k = 0; k < otherItem.Items.Length; k++)
                     {
-                        Physics2D.IgnoreCollision(Items[j].GetComponent<Collider2D>(), b.Items[k].GetComponent<Collider2D>());
+                        Physics2D.IgnoreCollision(Items[j].GetComponent<Collider2D>(), otherItem.Items[k].GetComponent<Collider2D>());
                     }
                 } 
             }

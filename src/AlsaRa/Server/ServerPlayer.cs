@@ -114,7 +114,7 @@ namespace AlsaRa.Server
         /// <summary>
         /// EntityAPI
         /// </summary>
-        public void UseAbility(int slotIndex, ServerAbilityCastTargetData p)
+        public void UseAbility(int slotIndex, ServerAbilityCastTargetData targets)
         {
             // Combo abilities skip the command block; an index out of range, or an empty slot,
             // counts as not a combo.
@@ -142,7 +142,7 @@ namespace AlsaRa.Server
             }
 
             // The raw slotIndex is passed on even when it is out of range.
-            this.MyAvatar.UseAbility(slotIndex, p);
+            this.MyAvatar.UseAbility(slotIndex, targets);
 
 
         }
@@ -151,16 +151,16 @@ namespace AlsaRa.Server
         /// Shows speech and report events from the server on screen; any other event is only
         /// logged.
         /// </summary>
-        public void NotifyPresentation(AreaEventDataParams p)
+        public void NotifyPresentation(AreaEventDataParams eventData)
         {
-            ServerEventId eventToNotify = p.Id;
+            ServerEventId eventToNotify = eventData.Id;
 
             switch (eventToNotify)
             {
                 case ServerEventId.CreatureSpeak:
                     {
                         // The cast relies on the event Id matching the concrete type.
-                        AreaEvent_CreatureSpeakData param = (AreaEvent_CreatureSpeakData)p;
+                        AreaEvent_CreatureSpeakData param = (AreaEvent_CreatureSpeakData)eventData;
 
                         // Creatures that have no CreatureClientObject are skipped without a
                         // message.
@@ -173,7 +173,7 @@ namespace AlsaRa.Server
                     break;
                 case ServerEventId.ReportToClientMessage:
                     {
-                        ReportToClientMessage_Data param = (ReportToClientMessage_Data)p;
+                        ReportToClientMessage_Data param = (ReportToClientMessage_Data)eventData;
                         // Reports are always shown on the local player's own character.
                         InputManager.Instance.MyActiveCharacter.GetComponent<AvatarClientObject>().OverheadChatInstance.SpeakShort(param.Message.ToString() );
                     }
@@ -181,7 +181,7 @@ namespace AlsaRa.Server
 
                 default:
                     {
-                        Debug.Log("Event from server not handled: " + p.Id);
+                        Debug.Log("Event from server not handled: " + eventData.Id);
                     }
                     break;
             }
