@@ -73,9 +73,7 @@ namespace AlsaRa.Server
             {
                 case GameServerObjectEventId.Created:
 
-                    SuperAbilityCastMethodId cast_method = MyData<AbilityData>().CastMethod;
-
-                    if (cast_method == SuperAbilityCastMethodId.Passive)
+                    if (MyData<AbilityData>().CastMethod == SuperAbilityCastMethodId.Passive)
                     {
                         RaiseEvent(GameServerObjectEventId.EnablePassive, new PassiveAbilityData() { CreatureRef = CreatureOwnerRef });
                     }

@@ -36,8 +36,7 @@ namespace AlsaRa.Server
             {
                 float SumFlat = (OriginalDamage + FlatDamageModifier);
                 float SumPlus = SumFlat + Helper.Percent(SumFlat, PercentDamageModifier);
-                float Final = SumPlus - Helper.Percent(SumPlus, DamageReductionPercent);
-                return Final;
+                return SumPlus - Helper.Percent(SumPlus, DamageReductionPercent);
             }
         }
         public DamageType AttackDamageType;

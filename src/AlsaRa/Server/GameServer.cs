@@ -9,8 +9,7 @@ namespace AlsaRa.Server
             base.Awake();
             // Always starts with exactly one local player.
             Players = new List<ServerPlayer>();
-            var player = new ServerPlayer();
-            Players.Add(player);
+            Players.Add(new ServerPlayer());
         }
 
         public List<ServerPlayer> Players { get; private set; }

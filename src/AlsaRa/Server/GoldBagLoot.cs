@@ -79,7 +79,7 @@ namespace AlsaRa.Server
 
 
                             BaseScript.PlayTextEffect("DefaultTextEffect",
-                                (Vector2) SingletonMonoBehaviour<InputManager>.Instance.PlayerRef.MyAvatar.Position +
+                                SingletonMonoBehaviour<InputManager>.Instance.PlayerRef.MyAvatar.Position +
                                 new Vector2(0f, 0.69f), "+" + Gold);
                         }
                         else if (ItemType == ArenaItemToThrowId.Cabbage)

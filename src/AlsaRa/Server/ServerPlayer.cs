@@ -153,9 +153,7 @@ namespace AlsaRa.Server
         /// </summary>
         public void NotifyPresentation(AreaEventDataParams eventData)
         {
-            ServerEventId eventToNotify = eventData.Id;
-
-            switch (eventToNotify)
+            switch (eventData.Id)
             {
                 case ServerEventId.CreatureSpeak:
                     {
