@@ -514,7 +514,7 @@ namespace AlsaRa.Server
             foreach (Creature defender in data.DefenderRef)
             {
                 defender.RaiseEvent(GameServerObjectEventId.OnBeforeReceiveBasicAttackFromEnemy, data);
-                if (defender.IsInModifiedState(global::ModifiedStateId.Blocking) && defender.IsFacing(this) && data.HasCreatureBlocked(defender) == null)
+                if (defender.IsInModifiedState(global::ModifiedStateId.Blocking) && defender.IsFacing(this) && data.GetBlockData(defender) == null)
                 {
                     data.CreaturesWhoBlockedAttack.Add(new PerformBasicAttackEventData.BlockData() { CreatureRef = defender, PercentDamageBlocked = defender.Attributes.GetRandomBlockChance() });
                 }
@@ -533,7 +533,7 @@ namespace AlsaRa.Server
                 damage.SkipDamage = damage.EvasionDodge;
                 if (damage.Blocked)
                 {
-                    damage.DamageReductionPercent = data.HasCreatureBlocked(defender).PercentDamageBlocked;
+                    damage.DamageReductionPercent = data.GetBlockData(defender).PercentDamageBlocked;
                 }
                 RaiseEvent(GameServerObjectEventId.OnBeforeIApplyDamageSourceToEnemy, damage);
                 defender.ReceiveDamageSource(damage);

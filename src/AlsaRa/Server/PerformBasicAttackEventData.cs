@@ -63,7 +63,7 @@ namespace AlsaRa.Server
         /// HasCreatureBlockedSuccesfully says got through. Returns null if the creature did not
         /// block.
         /// </summary>
-        public BlockData HasCreatureBlocked(Creature creatureRef)
+        public BlockData GetBlockData(Creature creatureRef)
         {
             for (int i = 0; i < CreaturesWhoBlockedAttack.Count; i++)
             {
