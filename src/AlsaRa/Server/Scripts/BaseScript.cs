@@ -443,7 +443,7 @@ namespace AlsaRa.Server.Scripts
             Transform creaturesRoot = ZoneManager.Instance.CreaturesRoot.transform;
             for (int i = 0; i < creaturesRoot.childCount; i++)
             {
-                Creature creature = ((Transform)creaturesRoot.transform.GetChild(i)).GetComponent<Creature>();
+                Creature creature = creaturesRoot.transform.GetChild(i).GetComponent<Creature>();
                 if (creature != null)
                 {
                     if (creature.gameObject.activeInHierarchy && creature.State != StateId.Dead)
@@ -476,7 +476,7 @@ namespace AlsaRa.Server.Scripts
         float distanceFromTargetToAttacker=float.MaxValue;
         for (int i = 0; i < creaturesRoot.childCount; i++)
         {
-            Creature creature = ((Transform)creaturesRoot.transform.GetChild(i)).GetComponent<Creature>();
+            Creature creature = creaturesRoot.transform.GetChild(i).GetComponent<Creature>();
             if (creature != null && creature != attacker)
             {
                 if (creature.gameObject.activeInHierarchy && creature.State != StateId.Dead)
