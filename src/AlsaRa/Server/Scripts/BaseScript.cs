@@ -166,7 +166,7 @@ namespace AlsaRa.Server.Scripts
         protected List<Creature> GetAllAliveCreaturesThatCanBeHarmedByMagic(Creature caster)
         {
             List<Creature> allCreatures = ZoneManager.Instance.GetAllObjectsOfType<Creature>();
-            List<Creature> allCreaturesTmp = new List<Creature>();
+            List<Creature> harmableCreatures = new List<Creature>();
             for (int i = 0; i < allCreatures.Count; i++)
             {
                 Creature creature = allCreatures[i];
@@ -180,14 +180,14 @@ namespace AlsaRa.Server.Scripts
                             {
                                 if (!creature.IsInModifiedState(ModifiedStateId.Invulnerable))
                                 {
-                                    allCreaturesTmp.Add(creature);
+                                    harmableCreatures.Add(creature);
                                 }
                             }
                         }
                     }
                 }
             }
-            return allCreaturesTmp;
+            return harmableCreatures;
         }
 
         /// <summary>
@@ -197,7 +197,7 @@ namespace AlsaRa.Server.Scripts
         protected List<Creature> GetAllEnemiesThatCanBeHarmedByMagic(Creature caster, Vector2 centerPosition, float maxRange)
         {
             List<Creature> allCreatures = ZoneManager.Instance.GetAllObjectsOfType<Creature>();
-            List<Creature> allCreaturesTmp = new List<Creature>();
+            List<Creature> harmableEnemies = new List<Creature>();
             for (int i = 0; i < allCreatures.Count; i++)
             {
                 Creature creature = allCreatures[i];
@@ -215,7 +215,7 @@ namespace AlsaRa.Server.Scripts
                                     {
                                         if (creature.IsInModifiedState(ModifiedStateId.IsEnemyToAll) || SingletonMonoBehaviour<GameDataManager>.Instance.PrefabDatabaseRef.FactionsData.AreEnemies(caster.CreatureDataRef.FactionReference, creature.CreatureDataRef.FactionReference))
                                         {
-                                            allCreaturesTmp.Add(creature);
+                                            harmableEnemies.Add(creature);
                                         }
                                     }
                                 }
@@ -224,7 +224,7 @@ namespace AlsaRa.Server.Scripts
                     }
                 }
             }
-            return allCreaturesTmp;
+            return harmableEnemies;
         }
 
         protected Creature GetNearestRandomAlly(Creature caster)
