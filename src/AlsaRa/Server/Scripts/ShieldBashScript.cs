@@ -77,15 +77,15 @@ namespace AlsaRa.Server.Scripts
 		void StunAllEnemiesNow()
 		{
 			ShieldBashScriptData shieldBashScriptData = DataRef as ShieldBashScriptData;
-			List<Creature> list = FindAllNonFriendsInForwardAttackRange(SavedAbilityArgs.CasterRef, shieldBashScriptData.BashRange, SavedAbilityArgs.CasterRef.Attributes.VerticalRange, true);
-			for (int i = 0; i < list.Count; i++)
+			List<Creature> enemiesInRange = FindAllNonFriendsInForwardAttackRange(SavedAbilityArgs.CasterRef, shieldBashScriptData.BashRange, SavedAbilityArgs.CasterRef.Attributes.VerticalRange, true);
+			for (int i = 0; i < enemiesInRange.Count; i++)
 			{
 				// AlreadyStuned lets each enemy be hit once per bash; rolling enemies are skipped.
-				if (!AlreadyStuned.Contains(list[i]) && !list[i].IsInModifiedState(ModifiedStateId.RollDodge))
+				if (!AlreadyStuned.Contains(enemiesInRange[i]) && !enemiesInRange[i].IsInModifiedState(ModifiedStateId.RollDodge))
 				{
 					// Only the horizontal sign is kept, so the push is always a plain left or
 					// right.
-					Vector2 pushDirection = (list[i].Position - SavedAbilityArgs.CasterRef.Position).normalized;
+					Vector2 pushDirection = (enemiesInRange[i].Position - SavedAbilityArgs.CasterRef.Position).normalized;
 					pushDirection.y = 0f;
 					if (pushDirection.x < 0f)
 					{
@@ -95,28 +95,28 @@ namespace AlsaRa.Server.Scripts
 					{
 						pushDirection.x = 1f;
 					}
-					bool right = false;
+					bool targetFacesCaster = false;
 					// True when the target faces the caster, so a frontal block holds.
-					if (SavedAbilityArgs.CasterRef.Position.x >= list[i].Position.x && list[i].ForwardDirection == CreatureForwardDirectionId.Right)
+					if (SavedAbilityArgs.CasterRef.Position.x >= enemiesInRange[i].Position.x && enemiesInRange[i].ForwardDirection == CreatureForwardDirectionId.Right)
 					{
-						right = true;
+						targetFacesCaster = true;
 					}
-					else if (SavedAbilityArgs.CasterRef.Position.x <= list[i].Position.x && list[i].ForwardDirection == CreatureForwardDirectionId.Left)
+					else if (SavedAbilityArgs.CasterRef.Position.x <= enemiesInRange[i].Position.x && enemiesInRange[i].ForwardDirection == CreatureForwardDirectionId.Left)
 					{
-						right = true;
+						targetFacesCaster = true;
 					}
 					if (shieldBashScriptData.Knockback)
 					{
 						// A target that blocks while facing the caster slides twice as far with no
 						// stun instead of being knocked down.
-						if (right && list[i].IsInModifiedState(ModifiedStateId.Blocking))
+						if (targetFacesCaster && enemiesInRange[i].IsInModifiedState(ModifiedStateId.Blocking))
 						{
-							list[i].PushDirection(pushDirection, 2f, shieldBashScriptData.PushBackDistance * 2f, PushbackType.SkiteWithNoStateChange, 0f);
+							enemiesInRange[i].PushDirection(pushDirection, 2f, shieldBashScriptData.PushBackDistance * 2f, PushbackType.SkiteWithNoStateChange, 0f);
 						}
 						else
 						{
-							list[i].FaceDirectionBasedOnPoint(SavedAbilityArgs.CasterRef.Position);
-							list[i].FlyFall(SavedAbilityArgs.CasterRef, 1f, pushDirection, shieldBashScriptData.Speed, shieldBashScriptData.PushBackDistance, shieldBashScriptData.StunLength[SavedAbilityArgs.AbilityRef.Level]);
+							enemiesInRange[i].FaceDirectionBasedOnPoint(SavedAbilityArgs.CasterRef.Position);
+							enemiesInRange[i].FlyFall(SavedAbilityArgs.CasterRef, 1f, pushDirection, shieldBashScriptData.Speed, shieldBashScriptData.PushBackDistance, shieldBashScriptData.StunLength[SavedAbilityArgs.AbilityRef.Level]);
 						}
 					}
 					else
@@ -124,16 +124,16 @@ namespace AlsaRa.Server.Scripts
 						// With no knockback the push is a short random distance between 0.14 and
 						// 0.2.
 						float distance = UnityEngine.Random.Range(0.14f, 0.2f);
-						if (right && list[i].IsInModifiedState(ModifiedStateId.Blocking))
+						if (targetFacesCaster && enemiesInRange[i].IsInModifiedState(ModifiedStateId.Blocking))
 						{
-							list[i].PushDirection(pushDirection, 2f, distance * 2f, PushbackType.SkiteWithNoStateChange, 0f);
+							enemiesInRange[i].PushDirection(pushDirection, 2f, distance * 2f, PushbackType.SkiteWithNoStateChange, 0f);
 						}
 						else
 						{
-							list[i].PushDirection(pushDirection, 1f, distance, PushbackType.StunPushback, shieldBashScriptData.StunLength[SavedAbilityArgs.AbilityRef.Level]);
+							enemiesInRange[i].PushDirection(pushDirection, 1f, distance, PushbackType.StunPushback, shieldBashScriptData.StunLength[SavedAbilityArgs.AbilityRef.Level]);
 						}
 					}
-					AlreadyStuned.Add(list[i]);
+					AlreadyStuned.Add(enemiesInRange[i]);
 				}
 			}
 		}
@@ -141,18 +141,18 @@ namespace AlsaRa.Server.Scripts
 		{
 			BaseScriptData baseScriptData = DataRef;
 			PerformBasicAttackEventData performBasicAttackEventData = eventArgs as PerformBasicAttackEventData;
-			bool right = false;
+			bool attackerInFront = false;
 			// The caster blocks only attacks coming from the side they face; an attacker at the
 			// exact same x counts as in front.
 			if (performBasicAttackEventData.AttackerRef.Position.x >= SavedAbilityArgs.CasterRef.Position.x && SavedAbilityArgs.CasterRef.ForwardDirection == CreatureForwardDirectionId.Right)
 			{
-				right = true;
+				attackerInFront = true;
 			}
 			else if (performBasicAttackEventData.AttackerRef.Position.x <= SavedAbilityArgs.CasterRef.Position.x && SavedAbilityArgs.CasterRef.ForwardDirection == CreatureForwardDirectionId.Left)
 			{
-				right = true;
+				attackerInFront = true;
 			}
-			if (right)
+			if (attackerInFront)
 			{
 				performBasicAttackEventData.CreaturesWhoBlockedAttack.Add(new PerformBasicAttackEventData.BlockData
 				{
