@@ -15,7 +15,7 @@ namespace AlsaRa.Server.Scripts
         /// Index of the next wave threshold; it only increases, so each wave is released at most
         /// once.
         /// </summary>
-        private int Counter = 0;
+        private int NextWaveIndex = 0;
 
         private void Update()
         {
@@ -82,17 +82,17 @@ namespace AlsaRa.Server.Scripts
             // Checks only the next threshold per damage event, so one large hit releases at most
             // one wave.
             if (CreatureRef.State != StateId.Dead &&
-                Counter < data.HealthPercentToTrigger.Length &&
-                CreatureRef.Attributes.Health / CreatureRef.Attributes.MaxHealth * 100 < data.HealthPercentToTrigger[Counter])
+                NextWaveIndex < data.HealthPercentToTrigger.Length &&
+                CreatureRef.Attributes.Health / CreatureRef.Attributes.MaxHealth * 100 < data.HealthPercentToTrigger[NextWaveIndex])
             {
                 var trigger = ZoneManager.Instance.GetTrigger<GladiatorWaveManagerTrigger>();
-                // An inactive wave trigger gets no wave, but the counter still moves past that
+                // An inactive wave trigger gets no wave, but the index still moves past that
                 // threshold.
                 if (trigger.gameObject.activeInHierarchy)
                 {
-                    trigger.ReleaseManualWave(Counter);
+                    trigger.ReleaseManualWave(NextWaveIndex);
                 }
-                Counter++;
+                NextWaveIndex++;
             }
         }
     }
