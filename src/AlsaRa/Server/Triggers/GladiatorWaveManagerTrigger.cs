@@ -146,14 +146,14 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
             // Every fighter of every wave is created here, once, when the scene actor is
             // initialized. Later waves only activate what this builds, so a fighter not created
             // here can never appear.
-            for (int k = 0; k < SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves.Count; k++)
+            for (int waveIndex = 0; waveIndex < SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves.Count; waveIndex++)
             {
                 this.GladiatorPool.Add(new GladiatorWaveManagerTrigger.GladiatorPoolData());
-                ArenaBattleGenerator.MatchGenerationData.WaveData waveData = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[k];
-                for (int l = 0; l < waveData.GladiatorsToAppearThisWave.Count; l++)
+                ArenaBattleGenerator.MatchGenerationData.WaveData waveData = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[waveIndex];
+                for (int entryIndex = 0; entryIndex < waveData.GladiatorsToAppearThisWave.Count; entryIndex++)
                 {
-                    ArenaBattleGenerator.MatchGenerationData.GladiatorDataPerWave gladiatorDataPerWave = waveData.GladiatorsToAppearThisWave[l];
-                    for (int m = 0; m < gladiatorDataPerWave.MaxGladiatorsToSpawnThisWave; m++)
+                    ArenaBattleGenerator.MatchGenerationData.GladiatorDataPerWave gladiatorDataPerWave = waveData.GladiatorsToAppearThisWave[entryIndex];
+                    for (int copyIndex = 0; copyIndex < gladiatorDataPerWave.MaxGladiatorsToSpawnThisWave; copyIndex++)
                     {
                         // The template id must name an asset under Resources/Gladiators; FactionFor
                         // also searches it for "NeutralGladiator".
@@ -163,14 +163,14 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
 	                    // Fighters are spawned far off the arena and then deactivated. This way
 	                    // they cost nothing until an entrance places them.
 	                    GameObject gameObject = SpawnGladiatorTrigger.Spawn(gladiatorTemplateData, new Vector3(-10000f, 0f, 0f), gladiatorTemplateData.Tactics, myFactionToUse);
-                        this.GladiatorPool[k].Wave.Add(gameObject);
+                        this.GladiatorPool[waveIndex].Wave.Add(gameObject);
                         // Each exit is appended in the same order as its fighter.
                         // SpawnGladiatorFromPool looks up a fighter's exit by the same index into
                         // Wave.
-                        this.GladiatorPool[k].ExitPerGladiator.Add(gladiatorDataPerWave.PreferExit);
+                        this.GladiatorPool[waveIndex].ExitPerGladiator.Add(gladiatorDataPerWave.PreferExit);
                         gameObject.SetActive(false);
                         // The name gets the wave, group and copy index appended, e.g. " = 2,0, 3".
-                        gameObject.name = gameObject.name + " = " + k.ToString() + "," + l.ToString() + ", " + m.ToString();
+                        gameObject.name = gameObject.name + " = " + waveIndex.ToString() + "," + entryIndex.ToString() + ", " + copyIndex.ToString();
                         // Only non-allied fighters count toward the match total used for rewards
                         // and the remaining-enemies display.
                         if (myFactionToUse != this.AlliesFaction)
@@ -181,19 +181,19 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
                 }
                 // Group-team fighters go into the same Wave list as the regular entries. They are
                 // spawned one at a time by Update, not as a group.
-                for (int n = 0; n < waveData.GroupTeams.Count; n++)
+                for (int groupTeamIndex = 0; groupTeamIndex < waveData.GroupTeams.Count; groupTeamIndex++)
                 {
-                    ArenaBattleGenerator.MatchGenerationData.GladiatorDataPerWave gladiatorDataPerWave2 = waveData.GroupTeams[n];
-                    for (int num = 0; num < gladiatorDataPerWave2.MaxGladiatorsToSpawnThisWave; num++)
+                    ArenaBattleGenerator.MatchGenerationData.GladiatorDataPerWave groupTeam = waveData.GroupTeams[groupTeamIndex];
+                    for (int copyIndex = 0; copyIndex < groupTeam.MaxGladiatorsToSpawnThisWave; copyIndex++)
                     {
-                        GladiatorTemplateData gladiatorTemplateData2 = Resources.Load<GladiatorTemplateData>("Gladiators/" + gladiatorDataPerWave2.GladiatorTemplateId);
+                        GladiatorTemplateData gladiatorTemplateData = Resources.Load<GladiatorTemplateData>("Gladiators/" + groupTeam.GladiatorTemplateId);
 
-	                    var myFactionToUse = this.FactionFor(gladiatorDataPerWave2);
-	                    GameObject gameObject = SpawnGladiatorTrigger.Spawn(gladiatorTemplateData2, new Vector3(-10000f, 0f, 0f), gladiatorTemplateData2.Tactics, myFactionToUse);
-                        this.GladiatorPool[k].Wave.Add(gameObject);
-                        this.GladiatorPool[k].ExitPerGladiator.Add(gladiatorDataPerWave2.PreferExit);
+	                    var myFactionToUse = this.FactionFor(groupTeam);
+	                    GameObject gameObject = SpawnGladiatorTrigger.Spawn(gladiatorTemplateData, new Vector3(-10000f, 0f, 0f), gladiatorTemplateData.Tactics, myFactionToUse);
+                        this.GladiatorPool[waveIndex].Wave.Add(gameObject);
+                        this.GladiatorPool[waveIndex].ExitPerGladiator.Add(groupTeam.PreferExit);
                         gameObject.SetActive(false);
-                        gameObject.name = gameObject.name + " = " + k.ToString() + "," + n.ToString() + ", " + num.ToString();
+                        gameObject.name = gameObject.name + " = " + waveIndex.ToString() + "," + groupTeamIndex.ToString() + ", " + copyIndex.ToString();
                         if (myFactionToUse != this.AlliesFaction)
                         {
                             this.TotalGladiatorsToFight++;
@@ -203,17 +203,17 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
                 // Formation fighters go into their own list, but their exits are also appended to
                 // ExitPerGladiator. They come after every Wave entry of this wave, so the Wave
                 // indices still line up with the first exits.
-                for (int num2 = 0; num2 < waveData.Formation.Count; num2++)
+                for (int formationIndex = 0; formationIndex < waveData.Formation.Count; formationIndex++)
                 {
-                    ArenaBattleGenerator.MatchGenerationData.GladiatorDataPerWave gladiatorDataPerWave3 = waveData.Formation[num2];
-                    for (int num3 = 0; num3 < gladiatorDataPerWave3.MaxGladiatorsToSpawnThisWave; num3++)
+                    ArenaBattleGenerator.MatchGenerationData.GladiatorDataPerWave formationEntry = waveData.Formation[formationIndex];
+                    for (int copyIndex = 0; copyIndex < formationEntry.MaxGladiatorsToSpawnThisWave; copyIndex++)
                     {
-                        GladiatorTemplateData gladiatorTemplateData3 = Resources.Load<GladiatorTemplateData>("Gladiators/" + gladiatorDataPerWave3.GladiatorTemplateId);
+                        GladiatorTemplateData gladiatorTemplateData = Resources.Load<GladiatorTemplateData>("Gladiators/" + formationEntry.GladiatorTemplateId);
 
-	                    var myFactionToUse = this.FactionFor(gladiatorDataPerWave3);
-	                    GameObject gameObject = SpawnGladiatorTrigger.Spawn(gladiatorTemplateData3, new Vector3(-10000f, 0f, 0f), gladiatorTemplateData3.Tactics, myFactionToUse);
-                        this.GladiatorPool[k].Formation.Add(gameObject);
-                        this.GladiatorPool[k].ExitPerGladiator.Add(gladiatorDataPerWave3.PreferExit);
+	                    var myFactionToUse = this.FactionFor(formationEntry);
+	                    GameObject gameObject = SpawnGladiatorTrigger.Spawn(gladiatorTemplateData, new Vector3(-10000f, 0f, 0f), gladiatorTemplateData.Tactics, myFactionToUse);
+                        this.GladiatorPool[waveIndex].Formation.Add(gameObject);
+                        this.GladiatorPool[waveIndex].ExitPerGladiator.Add(formationEntry.PreferExit);
                         gameObject.SetActive(false);
                         // This counts toward the match total only when the resolved faction is not
                         // the allies faction.
@@ -225,24 +225,24 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
                 }
                 // Each manual wave gets its own fighter list and its own exit list, indexed by the
                 // manual wave's position in the wave data.
-                this.GladiatorPool[k].ManualWaves = new List<GameObject>[waveData.ManualWaves.Count];
-                this.GladiatorPool[k].ExitPerGladiatorManualWave = new List<ArenaBattleGenerator.MatchGenerationData.WaveData.PreferedExitID>[waveData.ManualWaves.Count];
-                for (int num4 = 0; num4 < waveData.ManualWaves.Count; num4++)
+                this.GladiatorPool[waveIndex].ManualWaves = new List<GameObject>[waveData.ManualWaves.Count];
+                this.GladiatorPool[waveIndex].ExitPerGladiatorManualWave = new List<ArenaBattleGenerator.MatchGenerationData.WaveData.PreferedExitID>[waveData.ManualWaves.Count];
+                for (int manualWaveIndex = 0; manualWaveIndex < waveData.ManualWaves.Count; manualWaveIndex++)
                 {
-                    ArenaBattleGenerator.MatchGenerationData.ManualWaveData manualWaveData = waveData.ManualWaves[num4];
-                    this.GladiatorPool[k].ManualWaves[num4] = new List<GameObject>();
-                    this.GladiatorPool[k].ExitPerGladiatorManualWave[num4] = new List<ArenaBattleGenerator.MatchGenerationData.WaveData.PreferedExitID>();
-                    for (int num5 = 0; num5 < manualWaveData.GladiatorsToAppearThisWave.Count; num5++)
+                    ArenaBattleGenerator.MatchGenerationData.ManualWaveData manualWaveData = waveData.ManualWaves[manualWaveIndex];
+                    this.GladiatorPool[waveIndex].ManualWaves[manualWaveIndex] = new List<GameObject>();
+                    this.GladiatorPool[waveIndex].ExitPerGladiatorManualWave[manualWaveIndex] = new List<ArenaBattleGenerator.MatchGenerationData.WaveData.PreferedExitID>();
+                    for (int entryIndex = 0; entryIndex < manualWaveData.GladiatorsToAppearThisWave.Count; entryIndex++)
                     {
-                        ArenaBattleGenerator.MatchGenerationData.GladiatorDataPerWave gladiatorDataPerWave4 = manualWaveData.GladiatorsToAppearThisWave[num5];
-                        for (int num6 = 0; num6 < gladiatorDataPerWave4.MaxGladiatorsToSpawnThisWave; num6++)
+                        ArenaBattleGenerator.MatchGenerationData.GladiatorDataPerWave manualEntry = manualWaveData.GladiatorsToAppearThisWave[entryIndex];
+                        for (int copyIndex = 0; copyIndex < manualEntry.MaxGladiatorsToSpawnThisWave; copyIndex++)
                         {
-                            GladiatorTemplateData gladiatorTemplateData4 = Resources.Load<GladiatorTemplateData>("Gladiators/" + gladiatorDataPerWave4.GladiatorTemplateId);
+                            GladiatorTemplateData gladiatorTemplateData = Resources.Load<GladiatorTemplateData>("Gladiators/" + manualEntry.GladiatorTemplateId);
 
-	                        var myFactionToUse = this.FactionFor(gladiatorDataPerWave4);
-	                        GameObject gameObject = SpawnGladiatorTrigger.Spawn(gladiatorTemplateData4, new Vector3(-10000f, 0f, 0f), gladiatorTemplateData4.Tactics, myFactionToUse);
-                            this.GladiatorPool[k].ManualWaves[num4].Add(gameObject);
-                            this.GladiatorPool[k].ExitPerGladiatorManualWave[num4].Add(gladiatorDataPerWave4.PreferExit);
+	                        var myFactionToUse = this.FactionFor(manualEntry);
+	                        GameObject gameObject = SpawnGladiatorTrigger.Spawn(gladiatorTemplateData, new Vector3(-10000f, 0f, 0f), gladiatorTemplateData.Tactics, myFactionToUse);
+                            this.GladiatorPool[waveIndex].ManualWaves[manualWaveIndex].Add(gameObject);
+                            this.GladiatorPool[waveIndex].ExitPerGladiatorManualWave[manualWaveIndex].Add(manualEntry.PreferExit);
                             gameObject.SetActive(false);
                             if (myFactionToUse != this.AlliesFaction)
                             {
