@@ -335,26 +335,26 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
         return this.FactionRef;
     }
 
-    public void ReleaseManualWave(int waveIndex)
+    public void ReleaseManualWave(int manualWaveIndex)
     {
-        StartCoroutine(ReleaseManualWaveRoutine(waveIndex));
+        StartCoroutine(ReleaseManualWaveRoutine(manualWaveIndex));
     }
-    private IEnumerator ReleaseManualWaveRoutine(int waveIndex)
+    private IEnumerator ReleaseManualWaveRoutine(int manualWaveIndex)
     {
         SingletonMonoBehaviour<AudioManager>.Instance.PlaySfx(SingletonMonoBehaviour<ArenaAudioManager>.Instance.BossWave);
 
         int count = 0;
         // The number released is the sum of the manual wave's configured counts. That matches how
         // many fighters were pooled for it.
-        for (int k = 0; k < SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].ManualWaves[waveIndex].GladiatorsToAppearThisWave.Count; k++)
+        for (int k = 0; k < SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].ManualWaves[manualWaveIndex].GladiatorsToAppearThisWave.Count; k++)
         {
-            ArenaBattleGenerator.MatchGenerationData.GladiatorDataPerWave gladiatorDataPerWave = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].ManualWaves[waveIndex].GladiatorsToAppearThisWave[k];
+            ArenaBattleGenerator.MatchGenerationData.GladiatorDataPerWave gladiatorDataPerWave = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].ManualWaves[manualWaveIndex].GladiatorsToAppearThisWave[k];
             count += gladiatorDataPerWave.MaxGladiatorsToSpawnThisWave;
         }
         // A battle ended meanwhile (ManuallyEndBattle) sends no one more.
         while (count > 0 && !this.IsGameFinished())
         {
-            this.SpawnGladiatorFromPool(this.GladiatorPool[Wave].ManualWaves[waveIndex], this.GladiatorPool[Wave].ExitPerGladiatorManualWave[waveIndex]);
+            this.SpawnGladiatorFromPool(this.GladiatorPool[Wave].ManualWaves[manualWaveIndex], this.GladiatorPool[Wave].ExitPerGladiatorManualWave[manualWaveIndex]);
             count--;
             // Manual releases use the same random gap as regular spawns, between the current
             // minimum and maximum wait values.
@@ -537,32 +537,32 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
 
         // The search covers the pools of every wave, not only the current one. A death from any
         // pooled enemy advances the current wave's counter.
-        bool iAmPartOfCurrentWave = false;
-        for (int poi = 0; poi < this.GladiatorPool.Count; poi++)
+        bool isPooledFighter = false;
+        for (int waveIndex = 0; waveIndex < this.GladiatorPool.Count; waveIndex++)
         {
-            for (int i = 0; i < this.GladiatorPool[poi].Wave.Count; i++)
+            for (int i = 0; i < this.GladiatorPool[waveIndex].Wave.Count; i++)
             {
-                if (this.GladiatorPool[poi].Wave[i] == whoRaisedTheEvent.gameObject)
+                if (this.GladiatorPool[waveIndex].Wave[i] == whoRaisedTheEvent.gameObject)
                 {
-                    iAmPartOfCurrentWave = true;
+                    isPooledFighter = true;
                     break;
                 }
             }
-            for (int i = 0; i < this.GladiatorPool[poi].Formation.Count; i++)
+            for (int i = 0; i < this.GladiatorPool[waveIndex].Formation.Count; i++)
             {
-                if (this.GladiatorPool[poi].Formation[i] == whoRaisedTheEvent.gameObject)
+                if (this.GladiatorPool[waveIndex].Formation[i] == whoRaisedTheEvent.gameObject)
                 {
-                    iAmPartOfCurrentWave = true;
+                    isPooledFighter = true;
                     break;
                 }
             }
-            for (int poo = 0; poo < this.GladiatorPool[poi].ManualWaves.Length; poo++)
+            for (int manualWaveIndex = 0; manualWaveIndex < this.GladiatorPool[waveIndex].ManualWaves.Length; manualWaveIndex++)
             {
-                for (int i = 0; i < this.GladiatorPool[poi].ManualWaves[poo].Count; i++)
+                for (int i = 0; i < this.GladiatorPool[waveIndex].ManualWaves[manualWaveIndex].Count; i++)
                 {
-                    if (this.GladiatorPool[poi].ManualWaves[poo][i] == whoRaisedTheEvent.gameObject)
+                    if (this.GladiatorPool[waveIndex].ManualWaves[manualWaveIndex][i] == whoRaisedTheEvent.gameObject)
                     {
-                        iAmPartOfCurrentWave = true;
+                        isPooledFighter = true;
                         break;
                     }
                 }
@@ -570,7 +570,7 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
         }
 
 
-        if (iAmPartOfCurrentWave)
+        if (isPooledFighter)
         {
             this.Stats_GladiatorsKilled++;
             this.GladiatorsDied++;
@@ -639,69 +639,69 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
     }
 
     /// <summary>
-    /// The i argument is a wave index into the pool. When doGladiatorBodies is true the fighters
+    /// The waveIndex argument is an index into the pool. When doGladiatorBodies is true the fighters
     /// are hidden; when false only their lingering shield and blood effects are cleared.
     /// </summary>
-    public void RemoveDeadBodies(int i, bool doGladiatorBodies)
+    public void RemoveDeadBodies(int waveIndex, bool doGladiatorBodies)
     {
-        for (int k = 0; k < this.GladiatorPool[i].Wave.Count; k++)
+        for (int k = 0; k < this.GladiatorPool[waveIndex].Wave.Count; k++)
         { 
             if (doGladiatorBodies)
             {
-                GladiatorPool[i].Wave[k].SetActive(false);
+                GladiatorPool[waveIndex].Wave[k].SetActive(false);
             }
             else
             {
-                if (GladiatorPool[i].Wave[k].GetComponent<Creature>().ShieldWeaponDropFx != null)
+                if (GladiatorPool[waveIndex].Wave[k].GetComponent<Creature>().ShieldWeaponDropFx != null)
                 {
-                    GladiatorPool[i].Wave[k].GetComponent<Creature>().ShieldWeaponDropFx.SetActive(false);
+                    GladiatorPool[waveIndex].Wave[k].GetComponent<Creature>().ShieldWeaponDropFx.SetActive(false);
                 }
-                if (GladiatorPool[i].Wave[k].GetComponent<Creature>().BloodDropFxForever != null)
+                if (GladiatorPool[waveIndex].Wave[k].GetComponent<Creature>().BloodDropFxForever != null)
                 {
-                    VisualEffectsManagement.Instance.Recycle(GladiatorPool[i].Wave[k].GetComponent<Creature>().BloodDropFxForever);
+                    VisualEffectsManagement.Instance.Recycle(GladiatorPool[waveIndex].Wave[k].GetComponent<Creature>().BloodDropFxForever);
                 }
             }
                 
         }
-        for (int k = 0; k < this.GladiatorPool[i].Formation.Count; k++)
+        for (int k = 0; k < this.GladiatorPool[waveIndex].Formation.Count; k++)
         {          
             if (doGladiatorBodies)
             {
-                GladiatorPool[i].Formation[k].SetActive(false);
+                GladiatorPool[waveIndex].Formation[k].SetActive(false);
             }
             else
             {
-                if (GladiatorPool[i].Formation[k].GetComponent<Creature>().ShieldWeaponDropFx != null)
+                if (GladiatorPool[waveIndex].Formation[k].GetComponent<Creature>().ShieldWeaponDropFx != null)
                 {
-                    GladiatorPool[i].Formation[k].GetComponent<Creature>().ShieldWeaponDropFx.SetActive(false);
+                    GladiatorPool[waveIndex].Formation[k].GetComponent<Creature>().ShieldWeaponDropFx.SetActive(false);
                 }
-                if (GladiatorPool[i].Formation[k].GetComponent<Creature>().BloodDropFxForever != null)
+                if (GladiatorPool[waveIndex].Formation[k].GetComponent<Creature>().BloodDropFxForever != null)
                 {
-                    VisualEffectsManagement.Instance.Recycle(GladiatorPool[i].Formation[k].GetComponent<Creature>().BloodDropFxForever);
+                    VisualEffectsManagement.Instance.Recycle(GladiatorPool[waveIndex].Formation[k].GetComponent<Creature>().BloodDropFxForever);
                 }
             }
         }
-        for (int p = 0; p < this.GladiatorPool[i].ManualWaves.Length; p++)
+        for (int p = 0; p < this.GladiatorPool[waveIndex].ManualWaves.Length; p++)
         {
-            for (int k = 0; k < this.GladiatorPool[i].ManualWaves[p].Count; k++)
+            for (int k = 0; k < this.GladiatorPool[waveIndex].ManualWaves[p].Count; k++)
             {
                 if (doGladiatorBodies)
                 {
-                    if (GladiatorPool[i].ManualWaves[p][k] != null)
+                    if (GladiatorPool[waveIndex].ManualWaves[p][k] != null)
                     {
-                        GladiatorPool[i].ManualWaves[p][k].SetActive(false);
+                        GladiatorPool[waveIndex].ManualWaves[p][k].SetActive(false);
                     }
                    
                 }
                 else
                 {
-                    if (GladiatorPool[i].ManualWaves[p][k].GetComponent<Creature>().ShieldWeaponDropFx != null)
+                    if (GladiatorPool[waveIndex].ManualWaves[p][k].GetComponent<Creature>().ShieldWeaponDropFx != null)
                     {
-                        GladiatorPool[i].ManualWaves[p][k].GetComponent<Creature>().ShieldWeaponDropFx.SetActive(false);
+                        GladiatorPool[waveIndex].ManualWaves[p][k].GetComponent<Creature>().ShieldWeaponDropFx.SetActive(false);
                     }
-                    if (GladiatorPool[i].ManualWaves[p][k].GetComponent<Creature>().BloodDropFxForever != null)
+                    if (GladiatorPool[waveIndex].ManualWaves[p][k].GetComponent<Creature>().BloodDropFxForever != null)
                     {
-                        VisualEffectsManagement.Instance.Recycle(GladiatorPool[i].ManualWaves[p][k].GetComponent<Creature>().BloodDropFxForever);
+                        VisualEffectsManagement.Instance.Recycle(GladiatorPool[waveIndex].ManualWaves[p][k].GetComponent<Creature>().BloodDropFxForever);
                     }
                 }
             }
