@@ -438,20 +438,20 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
     {
         // Only inactive fighters are candidates. A fighter already placed in the arena is never
         // picked twice.
-        List<int> list = new List<int>();
+        List<int> inactiveIndices = new List<int>();
         for (int i = 0; i < pool.Count; i++)
         {
             if (!pool[i].activeSelf)
             {
-                list.Add(i);
+                inactiveIndices.Add(i);
             }
         }
         // The pick is random among the remaining fighters, so spawn order does not follow the
         // configured entry order.
-        int index = list[RandomNumber.Range(0, list.Count)];
-        GameObject gameObject = pool[index];
+        int index = inactiveIndices[RandomNumber.Range(0, inactiveIndices.Count)];
+        GameObject gladiator = pool[index];
         ArenaBattleGenerator.MatchGenerationData.WaveData.PreferedExitID preferedExitID = exitOrder[index];
-        string name = gameObject.GetComponent<AvatarData>().TemplateData.name;
+        string name = gladiator.GetComponent<AvatarData>().TemplateData.name;
         GladiatorWaveEntranceTrigger gladiatorWaveEntranceTrigger = null;
         // A Left exit maps to entrance slot 1 and a Right exit maps to slot 0. The WaveEntrances
         // array must be ordered to match.
@@ -467,7 +467,7 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
         {
             // Any other exit walks the entrances round-robin. It skips any entrance within 4 units
             // of the first player's avatar, measured in 2D.
-            float someDist = 4f;
+            float minDistanceFromPlayer = 4f;
             do
             {
                 gladiatorWaveEntranceTrigger = this.WaveEntrances[this.NextEntranceToUseIndex];
@@ -477,35 +477,35 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
                     this.NextEntranceToUseIndex = 0;
                 }
 
-            } while (Vector2.Distance(gladiatorWaveEntranceTrigger.transform.position, SingletonMonoBehaviour<GameServer>.Instance.Players[0].MyAvatar.transform.position) <= someDist );
+            } while (Vector2.Distance(gladiatorWaveEntranceTrigger.transform.position, SingletonMonoBehaviour<GameServer>.Instance.Players[0].MyAvatar.transform.position) <= minDistanceFromPlayer );
         }
-        gameObject.transform.position = gladiatorWaveEntranceTrigger.transform.position;
-        gameObject.SetActive(true);
+        gladiator.transform.position = gladiatorWaveEntranceTrigger.transform.position;
+        gladiator.SetActive(true);
         // The AI manager gets the inner point to walk to, so the fighter moves from the entrance
         // into the arena.
-        SingletonMonoBehaviour<GameAIManager>.Instance.OnGladiator_Spawned(gameObject, gladiatorWaveEntranceTrigger.PointToWalkToEnterArena.transform.position);
+        SingletonMonoBehaviour<GameAIManager>.Instance.OnGladiator_Spawned(gladiator, gladiatorWaveEntranceTrigger.PointToWalkToEnterArena.transform.position);
         // Boss fighters take over the health bar, but only while a campaign is active.
-        if (gameObject.GetComponent<Creature>().Attributes.CreatureTypeId == CreatureType.Boss && SingletonMonoBehaviour<PlayerProfile>.Instance.ActiveCampaign != null) //This is a boss, auto display HP bar
+        if (gladiator.GetComponent<Creature>().Attributes.CreatureTypeId == CreatureType.Boss && SingletonMonoBehaviour<PlayerProfile>.Instance.ActiveCampaign != null) //This is a boss, auto display HP bar
         {
-            SingletonMonoBehaviour<UIGame>.Instance.CreatureBoundToHealthbar = gameObject;
+            SingletonMonoBehaviour<UIGame>.Instance.CreatureBoundToHealthbar = gladiator;
         }
-        return gameObject;
+        return gladiator;
     }
 
     private void SpawnPoolWaveWitFormation(List<GameObject> pool, BattleFormationId inFormation)
     {
         // Only inactive formation fighters are released, so calling this again places only the
         // ones not yet out.
-        List<Creature> list = new List<Creature>();
+        List<Creature> creaturesToRelease = new List<Creature>();
         for (int i = 0; i < pool.Count; i++)
         {
             if (!pool[i].activeSelf)
             {
-                list.Add(pool[i].GetComponent<Creature>());
+                creaturesToRelease.Add(pool[i].GetComponent<Creature>());
             }
         }
         GladiatorWaveEntranceTrigger gladiatorWaveEntranceTrigger = null;
-        var someDist = 4f;
+        var minDistanceFromPlayer = 4f;
         // The whole formation shares one entrance, chosen with the same round-robin skip near the
         // player as single spawns.
         do
@@ -516,15 +516,15 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
             {
                 this.NextEntranceToUseIndex = 0;
             }
-        } while (Vector2.Distance(gladiatorWaveEntranceTrigger.transform.position, SingletonMonoBehaviour<GameServer>.Instance.Players[0].MyAvatar.transform.position) <= someDist);
+        } while (Vector2.Distance(gladiatorWaveEntranceTrigger.transform.position, SingletonMonoBehaviour<GameServer>.Instance.Players[0].MyAvatar.transform.position) <= minDistanceFromPlayer);
 
     
-        for (int j = 0; j < list.Count; j++)
+        for (int j = 0; j < creaturesToRelease.Count; j++)
         {
-            list[j].transform.position = gladiatorWaveEntranceTrigger.transform.position;
-            list[j].gameObject.SetActive(true);          
+            creaturesToRelease[j].transform.position = gladiatorWaveEntranceTrigger.transform.position;
+            creaturesToRelease[j].gameObject.SetActive(true);          
         }
-        SingletonMonoBehaviour<GameAIManager>.Instance.OnGladiator_SpawnGroup(list, gladiatorWaveEntranceTrigger.PointToWalkToEnterArena.transform.position, inFormation);
+        SingletonMonoBehaviour<GameAIManager>.Instance.OnGladiator_SpawnGroup(creaturesToRelease, gladiatorWaveEntranceTrigger.PointToWalkToEnterArena.transform.position, inFormation);
     }
     private void OnAfterDeath(GameServerObject whoRaisedTheEvent, GameObjectEventArgs eventArgs)
     {
@@ -633,9 +633,9 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
     private void DropGoldBag(GameObject deadGladiator, bool recycleStage)
     {
         // The bag always holds 10 gold and drops half a unit above the dead fighter.
-        GameObject gameObject = SingletonMonoBehaviour<ZoneManager>.Instance.CreateFromPrefab(this.GoldOnGladiatorDeathPrefab);
-        gameObject.GetComponent<GoldBagLoot>().Gold = 10;
-        gameObject.GetComponent<GoldBagLoot>().DropAt(deadGladiator.GetComponent<Creature>().Position + new Vector2(0f, 0.5f));
+        GameObject goldBag = SingletonMonoBehaviour<ZoneManager>.Instance.CreateFromPrefab(this.GoldOnGladiatorDeathPrefab);
+        goldBag.GetComponent<GoldBagLoot>().Gold = 10;
+        goldBag.GetComponent<GoldBagLoot>().DropAt(deadGladiator.GetComponent<Creature>().Position + new Vector2(0f, 0.5f));
     }
 
     /// <summary>
