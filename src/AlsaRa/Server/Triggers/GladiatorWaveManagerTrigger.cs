@@ -36,8 +36,8 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
     }
     private void SetWaveTimerSpawn()
     {
-        this.MinimumWaitTimeForNextGladiatorSpawnValue = 0.6f;
-        this.MaximumWaitTimeForNextGladiatorSpawnValue = 1.1f;
+        this.MinimumWaitTimeForNextGladiatorSpawnValue = MinimumWaitTimeForNextGladiatorSpawn;
+        this.MaximumWaitTimeForNextGladiatorSpawnValue = MaximumWaitTimeForNextGladiatorSpawn;
         if (SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.CustomMaximumWaitTimeForNextGladiatorSpawn != 0f && SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.CustomMinimumWaitTimeForNextGladiatorSpawn != 0f)
         {
             this.MinimumWaitTimeForNextGladiatorSpawnValue = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.CustomMinimumWaitTimeForNextGladiatorSpawn;

@@ -109,7 +109,7 @@ namespace AlsaRa.Server.Triggers
 
             // Sized for the three classes and indexed by class id. The entries are not filled
             // here, so refreshing before they are assigned fails.
-            Gladiators = new GameObject[3];
+            Gladiators = new GameObject[(int)GladiatorClassID.Count];
 
             // Array positions 0, 1 and 2 must follow the enum order SwordAndShield, TridentAndNet,
             // Beastmaster, because every lookup casts the class id to an index.
