@@ -338,9 +338,7 @@ namespace AlsaRa.Server.Triggers
 
             float endvitalityscore = Mathf.Lerp(1f, 1.5f, endvitality);
 
-            int score = (int) (repscore * endvitalityscore);
-
-            return score;
+            return (int) (repscore * endvitalityscore);
         }
 
         /// <summary>

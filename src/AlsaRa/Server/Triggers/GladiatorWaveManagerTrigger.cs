@@ -348,8 +348,7 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
         // many fighters were pooled for it.
         for (int k = 0; k < SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].ManualWaves[manualWaveIndex].GladiatorsToAppearThisWave.Count; k++)
         {
-            ArenaBattleGenerator.MatchGenerationData.GladiatorDataPerWave gladiatorDataPerWave = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].ManualWaves[manualWaveIndex].GladiatorsToAppearThisWave[k];
-            count += gladiatorDataPerWave.MaxGladiatorsToSpawnThisWave;
+            count += SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[Wave].ManualWaves[manualWaveIndex].GladiatorsToAppearThisWave[k].MaxGladiatorsToSpawnThisWave;
         }
         // A battle ended meanwhile (ManuallyEndBattle) sends no one more.
         while (count > 0 && !this.IsGameFinished())
