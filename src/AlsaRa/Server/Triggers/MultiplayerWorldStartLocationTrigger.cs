@@ -147,9 +147,9 @@ namespace AlsaRa.Server.Triggers
 
             while (true)
             {
-                float distance2 = Vector2.Distance(transform.position, SpawnedGladiator.transform.position);
+                float distanceWalked = Vector2.Distance(transform.position, SpawnedGladiator.transform.position);
 
-                float fraction = distance2 / distance;
+                float fraction = distanceWalked / distance;
 
 
                 if (fraction >= 1)
