@@ -136,7 +136,7 @@ public class UIUltimate : SingletonMonoBehaviour<UIUltimate>
 
         // Favour runs 0 to 100, so 50 fills half the bar.
         InnerBar.GetComponent<Image>().fillAmount =
-            SingletonMonoBehaviour<ArenaCrowndManager>.Instance.CrowndFavorUpdater / 100f;
+            SingletonMonoBehaviour<ArenaCrowndManager>.Instance.CrowndFavorUpdater / ArenaCrowndManager.MaxCrowndFavor;
 
         // The face steps up with favour: above 30, above 70, and at 100 or more; the later checks
         // win because they run last.
@@ -152,7 +152,7 @@ public class UIUltimate : SingletonMonoBehaviour<UIUltimate>
             HappyFaceObject.GetComponent<RawImage>().texture = HappyFaces[2];
         }
 
-        if (SingletonMonoBehaviour<ArenaCrowndManager>.Instance.CrowndFavor >= 100f)
+        if (SingletonMonoBehaviour<ArenaCrowndManager>.Instance.CrowndFavor >= ArenaCrowndManager.MaxCrowndFavor)
         {
             HappyFaceObject.GetComponent<RawImage>().texture = HappyFaces[3];
         }
