@@ -98,8 +98,7 @@ public class UIVictoryDefeatMenu : SingletonMonoBehaviour<UIVictoryDefeatMenu>
             for (int i = 0; i < Leafs.Length; i++)
             {
                 float percent = Mathf.Sin(Time.unscaledTime);
-                Vector3 size = new Vector3(1, Mathf.Lerp(LeafAnimationMinScale, LeafAnimationMaxScale, percent));
-                Leafs[i].transform.localScale = size;
+                Leafs[i].transform.localScale = new Vector3(1, Mathf.Lerp(LeafAnimationMinScale, LeafAnimationMaxScale, percent));
             }
             yield return null;
         }
@@ -589,8 +588,7 @@ public class UIVictoryDefeatMenu : SingletonMonoBehaviour<UIVictoryDefeatMenu>
         {
             if (PlayerProfile.Instance.ActiveCampaign.Difficulty == ProfileDifficultyId.Lion)
             {
-                TextMeshProUGUI text = WhatWouldYouLikeToDoNextGladiatorText.GetComponent<TextMeshProUGUI>();
-                text.text += string.Format("\r\n\r\n你 还 剩 ({0})条 命 ", PlayerProfile.Instance.ActiveCampaign.LionModeLives);
+                WhatWouldYouLikeToDoNextGladiatorText.GetComponent<TextMeshProUGUI>().text += string.Format("\r\n\r\n你 还 剩 ({0})条 命 ", PlayerProfile.Instance.ActiveCampaign.LionModeLives);
             }
         }
 
@@ -635,14 +633,12 @@ public class UIVictoryDefeatMenu : SingletonMonoBehaviour<UIVictoryDefeatMenu>
             
             if(percentageEarnedExtra > 0)
             {
-                TextMeshProUGUI text = WhatWouldYouLikeToDoNextGladiatorText.GetComponent<TextMeshProUGUI>();
-                text.text += string.Format("\r\n\r\n你 已 获 得 额 外 {0}%的 金 币 ", percentageEarnedExtra);
+                WhatWouldYouLikeToDoNextGladiatorText.GetComponent<TextMeshProUGUI>().text += string.Format("\r\n\r\n你 已 获 得 额 外 {0}%的 金 币 ", percentageEarnedExtra);
             }
 
             if (InputManager.Instance.MyActiveCharacter.GetComponent<Creature>().Attributes.Health >= InputManager.Instance.MyActiveCharacter.GetComponent<Creature>().Attributes.MaxHealth)
             {
-                TextMeshProUGUI text = WhatWouldYouLikeToDoNextGladiatorText.GetComponent<TextMeshProUGUI>();
-                text.text += string.Format("\n\nPerfect");
+                WhatWouldYouLikeToDoNextGladiatorText.GetComponent<TextMeshProUGUI>().text += string.Format("\n\nPerfect");
             }
 
         }
