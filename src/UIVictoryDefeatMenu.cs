@@ -238,9 +238,9 @@ public class UIVictoryDefeatMenu : SingletonMonoBehaviour<UIVictoryDefeatMenu>
             timeStarted = Time.unscaledTime;
             while (true)
             {
-                Vector2 pos2 = BannerWithStats.GetComponent<RectTransform>().anchoredPosition;
-                pos2.y = Interpolations.GetValue(BannerStartAnimationY, BannerEndAnimationY, InterpolationTypeId.BackEaseOut, timeStarted, BannerAnimationLength);
-                BannerWithStats.GetComponent<RectTransform>().anchoredPosition = pos2;
+                Vector2 bannerPosition = BannerWithStats.GetComponent<RectTransform>().anchoredPosition;
+                bannerPosition.y = Interpolations.GetValue(BannerStartAnimationY, BannerEndAnimationY, InterpolationTypeId.BackEaseOut, timeStarted, BannerAnimationLength);
+                BannerWithStats.GetComponent<RectTransform>().anchoredPosition = bannerPosition;
 
                 if (Time.unscaledTime >= timeStarted + BannerAnimationLength)
                 {
@@ -357,9 +357,9 @@ public class UIVictoryDefeatMenu : SingletonMonoBehaviour<UIVictoryDefeatMenu>
             timeStarted = Time.unscaledTime;
             while (true)
             {
-                Vector2 pos2 = BannerWithStats.GetComponent<RectTransform>().anchoredPosition;
-                pos2.y = Interpolations.GetValue(BannerEndAnimationY, BannerStartAnimationY, InterpolationTypeId.BackEaseOut, timeStarted, BannerAnimationLength);
-                BannerWithStats.GetComponent<RectTransform>().anchoredPosition = pos2;
+                Vector2 bannerPosition = BannerWithStats.GetComponent<RectTransform>().anchoredPosition;
+                bannerPosition.y = Interpolations.GetValue(BannerEndAnimationY, BannerStartAnimationY, InterpolationTypeId.BackEaseOut, timeStarted, BannerAnimationLength);
+                BannerWithStats.GetComponent<RectTransform>().anchoredPosition = bannerPosition;
                 
 
                 if (Time.unscaledTime >= timeStarted + BannerAnimationLength)
@@ -403,9 +403,9 @@ public class UIVictoryDefeatMenu : SingletonMonoBehaviour<UIVictoryDefeatMenu>
             timeStarted = Time.unscaledTime;
             while (true)
             {
-                Vector2 pos2 = BannerWithStats.GetComponent<RectTransform>().anchoredPosition;
-                pos2.y = Interpolations.GetValue(BannerStartAnimationY, BannerEndAnimationY, InterpolationTypeId.BackEaseOut, timeStarted, BannerAnimationLength);
-                BannerWithStats.GetComponent<RectTransform>().anchoredPosition = pos2;
+                Vector2 bannerPosition = BannerWithStats.GetComponent<RectTransform>().anchoredPosition;
+                bannerPosition.y = Interpolations.GetValue(BannerStartAnimationY, BannerEndAnimationY, InterpolationTypeId.BackEaseOut, timeStarted, BannerAnimationLength);
+                BannerWithStats.GetComponent<RectTransform>().anchoredPosition = bannerPosition;
 
                 if (Time.unscaledTime >= timeStarted + BannerAnimationLength)
                 {
