@@ -533,21 +533,21 @@ public class UIMainMenu : SingletonMonoBehaviour<UIMainMenu>
             {
                 SingletonMonoBehaviour<AudioManager>.Instance.PlaySfx(SoundFxId.UISelectorAccept);
 
-                AlsaRa.Server.Triggers.TournamentManagerTrigger.GladiatorClassID id2 = AlsaRa.Server.Triggers.TournamentManagerTrigger.GladiatorClassID.SwordAndShield;
+                AlsaRa.Server.Triggers.TournamentManagerTrigger.GladiatorClassID heroClass = AlsaRa.Server.Triggers.TournamentManagerTrigger.GladiatorClassID.SwordAndShield;
                 if (SingletonMonoBehaviour<SelectorManager>.Instance.SelectedButtonForSelector == ClassButtons[0])
                 {
-                    id2 = AlsaRa.Server.Triggers.TournamentManagerTrigger.GladiatorClassID.SwordAndShield;
+                    heroClass = AlsaRa.Server.Triggers.TournamentManagerTrigger.GladiatorClassID.SwordAndShield;
                 }
                 else if (SingletonMonoBehaviour<SelectorManager>.Instance.SelectedButtonForSelector == ClassButtons[1])
                 {
-                    id2 = AlsaRa.Server.Triggers.TournamentManagerTrigger.GladiatorClassID.TridentAndNet;
+                    heroClass = AlsaRa.Server.Triggers.TournamentManagerTrigger.GladiatorClassID.TridentAndNet;
                 }
                 else if (SingletonMonoBehaviour<SelectorManager>.Instance.SelectedButtonForSelector == ClassButtons[2])
                 {
-                    id2 = AlsaRa.Server.Triggers.TournamentManagerTrigger.GladiatorClassID.Beastmaster;
+                    heroClass = AlsaRa.Server.Triggers.TournamentManagerTrigger.GladiatorClassID.Beastmaster;
                 }
 
-                AlsaRa.Server.Triggers.TournamentManagerTrigger.PrimaryHeroClassId = id2;
+                AlsaRa.Server.Triggers.TournamentManagerTrigger.PrimaryHeroClassId = heroClass;
                 OnPlay(1);
             }
             else if ((controller == null && id == HotkeyId.Menu) ||
@@ -884,13 +884,11 @@ public class UIMainMenu : SingletonMonoBehaviour<UIMainMenu>
 
         while (Time.unscaledTime - timeStarted < timeLength)
         {
-            Vector3 v = Interpolations.GetValue(start, end, ScrollRoutineStyle, timeStarted, timeLength);
-            target.transform.position = v;
+            target.transform.position = Interpolations.GetValue(start, end, ScrollRoutineStyle, timeStarted, timeLength);
             yield return null;
         }
 
-        Vector3 y = Interpolations.GetValue(start, end, ScrollRoutineStyle, timeStarted, timeLength);
-        target.transform.position = y;
+        target.transform.position = Interpolations.GetValue(start, end, ScrollRoutineStyle, timeStarted, timeLength);
 
 
         if (onCompleted != null)
