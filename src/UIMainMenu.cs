@@ -908,11 +908,11 @@ public class UIMainMenu : SingletonMonoBehaviour<UIMainMenu>
         {
             if (IntroductionPagesRoot.transform.GetChild(i).gameObject.activeInHierarchy)
             {
-                UIStoryboardAnimation a = IntroductionPagesRoot.transform.GetChild(i).GetComponent<UIStoryboardAnimation>();
-                if (a != null && a.SubEvents != null && a.ActiveSubEventIndex + 1 < a.SubEvents.Length)
+                UIStoryboardAnimation storyboard = IntroductionPagesRoot.transform.GetChild(i).GetComponent<UIStoryboardAnimation>();
+                if (storyboard != null && storyboard.SubEvents != null && storyboard.ActiveSubEventIndex + 1 < storyboard.SubEvents.Length)
                 {
-                    a.ActiveSubEventIndex++;
-                    a.SubEvents[a.ActiveSubEventIndex].Apply(a);
+                    storyboard.ActiveSubEventIndex++;
+                    storyboard.SubEvents[storyboard.ActiveSubEventIndex].Apply(storyboard);
                 }
                 else
                 {
@@ -953,13 +953,13 @@ public class UIMainMenu : SingletonMonoBehaviour<UIMainMenu>
             IntroductionPagesRoot.transform.GetChild(i).gameObject.SetActive(false);
         }
 
-        UIStoryboardAnimation a = IntroductionPagesRoot.transform.GetChild(index).GetComponent<UIStoryboardAnimation>();
-        if (a != null)
+        UIStoryboardAnimation storyboard = IntroductionPagesRoot.transform.GetChild(index).GetComponent<UIStoryboardAnimation>();
+        if (storyboard != null)
         {
-            if (a.SubEvents != null && a.SubEvents.Length > 0)
+            if (storyboard.SubEvents != null && storyboard.SubEvents.Length > 0)
             {
-                a.ResetSubevents();
-                a.SubEvents[0].Apply(a);
+                storyboard.ResetSubevents();
+                storyboard.SubEvents[0].Apply(storyboard);
             }
         }
 

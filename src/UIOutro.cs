@@ -183,13 +183,13 @@ public class UIOutro : MonoBehaviour
         }
         IntroductionPagesRoot.transform.GetChild(index).gameObject.SetActive(true);
 
-        var uiJuice = IntroductionPagesRoot.transform.GetChild(index).GetComponent<UIStoryboardAnimation>();
+        var storyboard = IntroductionPagesRoot.transform.GetChild(index).GetComponent<UIStoryboardAnimation>();
         // Resets a storyboard page's sub-events and shows the first one's text. Pages without
         // sub-events are left as they are.
-        if (uiJuice != null && uiJuice.SubEvents != null && uiJuice.SubEvents.Length > 0)
+        if (storyboard != null && storyboard.SubEvents != null && storyboard.SubEvents.Length > 0)
         {
-            uiJuice.ResetSubevents();
-            uiJuice.SubEvents[0].Apply(uiJuice);
+            storyboard.ResetSubevents();
+            storyboard.SubEvents[0].Apply(storyboard);
         }
     }
 }
