@@ -55,7 +55,7 @@ public class UIUpgradeGladiatorForTournament : SingletonMonoBehaviour<UIUpgradeG
     /// Maps the three pet ids to their panel textures; any other id gives null, which leaves the
     /// RawImage with no texture.
     /// </summary>
-    public Texture2D GetPaneName(string petId) {
+    public Texture2D GetPetTexture(string petId) {
         if (petId == "Pet1") {
             return LionSprite;
         } else if (petId == "Pet2") {
@@ -120,21 +120,21 @@ public class UIUpgradeGladiatorForTournament : SingletonMonoBehaviour<UIUpgradeG
     void SetUpgradeDots(GameObject dotsRoot, int level, int maxLevel) {
         // The last child of the entry holds the dot row. Each dot's first child is its filled
         // marker, so a dot can show as empty or filled.
-        GameObject Buttons = dotsRoot.transform.GetChild(dotsRoot.transform.childCount - 1).gameObject;
-        for (int i = 0; i < Buttons.transform.childCount; i++)
-            Buttons.transform.GetChild(i).gameObject.SetActive(false);
+        GameObject dotRow = dotsRoot.transform.GetChild(dotsRoot.transform.childCount - 1).gameObject;
+        for (int i = 0; i < dotRow.transform.childCount; i++)
+            dotRow.transform.GetChild(i).gameObject.SetActive(false);
 
         // Enables exactly maxLevel dots, all empty; maxLevel must not exceed the number of dot
         // children in the row.
         for (int i = 0; i < maxLevel; i++) {
-            Buttons.transform.GetChild(i).gameObject.SetActive(true);
-            Buttons.transform.GetChild(i).transform.GetChild(0).gameObject.SetActive(false);
+            dotRow.transform.GetChild(i).gameObject.SetActive(true);
+            dotRow.transform.GetChild(i).transform.GetChild(0).gameObject.SetActive(false);
         }
 
         // Fills the first `level` dots; callers pass a 0-based level plus one, so level 0 shows
         // one filled dot.
         for (int i = 0; i < level; i++) {
-            Buttons.transform.GetChild(i).transform.GetChild(0).gameObject.SetActive(true);
+            dotRow.transform.GetChild(i).transform.GetChild(0).gameObject.SetActive(true);
         }
     }
     private void FillData()
@@ -176,7 +176,7 @@ public class UIUpgradeGladiatorForTournament : SingletonMonoBehaviour<UIUpgradeG
             // skills start at index 4, 5 or 6.
             if (!string.IsNullOrEmpty(gladiatorClass.Pet1)) {
                 rootChild.GetChild(childToStartFrom).gameObject.SetActive(true);
-                rootChild.GetChild(childToStartFrom).GetChild(2).GetComponent<RawImage>().texture = GetPaneName(gladiatorClass.Pet1);
+                rootChild.GetChild(childToStartFrom).GetChild(2).GetComponent<RawImage>().texture = GetPetTexture(gladiatorClass.Pet1);
                 rootChild.GetChild(childToStartFrom).GetChild(3).GetComponent<Text>().text = gladiatorClass.GetPaneName(gladiatorClass.Pet1);
                 SetUpgradeDots(rootChild.GetChild(childToStartFrom).gameObject, gladiatorClass.Pet1Level, 4);
                 MenuOptions.Add(rootChild.GetChild(childToStartFrom).gameObject);
@@ -185,7 +185,7 @@ public class UIUpgradeGladiatorForTournament : SingletonMonoBehaviour<UIUpgradeG
 
             if (!string.IsNullOrEmpty(gladiatorClass.Pet2)) {
                 rootChild.GetChild(childToStartFrom).gameObject.SetActive(true);
-                rootChild.GetChild(childToStartFrom).GetChild(2).GetComponent<RawImage>().texture = GetPaneName(gladiatorClass.Pet2);
+                rootChild.GetChild(childToStartFrom).GetChild(2).GetComponent<RawImage>().texture = GetPetTexture(gladiatorClass.Pet2);
                 rootChild.GetChild(childToStartFrom).GetChild(3).GetComponent<Text>().text = gladiatorClass.GetPaneName(gladiatorClass.Pet2);
                 SetUpgradeDots(rootChild.GetChild(childToStartFrom).gameObject, gladiatorClass.Pet2Level, 4);
                 MenuOptions.Add(rootChild.GetChild(childToStartFrom).gameObject);
@@ -655,9 +655,9 @@ public class UIUpgradeGladiatorForTournament : SingletonMonoBehaviour<UIUpgradeG
         TooltipText.GetComponent<TextMeshProUGUI>().text = slot.BasicDescription;
         TooltipText.GetComponent<TextMeshProUGUI>().text += "\n";
 
-        for (int iD = 0; iD < InAbilityObjects.Length; iD++)
+        for (int i = 0; i < InAbilityObjects.Length; i++)
         {
-            TooltipText.GetComponent<TextMeshProUGUI>().text += InAbilityObjects[iD].GetTooltipDescription();
+            TooltipText.GetComponent<TextMeshProUGUI>().text += InAbilityObjects[i].GetTooltipDescription();
         }
         if (slot.UsesCharges)
         {
@@ -735,14 +735,14 @@ public class UIUpgradeGladiatorForTournament : SingletonMonoBehaviour<UIUpgradeG
             }
             else
             {
-                string ht = "\n\n按 下 ";
+                string pressOrHold = "\n\n按 下 ";
 
                 if (slot.TriggersByHavingButtonDown)
                 {
-                    ht = "\n\n按 住 ";
+                    pressOrHold = "\n\n按 住 ";
                 }
 
-                TooltipText.GetComponent<TextMeshProUGUI>().text += ht + string.Format("{0}使 用 ", finalbutton);
+                TooltipText.GetComponent<TextMeshProUGUI>().text += pressOrHold + string.Format("{0}使 用 ", finalbutton);
 
             }
 
