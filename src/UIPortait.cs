@@ -224,12 +224,12 @@ public class UIPortait : SingletonMonoBehaviour<UIPortait>
             //set energy bars
             UpdateEnergyBar();
 
-            var myGladiataData = InputManager.Instance.MyActiveCharacter.GetComponent<AlsaRa.Server.Creature>();
+            var activeCreature = InputManager.Instance.MyActiveCharacter.GetComponent<AlsaRa.Server.Creature>();
 
             //ammo test
-            if (LastChargesUpdated != myGladiataData.MyActiveGladiatorData.GeneralStoreItemCharges)
+            if (LastChargesUpdated != activeCreature.MyActiveGladiatorData.GeneralStoreItemCharges)
             {
-                LastChargesUpdated = myGladiataData.MyActiveGladiatorData.GeneralStoreItemCharges;
+                LastChargesUpdated = activeCreature.MyActiveGladiatorData.GeneralStoreItemCharges;
                 AmmoText.text = LastChargesUpdated.ToString();
             }
         }
@@ -242,7 +242,7 @@ public class UIPortait : SingletonMonoBehaviour<UIPortait>
     {
         var ActiveCharacter = InputManager.Instance.MyActiveCharacter.GetComponent<AlsaRa.Server.Creature>().Attributes;
 
-        bool oneFullEnergySlot = ActiveCharacter.IsExhausted;
+        bool isExhausted = ActiveCharacter.IsExhausted;
 
         // Energy is drawn as a single bar with a 0 to 1 fill, like health.
         SetFillPercentage(ActiveCharacter.Energy / ActiveCharacter.MaxEnergy, EnergyInnerBar, EnergyOutterBar);
@@ -268,18 +268,18 @@ public class UIPortait : SingletonMonoBehaviour<UIPortait>
         // Example: 50 damage on 200 max health covers a quarter of the bar. The result is clamped
         // below so overkill never overflows the bar.
         var percentage = damage / ActiveCharacter.MaxHealth; //using the barSize (which represents the creatures max health) to calculate how much of the bar it covers, if theres 200 and lost would should be half the bar as well
-        Vector2 RectTransform = LastHitDamageBar.GetComponent<RectTransform>().sizeDelta;
-        Vector2 InnerBarSize = LastHitDamageBar.GetComponent<RectTransform>().anchoredPosition;
+        Vector2 damageBarSize = LastHitDamageBar.GetComponent<RectTransform>().sizeDelta;
+        Vector2 damageBarPosition = LastHitDamageBar.GetComponent<RectTransform>().anchoredPosition;
         Vector2 OutBarSize = OutBar.GetComponent<RectTransform>().rect.size;
 
         percentage = Mathf.Clamp(percentage, 0.0f, 1.0f);
 
-        RectTransform.x = percentage * OutBarSize.x;
+        damageBarSize.x = percentage * OutBarSize.x;
         // Places the trailing bar where the current health fill ends, so it sits over the part
         // just lost. This relies on InnerBar being resized by SetFillPercentage before this runs.
-        InnerBarSize.x = InnerBar.GetComponent<RectTransform>().sizeDelta.x;
-        LastHitDamageBar.GetComponent<RectTransform>().sizeDelta = RectTransform;
-        LastHitDamageBar.GetComponent<RectTransform>().anchoredPosition = InnerBarSize;
+        damageBarPosition.x = InnerBar.GetComponent<RectTransform>().sizeDelta.x;
+        LastHitDamageBar.GetComponent<RectTransform>().sizeDelta = damageBarSize;
+        LastHitDamageBar.GetComponent<RectTransform>().anchoredPosition = damageBarPosition;
     }
 
         /// <summary>
@@ -291,13 +291,13 @@ public class UIPortait : SingletonMonoBehaviour<UIPortait>
             // Clamping keeps overheal or negative health within the outer bar.
             amount = Mathf.Clamp(amount, 0.0f, 1.0f);
 
-            Vector2 rectTransform = innerBar.GetComponent<RectTransform>().sizeDelta;
-            RectTransform outBarSize = outBar.GetComponent<RectTransform>();
+            Vector2 innerBarSize = innerBar.GetComponent<RectTransform>().sizeDelta;
+            RectTransform outBarRect = outBar.GetComponent<RectTransform>();
 
             // Uses the outer bar's laid out rect width, so it follows any resize once layout has
             // run.
-            rectTransform.x = outBarSize.rect.width * amount;
-            innerBar.GetComponent<RectTransform>().sizeDelta = rectTransform;
+            innerBarSize.x = outBarRect.rect.width * amount;
+            innerBar.GetComponent<RectTransform>().sizeDelta = innerBarSize;
         }
 
         //ammo text !
