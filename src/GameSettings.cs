@@ -20,7 +20,7 @@ public class GameSettings : SingletonMonoBehaviour<GameSettings>
         {
             get
             {
-                return ((float)MusicVolumeStep) / 10.0f;
+                return MusicVolumeStep / 10.0f;
             }
         }
 
@@ -30,7 +30,7 @@ public class GameSettings : SingletonMonoBehaviour<GameSettings>
 
             get
             {
-                return ((float)SoundVolumeStep) / 10.0f;
+                return SoundVolumeStep / 10.0f;
             }
         }
         [AbstractStorageField]
@@ -38,7 +38,7 @@ public class GameSettings : SingletonMonoBehaviour<GameSettings>
         {
             get
             {
-                return ((float)FootstepsVolumeStep) / 10.0f;
+                return FootstepsVolumeStep / 10.0f;
             }
         }
         [AbstractStorageField]
@@ -46,7 +46,7 @@ public class GameSettings : SingletonMonoBehaviour<GameSettings>
         {
             get
             {
-                return ((float)AmbientStep) / 10.0f;
+                return AmbientStep / 10.0f;
             }
         }
 
