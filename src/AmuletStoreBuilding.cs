@@ -204,8 +204,8 @@ public class AmuletStoreBuilding : VillageBuilding
 		// UpgradedSkills before leaving. For example, -2 removes the last two upgrades.
 		if (SingletonMonoBehaviour<PlayerProfile>.Instance.ActiveCampaign.GetSkillPointsAvailable() < 0)
 		{
-			int value = Mathf.Abs(SingletonMonoBehaviour<PlayerProfile>.Instance.ActiveCampaign.GetSkillPointsAvailable());
-			for (int i = 0; i < value; i++)
+			int overspentPoints = Mathf.Abs(SingletonMonoBehaviour<PlayerProfile>.Instance.ActiveCampaign.GetSkillPointsAvailable());
+			for (int i = 0; i < overspentPoints; i++)
 			{
 				SingletonMonoBehaviour<PlayerProfile>.Instance.ActiveCampaign.UpgradedSkills.RemoveAt(SingletonMonoBehaviour<PlayerProfile>.Instance.ActiveCampaign.UpgradedSkills.Count - 1);
 			}
