@@ -307,7 +307,7 @@ public class AmuletStoreBuilding : VillageBuilding
 	/// </summary>
 	public static int GetMinimumStarsForAmulet(ArtifactAmuletOfEgyptId id)
 	{
-		return 15;
+		return PlayerProfile.CampaignData.StarsToUnlockAmulets;
 	}
 
 	/// <summary>
