@@ -173,8 +173,8 @@ public class ZoneManager : SingletonMonoBehaviour<ZoneManager>
         }
 
         // all of the waypoints are busy, so just pick one randomly
-        int im_nice_to_my_kind = Random.Range(0, Waypoints.transform.childCount);
-        return Waypoints.transform.GetChild(im_nice_to_my_kind).gameObject;
+        int anyWaypointIndex = Random.Range(0, Waypoints.transform.childCount);
+        return Waypoints.transform.GetChild(anyWaypointIndex).gameObject;
     }
 
     /// <summary>
