@@ -349,18 +349,18 @@ public class ArenaCrowndManager : SingletonMonoBehaviour<ArenaCrowndManager>
     /// With no target given, picks a random non-animal gladiator; does nothing when the pool is
     /// empty or no gladiator is found.
     /// </summary>
-    void ThrowStone(Creature randomEnemy = null)
+    void ThrowStone(Creature target = null)
     {
-        if (randomEnemy != null || (GameAIManager.Instance.gameObject.activeInHierarchy && GameAIManager.Instance.AliveGladiators.Count > 0))
+        if (target != null || (GameAIManager.Instance.gameObject.activeInHierarchy && GameAIManager.Instance.AliveGladiators.Count > 0))
         {
             if (StonePool.Count > 0)
             {
-                if(randomEnemy == null)
+                if(target == null)
                 {
-                    randomEnemy = GameAIManager.Instance.GetRandomGladiatorThatIsNotAnimal();
+                    target = GameAIManager.Instance.GetRandomGladiatorThatIsNotAnimal();
                 }
 
-                if(randomEnemy != null)
+                if(target != null)
                 {
                     GameObject StoneGo = StonePool[StonePool.Count - 1];
                     StonePool.RemoveAt( StonePool.Count - 1 );
@@ -369,7 +369,7 @@ public class ArenaCrowndManager : SingletonMonoBehaviour<ArenaCrowndManager>
                     GameObject UssedOriginObject = ZoneManager.Instance.CrowdThrowItemsToArenaFrom[UnityEngine.Random.Range( 0, ZoneManager.Instance.CrowdThrowItemsToArenaFrom.Length )];
                     StoneGo.transform.SetParent( ZoneManager.Instance.GroundItemsRoot.transform );
                     StoneGo.transform.position = UssedOriginObject.transform.position;
-                    StoneGo.GetComponent<StoneThrow>().Throw( randomEnemy );
+                    StoneGo.GetComponent<StoneThrow>().Throw( target );
                 }
             }
         }
