@@ -258,12 +258,12 @@ public class PetAI : MonoBehaviour
         {
             return;
         }
-        Creature component = GetComponent<Creature>();
+        Creature me = GetComponent<Creature>();
         switch (MyState)
         {
             case PetStateId.Idle:
                 {
-                    if (component.State != StateId.Stopped)
+                    if (me.State != StateId.Stopped)
                     {
                         break;
                     }
@@ -309,9 +309,9 @@ public class PetAI : MonoBehaviour
             case PetStateId.Terrorize:
                 {
                     IdleTimer -= Time.deltaTime;
-                    CreatureData.AnimationData animationData2 = GetComponent<AvatarData>().GetAnimationData("terrorizing");
+                    CreatureData.AnimationData animationData = GetComponent<AvatarData>().GetAnimationData("terrorizing");
                     // Returns to Idle once 90% of the animation has played.
-                    if (IdleTimer <= animationData2.LengthInSeconds * 0.1f)
+                    if (IdleTimer <= animationData.LengthInSeconds * 0.1f)
                     {
                         GetComponent<CreatureAnimationClientObject>().Stand();
                         IdleTimer = 0f;
@@ -468,10 +468,10 @@ public class PetAI : MonoBehaviour
                 }
                 me.Move(positionToAttack, vectorPathToTarget);
                 SingletonMonoBehaviour<AudioManager>.Instance.PlaySfx(me.Attributes.InitiateAttackClip);
-                float num = Vector2.Distance(enemy.Position, me.Position);
+                float distanceToEnemy = Vector2.Distance(enemy.Position, me.Position);
                 // Runs only when the distance is between DoNotRunIfDistanceTooShort and
                 // RangeToEnterWithEnemyToStartRun, 2..4 by default.
-                if (num <= myAi.BehaviourSettings.RangeToEnterWithEnemyToStartRun && num >= myAi.BehaviourSettings.DoNotRunIfDistanceTooShort)
+                if (distanceToEnemy <= myAi.BehaviourSettings.RangeToEnterWithEnemyToStartRun && distanceToEnemy >= myAi.BehaviourSettings.DoNotRunIfDistanceTooShort)
                 {
                     myAi.UseRunIfAvailable(enemy);
                 }
