@@ -33,33 +33,33 @@ public class AmplifyDamageScriptData : BaseScriptData
 
     public override string GetTooltipDescription()
     {
-        string text = string.Empty;
+        string description = string.Empty;
         // When both amounts are set, both are shown, e.g. 10 and 5 give "+10% +5".
         if (AmountInPercent != 0)
         {
-            text = "+" + AmountInPercent + "% ";
+            description = "+" + AmountInPercent + "% ";
         }
         if (AmountInRawDamage != 0)
         {
-            text += "+" + AmountInRawDamage + " ";
+            description += "+" + AmountInRawDamage + " ";
         }
         if (DamageType == null || DamageType.Length == 0)
         {
-            text += "damage amplification";
+            description += "damage amplification";
         }
         else
         {
             // Types follow the amounts, e.g. "+5 Fire, Ice amplification".
             for (int i = 0; i < DamageType.Length; i++)
             {
-                text += DamageType[i];
+                description += DamageType[i];
                 if (i + 1 < DamageType.Length)
                 {
-                    text += ", ";
+                    description += ", ";
                 }
             }
-            text += " amplification";
+            description += " amplification";
         }
-        return text;
+        return description;
     }
 }
