@@ -48,18 +48,18 @@ public class RenderClothesToTexture : MonoBehaviour {
                     continue;//COULD NOT FIND
                 }
 
-                Spine.Attachment atta = null;
+                Spine.Attachment attachment = null;
                 for (int a = 0; a < slot.Attachments.Count; a++)
                 {
                     // Takes the first attachment whose name ends with the piece's name. If none
-                    // match, atta stays null and is still passed to GetUV.
+                    // match, attachment stays null and is still passed to GetUV.
                     if(slot.Attachments[a].Name.EndsWith(data.ClothingPieces[p].AttachmentName))
                     {
-                        atta = slot.Attachments[a];
+                        attachment = slot.Attachments[a];
                         break;
                     }
                 }
-                Vector2 uv = avatarClothes.GetUV(atta);
+                Vector2 uv = avatarClothes.GetUV(attachment);
 
                 Texture2D clothingTexture = data.ClothingPieces[p].Texture;
                 int x = clothingTexture.width;
