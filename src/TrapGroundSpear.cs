@@ -97,25 +97,25 @@ public class TrapGroundSpear : MonoBehaviour
         // creatures enter during the animation.
         if(State == TrapStateId.Ground)
         {
-            Creature EnteringClient =  other.GetComponentInParent<Creature>();
+            Creature enteringCreature =  other.GetComponentInParent<Creature>();
 
-            if (EnteringClient != null)
+            if (enteringCreature != null)
             {
-                if (!EnteringClient.IsInModifiedState(ModifiedStateId.Invulnerable))
+                if (!enteringCreature.IsInModifiedState(ModifiedStateId.Invulnerable))
                 {
-                    if(!EnteringClient.IsInModifiedState(ModifiedStateId.RollDodge))
+                    if(!enteringCreature.IsInModifiedState(ModifiedStateId.RollDodge))
                     {
                         // Creatures flying or falling and dead ones are skipped, as are
                         // invulnerable or rolling ones above.
-                        if (EnteringClient.State != StateId.FlyFall && EnteringClient.State != StateId.Dead)
+                        if (enteringCreature.State != StateId.FlyFall && enteringCreature.State != StateId.Dead)
                         {
                             // State changes before damage is applied, so the trap is already armed
                             // against re-entry if the calls below raise more trigger events.
                             State = TrapStateId.TransitionToAttacked;
                             SingletonMonoBehaviour<AudioManager>.Instance.PlaySfx(TriggerFx);
-                            EnteringClient.ReceiveDamageSource(DamagePerImpact, null, DamageType.Divine, false);
-                            EnteringClient.Hurt(null, true);
-                            EnteringClient.PlayMyHurtVocals();
+                            enteringCreature.ReceiveDamageSource(DamagePerImpact, null, DamageType.Divine, false);
+                            enteringCreature.Hurt(null, true);
+                            enteringCreature.PlayMyHurtVocals();
                         }
                     }
 

@@ -42,34 +42,34 @@ public class TrapHole : MonoBehaviour
         }
         else if (other.name == "Position Collider")
         {
-            Creature EnteringClient = other.GetComponentInParent<Creature>();
+            Creature enteringCreature = other.GetComponentInParent<Creature>();
 
-            if (EnteringClient != null)
+            if (enteringCreature != null)
             {
 
-                if (EnteringClient.State != StateId.Dead)
+                if (enteringCreature.State != StateId.Dead)
                 {
                     // A creature in FlyFall is ignored until it has landed, so one knocked over
                     // the pit dies only where it comes down.
-                    if (EnteringClient.State != StateId.FlyFall || EnteringClient.FlyFallHasLanded == true)
+                    if (enteringCreature.State != StateId.FlyFall || enteringCreature.FlyFallHasLanded == true)
                     {
 
-                        if (EnteringClient.IsPlayerHero() == false)
+                        if (enteringCreature.IsPlayerHero() == false)
                         {
                             // The achievement is granted when a non-hero creature that was knocked
                             // flying lands in the pit.
-                            if(EnteringClient.State == StateId.FlyFall)
+                            if(enteringCreature.State == StateId.FlyFall)
                             {
                                 SingletonMonoBehaviour<AchievementManager>.Instance.UnlockAchievement(Achievement.DEATHPIT_ACH);
                             }
                         }
 
 
-                        EnteringClient.Die(null, DeathType.FallInsidePit);
+                        enteringCreature.Die(null, DeathType.FallInsidePit);
 
                         // The human scream is skipped for creatures using the generic animal
                         // attack sound.
-                        if(EnteringClient.CreatureDataRef.AttackAudioTypeSound  != AttackAudioType.GenericAnimal)
+                        if(enteringCreature.CreatureDataRef.AttackAudioTypeSound  != AttackAudioType.GenericAnimal)
                         {
                             SingletonMonoBehaviour<AudioManager>.Instance.PlaySfx(HumanFallIntoHole);
                         }
@@ -82,10 +82,10 @@ public class TrapHole : MonoBehaviour
                 {
                     // Dead creatures are hidden once; the active check keeps the effect from
                     // replaying every frame they stay in the trigger.
-                    if (EnteringClient.GetComponent<CreatureClientObject>().VisualsRoot.activeInHierarchy == true)
+                    if (enteringCreature.GetComponent<CreatureClientObject>().VisualsRoot.activeInHierarchy == true)
                     {
                         VisualEffectsManagement.Instance.PlayEffect("Assets/MobileMmorpg/Resources/Prefabs/Effects/FallInHole.prefab", this.transform.position);
-                        EnteringClient.GetComponent<CreatureClientObject>().VisualsRoot.SetActive(false);
+                        enteringCreature.GetComponent<CreatureClientObject>().VisualsRoot.SetActive(false);
                     }
                 }
             }
