@@ -4,7 +4,7 @@ using UnityEngine;
 public class HighlighterBase : MonoBehaviour
 {
 
-    protected HighlightingSystem.Highlighter h;
+    protected HighlightingSystem.Highlighter highlighter;
 
     public bool seeThrough = true;
     /// <summary>
@@ -13,16 +13,16 @@ public class HighlighterBase : MonoBehaviour
     /// </summary>
     protected virtual void Awake()
     {
-        h = GetComponent<HighlightingSystem.Highlighter>();
-        if (h == null)
+        highlighter = GetComponent<HighlightingSystem.Highlighter>();
+        if (highlighter == null)
         {
-            h = gameObject.AddComponent<HighlightingSystem.Highlighter>();
+            highlighter = gameObject.AddComponent<HighlightingSystem.Highlighter>();
         }
     }
 
     protected virtual void OnEnable()
     {
-        h.seeThrough = seeThrough;
+        highlighter.seeThrough = seeThrough;
     }
 
     protected virtual void Start()
@@ -34,13 +34,13 @@ public class HighlighterBase : MonoBehaviour
     }
 
     /// <summary>
-    /// Pushes inspector edits live. h is null until Awake has run.
+    /// Pushes inspector edits live. highlighter is null until Awake has run.
     /// </summary>
     protected virtual void OnValidate()
     {
-        if (h != null)
+        if (highlighter != null)
         {
-            h.seeThrough = seeThrough;
+            highlighter.seeThrough = seeThrough;
         }
     }
 }

@@ -6,6 +6,6 @@ public class HighlighterOccluder : HighlighterBase
     {
         base.OnEnable();
         // Set on every enable, after base applies seeThrough.
-        h.occluder = true;
+        highlighter.occluder = true;
     }
 }
