@@ -29,7 +29,7 @@ public abstract class IVisualEffect : MonoBehaviour
 
     }
 
-    public virtual void BindToObject(GameObject o) { BindTo = o; }
+    public virtual void BindToObject(GameObject target) { BindTo = target; }
 
     /// <summary>
     /// Runs in LateUpdate so the effect follows the bound object's position after that object has
