@@ -177,7 +177,7 @@ public class UIUpgradeGladiatorForTournament : SingletonMonoBehaviour<UIUpgradeG
             if (!string.IsNullOrEmpty(gladiatorClass.Pet1)) {
                 rootChild.GetChild(childToStartFrom).gameObject.SetActive(true);
                 rootChild.GetChild(childToStartFrom).GetChild(2).GetComponent<RawImage>().texture = GetPetTexture(gladiatorClass.Pet1);
-                rootChild.GetChild(childToStartFrom).GetChild(3).GetComponent<Text>().text = gladiatorClass.GetPaneName(gladiatorClass.Pet1);
+                rootChild.GetChild(childToStartFrom).GetChild(3).GetComponent<Text>().text = gladiatorClass.GetPetDisplayName(gladiatorClass.Pet1);
                 SetUpgradeDots(rootChild.GetChild(childToStartFrom).gameObject, gladiatorClass.Pet1Level, 4);
                 MenuOptions.Add(rootChild.GetChild(childToStartFrom).gameObject);
                 childToStartFrom++;
@@ -186,7 +186,7 @@ public class UIUpgradeGladiatorForTournament : SingletonMonoBehaviour<UIUpgradeG
             if (!string.IsNullOrEmpty(gladiatorClass.Pet2)) {
                 rootChild.GetChild(childToStartFrom).gameObject.SetActive(true);
                 rootChild.GetChild(childToStartFrom).GetChild(2).GetComponent<RawImage>().texture = GetPetTexture(gladiatorClass.Pet2);
-                rootChild.GetChild(childToStartFrom).GetChild(3).GetComponent<Text>().text = gladiatorClass.GetPaneName(gladiatorClass.Pet2);
+                rootChild.GetChild(childToStartFrom).GetChild(3).GetComponent<Text>().text = gladiatorClass.GetPetDisplayName(gladiatorClass.Pet2);
                 SetUpgradeDots(rootChild.GetChild(childToStartFrom).gameObject, gladiatorClass.Pet2Level, 4);
                 MenuOptions.Add(rootChild.GetChild(childToStartFrom).gameObject);
                 childToStartFrom++;

@@ -77,7 +77,7 @@ namespace AlsaRa.Server.Triggers
 			/// <summary>
 			/// Any id other than the three known pet ids gives an empty string.
 			/// </summary>
-			public string GetPaneName(string petId)
+			public string GetPetDisplayName(string petId)
 			{
 				if (petId == "Pet1")
 				{
