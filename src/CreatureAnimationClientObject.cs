@@ -11,11 +11,11 @@ public class CreatureAnimationClientObject : MonoBehaviour
     public SkeletonAnimation SkeletonRef;
 
     /// <summary>
-    /// mapSpeed plays the animation faster (above 1) or slower.
+    /// timeScale plays the animation faster (above 1) or slower.
     /// </summary>
-    public void PlayAnimation(string animationName, bool loop = false, float mapSpeed = 1f)
+    public void PlayAnimation(string animationName, bool loop = false, float timeScale = 1f)
     {
-        SkeletonRef.timeScale = mapSpeed;
+        SkeletonRef.timeScale = timeScale;
         SkeletonRef.state.SetAnimation(0, animationName, loop);
     }
 

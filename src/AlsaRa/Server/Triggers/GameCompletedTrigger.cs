@@ -197,7 +197,7 @@ namespace AlsaRa.Server.Triggers
         private IEnumerator DoCelebrationPerGladiator(Creature g)
         {
             g.Stop(false);
-            g.GetComponent<CreatureAnimationClientObject>().PlayAnimation("victory", mapSpeed: 0.8f);
+            g.GetComponent<CreatureAnimationClientObject>().PlayAnimation("victory", timeScale: 0.8f);
             CreatureData.AnimationData animData = g.GetComponent<AvatarData>().GetAnimationData("victory");
             // At 0.8 map speed, a clip of 2 s runs for 2.5 s. The loop ends with 10% of that left,
             // which is after 2.25 s.
