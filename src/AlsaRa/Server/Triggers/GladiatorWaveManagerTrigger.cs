@@ -69,7 +69,7 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
             // On a loss the promised gold is scaled by the share of enemies killed across the
             // whole match, not just this wave. For example, (200 + 40) × (6 / 12) = 120 before the
             // 50% cut.
-            var percentEarned = (SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.DenariiReward + ExtraGoldEarnedDuringArena) * ((float)this.Stats_GladiatorsKilled / (float)this.TotalGladiatorsToFight);
+            var percentEarned = (SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.DenariiReward + ExtraGoldEarnedDuringArena) * ((float)this.Stats_GladiatorsKilled / this.TotalGladiatorsToFight);
             // Halving comes after the kill-share scaling. In the example above, 120 becomes 60.
             var ret = percentEarned.Percent(50); //On loss, you get 50% of gold promised
             if (SingletonMonoBehaviour<PlayerProfile>.Instance.ActiveCampaign.IsAmuletActive(ArtifactAmuletOfEgyptId.ExtraGoldAmulet))
@@ -93,7 +93,7 @@ public class GladiatorWaveManagerTrigger : BaseTrigger
             // Experience uses the same kill share as gold, counted over all waves. For example,
             // 300 × (6 / 12) = 150, and 50% of that gives 75. No amulet bonus applies to
             // experience.
-            var percentEarned = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.ExperienceReward * ((float)this.Stats_GladiatorsKilled / (float)this.TotalGladiatorsToFight);
+            var percentEarned = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.ExperienceReward * ((float)this.Stats_GladiatorsKilled / this.TotalGladiatorsToFight);
             return (int)percentEarned.Percent(50); //On loss, you get 50% of exp promised
         }
     }
