@@ -795,7 +795,7 @@ public class UIMainMenu : SingletonMonoBehaviour<UIMainMenu>
                 }
             }
 
-            float percent = (float)oldBattlesWon / (float)SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.GetTotalBattlesAvailable() * 100;
+            float percent = (float)oldBattlesWon / SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.GetTotalBattlesAvailable() * 100;
             SaveSlots_MainMenuButtons[slot].transform.GetChild(1).GetComponent<TMPro.TextMeshProUGUI>().text = SingletonMonoBehaviour<PlayerProfile>.Instance.Data.Campaign[slot].Difficulty.ToString() + " - " + ((int)percent).ToString() + "%";
         }
     }
